@@ -1,0 +1,38 @@
+namespace QUAVOVEX.Mepo.DesktopManager.Controller
+{
+    using System.IO;
+    using System.Security.AccessControl;
+    using System.Security.Principal;
+
+    public class InstallLocalDbController
+    {
+        public static void InstallDatabase()
+        {
+            string dbDirPath = FileSystemPathController.GetDirPathForDb();
+            string dbMdfFileFullPath = FileSystemPathController.GetFilePathForDbMdf();
+            string dbLdfFileFullPath = FileSystemPathController.GetFilePathForDbLdf();
+
+            if (!File.Exists(dbMdfFileFullPath))
+            {
+                byte[] dbMdfFile = ResourceDbFileController.GetDbMdfTemplate();
+                File.WriteAllBytes(dbMdfFileFullPath, dbMdfFile);
+
+                dbMdfFile = ResourceDbFileController.GetDbLdfTemplate();
+                File.WriteAllBytes(dbLdfFileFullPath, dbMdfFile);
+            }
+
+            //grant full access for all on db folder
+            GrantAccess(dbDirPath);
+        }
+
+        private static bool GrantAccess(string fullPath)
+        {
+            DirectoryInfo dInfo = new DirectoryInfo(fullPath);
+            DirectorySecurity dSecurity = dInfo.GetAccessControl();
+            dSecurity.AddAccessRule(new FileSystemAccessRule(new SecurityIdentifier(WellKnownSidType.WorldSid, null), FileSystemRights.FullControl, InheritanceFlags.ObjectInherit | InheritanceFlags.ContainerInherit, PropagationFlags.NoPropagateInherit, AccessControlType.Allow));
+            dInfo.SetAccessControl(dSecurity);
+            return true;
+        }
+
+    }
+}

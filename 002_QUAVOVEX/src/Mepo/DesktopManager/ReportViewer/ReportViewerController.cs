@@ -1,0 +1,477 @@
+using Microsoft.Reporting.WinForms;
+using QUAVOVEX.CurrencyExchange.WebSite.Report.BLL;
+using QUAVOVEX.Mepo.DesktopManager.ReportViewer.Data;
+using System.Collections.Generic;
+using System.Data;
+
+namespace QUAVOVEX.Mepo.DesktopManager.ReportViewer
+{
+    /// <summary>
+    /// Maps each ReportType to an RDLC layout, the parameters that layout declares and the data
+    /// table it binds to. Every mapping is a switch on the same enum, so a new report type needs a
+    /// case in GetReportName, GetReportParameter and GetReportDataSource, or it silently falls to
+    /// the empty defaults.
+    /// </summary>
+    public class ReportViewerController
+    {
+        /// <summary>
+        /// Prikazuje izvestaj
+        /// </summary>
+        public void ShowReport(ReportParameters reportParameters)
+        {
+            // Reports are always loaded from embedded resources here; the local-path variant is
+            // only reachable from a derived class.
+            ShowReportFromEmbededResource(reportParameters);
+        }
+        /// <summary>
+        /// Prikazuje izvestaj na zadatoj (absolutnoj) lokaciji
+        /// </summary>
+        protected void ShowReportFromLocalPath(ReportParameters reportParameters)
+        {
+            // Same three steps as the embedded variant, but the layout is read from a file on disk
+            // instead of from the assembly.
+            string reportPath = GetReportPath(reportParameters.ReportType);
+            // Parameters and data are built before the form exists, so any exception from the
+            // business layer (for example a missing required value) is raised before a window is
+            // shown.
+            ICollection<ReportParameter> reportParameter = GetReportParameter(reportParameters.ReportType, reportParameters);
+            ReportDataSource reportDataSource = GetReportDataSource(reportParameters.ReportType, reportParameters);
+            UI.ReportForm reportForm = new UI.ReportForm(reportPath,
+                                                         reportParameter,
+                                                         reportDataSource);
+            // ShowDialog blocks the caller until the report window is closed.
+            reportForm.ShowDialog();
+        }
+        /// <summary>
+        /// Prikazuje izvestaj ako se nalazi u okviru aplikacije (u Embeded Resource)
+        /// </summary>
+        protected void ShowReportFromEmbededResource(ReportParameters reportParameters)
+        {
+            // The layout name passed on is a manifest resource name, not a file path.
+            string reportPath = GetReportEmbeddedResourcePath(reportParameters.ReportType);
+            ICollection<ReportParameter> reportParameter = GetReportParameter(reportParameters.ReportType, reportParameters);
+            // Data is fetched synchronously on the calling thread, so a slow query delays the
+            // dialog opening.
+            ReportDataSource reportDataSource = GetReportDataSource(reportParameters.ReportType, reportParameters);
+            UI.ReportForm reportForm = new UI.ReportForm(reportPath,
+                                                         reportParameter,
+                                                         reportDataSource);
+            // Modal: control returns to the caller only after the user closes the report.
+            reportForm.ShowDialog();
+        }
+        /// <summary>
+        /// Builds the manifest resource name of the layout. Example: CashDeskStateReport gives
+        /// "QUAVOVEX.Mepo.DesktopManager.ReportViewer.Report.ExchangeOfficeClient.CashDeskStateReport.rdlc".
+        /// The folder part of the name is joined with dots, as embedded resource names are, so the
+        /// prefix and names must match the project's folder layout and default namespace exactly.
+        /// </summary>
+        protected string GetReportEmbeddedResourcePath(ReportType reportType)
+        {
+            string reportPath = @"QUAVOVEX.Mepo.DesktopManager.ReportViewer.Report.";
+            // For a report type not listed in GetReportName the name is empty and only the prefix
+            // is returned.
+            string reportName = GetReportName(reportType);
+            return reportPath + reportName;
+        }
+        /// <summary>
+        /// Builds a file system path from a fixed folder and the report name, joined by plain
+        /// concatenation with no separator added.
+        /// </summary>
+        protected string GetReportPath(ReportType reportType)
+        {
+            string reportPath = @"D:\_Temp\Report";
+            string reportName = GetReportName(reportType);
+            return reportPath + reportName;
+        }
+        /// <summary>
+        /// Returns the layout file name for a report type, including the "ExchangeOfficeClient."
+        /// prefix that stands for its subfolder. Any type not listed yields an empty string rather
+        /// than an exception.
+        /// </summary>
+        protected string GetReportName(ReportType reportType)
+        {
+            string reportName = "";
+            switch (reportType)
+            {
+                case ReportType.ExchangeOfficeClient_ExchangeRateListReport:
+                    reportName = "ExchangeOfficeClient.ExchangeRateListReport.rdlc";
+                    break;
+                case ReportType.ExchangeOfficeClient_ExchangeOfficeExchangeRateListReport:
+                    reportName = "ExchangeOfficeClient.ExchangeOfficeExchangeRateListReport.rdlc";
+                    break;
+                case ReportType.ExchangeOfficeClient_ExchangeOfficeProvisionReport:
+                    reportName = "ExchangeOfficeClient.ExchangeOfficeProvisionReport.rdlc";
+                    break;
+                case ReportType.ExchangeOfficeClient_CashDeskStateReport:
+                    reportName = "ExchangeOfficeClient.CashDeskStateReport.rdlc";
+                    break;
+                // Report1 and Report2 variants use separate layouts but, further down, the same
+                // parameters and the same data query; only the RDLC design differs.
+                case ReportType.ExchangeOfficeClient_BlagajnickiDnevnikDinariReport1:
+                    reportName = "ExchangeOfficeClient.BlagajnickiDnevnikDinariReport1.rdlc";
+                    break;
+                case ReportType.ExchangeOfficeClient_BlagajnickiDnevnikDinariReport2:
+                    reportName = "ExchangeOfficeClient.BlagajnickiDnevnikDinariReport2.rdlc";
+                    break;
+                case ReportType.ExchangeOfficeClient_KnjigovodstveniIzvestajReport:
+                    reportName = "ExchangeOfficeClient.KnjigovodstveniIzvestajReport.rdlc";
+                    break;
+                case ReportType.ExchangeOfficeClient_KnjigovodstveniIzvestajInterniReport:
+                    reportName = "ExchangeOfficeClient.KnjigovodstveniIzvestajInterniReport.rdlc";
+                    break;
+                case ReportType.ExchangeOfficeClient_MinMaxDinariReport:
+                    reportName = "ExchangeOfficeClient.MinMaxDinariReport.rdlc";
+                    break;
+                case ReportType.ExchangeOfficeClient_PregledProdajaBanciPoObaveziReport:
+                    reportName = "ExchangeOfficeClient.PregledProdajaBanciPoObaveziReport.rdlc";
+                    break;
+                case ReportType.ExchangeOfficeClient_PregledProdajaBanciProcenatReport:
+                    reportName = "ExchangeOfficeClient.PregledProdajaBanciProcenatReport.rdlc";
+                    break;
+                case ReportType.ExchangeOfficeClient_ZbirniDnevnikBlagajneReport1:
+                    reportName = "ExchangeOfficeClient.ZbirniDnevnikBlagajneReport1.rdlc";
+                    break;
+                case ReportType.ExchangeOfficeClient_ZbirniDnevnikBlagajneReport2:
+                    reportName = "ExchangeOfficeClient.ZbirniDnevnikBlagajneReport2.rdlc";
+                    break;
+                case ReportType.ExchangeOfficeClient_ZbirniDnevnikBlagajneVanOpticajneOsteceneReport:
+                    reportName = "ExchangeOfficeClient.ZbirniDnevnikBlagajneVanOpticajneOsteceneReport.rdlc";
+                    break;
+                case ReportType.ExchangeOfficeClient_DnevnikTransakcijaReport:
+                    reportName = "ExchangeOfficeClient.DnevnikTransakcijaReport.rdlc";
+                    break;
+                // Unknown types fall through with an empty name; nothing here rejects them.
+                default:
+                    break;
+            }
+            return reportName;
+        }
+        /// <summary>
+        /// Builds the report parameter list for a report type. Each name must match a parameter
+        /// declared in the corresponding RDLC file, and every value is sent as text via ToString.
+        /// For nullable values such as Date, ToString of an empty nullable gives an empty string
+        /// rather than throwing. DateTime text follows the current culture format, so the layout
+        /// receives whatever format the machine's culture produces.
+        /// </summary>
+        private ICollection<Microsoft.Reporting.WinForms.ReportParameter> GetReportParameter(ReportType reportType, ReportParameters reportParameters)
+        {
+            // Starts empty, so an unknown report type gets a layout with no parameters set.
+            ICollection<ReportParameter> reportParameter = new List<ReportParameter>();
+            switch (reportType)
+            {
+                case ReportType.ExchangeOfficeClient_ExchangeRateListReport:
+                    // parameter_Date is declared in this case but, as all cases share one switch
+                    // block scope, it is reassigned in the next case.
+                    ReportParameter parameter_Date = new ReportParameter("Date", reportParameters.Date.ToString());
+                    reportParameter.Add(parameter_Date);
+                    break;
+                case ReportType.ExchangeOfficeClient_ExchangeOfficeExchangeRateListReport:
+                    ReportParameter parameter_ExchangeOfficeCode = new ReportParameter("ExchangeOfficeCode", reportParameters.ExchangeOfficeCode.ToString());
+                    reportParameter.Add(parameter_ExchangeOfficeCode);
+                    // The same variable is reused for each parameter; each Add keeps its own
+                    // instance, so reassigning the variable does not change entries already in the
+                    // list.
+                    parameter_ExchangeOfficeCode = new ReportParameter("ExchangeOfficeName", reportParameters.ExchangeOfficeName.ToString());
+                    reportParameter.Add(parameter_ExchangeOfficeCode);
+                    parameter_Date = new ReportParameter("Date", reportParameters.Date.ToString());
+                    reportParameter.Add(parameter_Date);
+                    break;
+                case ReportType.ExchangeOfficeClient_ExchangeOfficeProvisionReport:
+                    ReportParameter parameter_ExchangeOfficeCode1 = new ReportParameter("ExchangeOfficeCode", reportParameters.ExchangeOfficeCode.ToString());
+                    reportParameter.Add(parameter_ExchangeOfficeCode1);
+                    parameter_ExchangeOfficeCode1 = new ReportParameter("ExchangeOfficeName", reportParameters.ExchangeOfficeName.ToString());
+                    reportParameter.Add(parameter_ExchangeOfficeCode1);
+                    ReportParameter parameter_Date1 = new ReportParameter("Date", reportParameters.Date.ToString());
+                    reportParameter.Add(parameter_Date1);
+                    break;
+                case ReportType.ExchangeOfficeClient_CashDeskStateReport:
+                    ReportParameter parameter_ExchangeOfficeCode2 = new ReportParameter("ExchangeOfficeCode", reportParameters.ExchangeOfficeCode.ToString());
+                    reportParameter.Add(parameter_ExchangeOfficeCode2);
+                    parameter_ExchangeOfficeCode2 = new ReportParameter("ExchangeOfficeName", reportParameters.ExchangeOfficeName.ToString());
+                    reportParameter.Add(parameter_ExchangeOfficeCode2);
+                    // Only the cash desk state report also sends the state type ID, matching the
+                    // extra argument its data query takes below.
+                    parameter_ExchangeOfficeCode2 = new ReportParameter("ExchangeOfficeEmployeeCode", reportParameters.ExchangeOfficeEmployeeCode.ToString());
+                    reportParameter.Add(parameter_ExchangeOfficeCode2);
+                    parameter_ExchangeOfficeCode2 = new ReportParameter("ExchangeOfficeEmployeeName", reportParameters.ExchangeOfficeEmployeeName.ToString());
+                    reportParameter.Add(parameter_ExchangeOfficeCode2);
+                    parameter_ExchangeOfficeCode2 = new ReportParameter("Date", reportParameters.Date.ToString());
+                    reportParameter.Add(parameter_ExchangeOfficeCode2);
+                    parameter_ExchangeOfficeCode2 = new ReportParameter("ExchangeOfficeCashDeskStateTypeID", reportParameters.ExchangeOfficeCashDeskStateTypeID.ToString());
+                    reportParameter.Add(parameter_ExchangeOfficeCode2);
+                    break;
+                case ReportType.ExchangeOfficeClient_BlagajnickiDnevnikDinariReport1:
+                    ReportParameter parameter_ExchangeOfficeCode3 = new ReportParameter("ExchangeOfficeCode", reportParameters.ExchangeOfficeCode.ToString());
+                    reportParameter.Add(parameter_ExchangeOfficeCode3);
+                    parameter_ExchangeOfficeCode3 = new ReportParameter("ExchangeOfficeName", reportParameters.ExchangeOfficeName.ToString());
+                    reportParameter.Add(parameter_ExchangeOfficeCode3);
+                    parameter_ExchangeOfficeCode3 = new ReportParameter("ExchangeOfficeEmployeeCode", reportParameters.ExchangeOfficeEmployeeCode.ToString());
+                    reportParameter.Add(parameter_ExchangeOfficeCode3);
+                    parameter_ExchangeOfficeCode3 = new ReportParameter("ExchangeOfficeEmployeeName", reportParameters.ExchangeOfficeEmployeeName.ToString());
+                    reportParameter.Add(parameter_ExchangeOfficeCode3);
+                    parameter_ExchangeOfficeCode3 = new ReportParameter("Date", reportParameters.Date.ToString());
+                    reportParameter.Add(parameter_ExchangeOfficeCode3);
+                    break;
+                case ReportType.ExchangeOfficeClient_BlagajnickiDnevnikDinariReport2:
+                    ReportParameter parameter_ExchangeOfficeCode4 = new ReportParameter("ExchangeOfficeCode", reportParameters.ExchangeOfficeCode.ToString());
+                    reportParameter.Add(parameter_ExchangeOfficeCode4);
+                    parameter_ExchangeOfficeCode4 = new ReportParameter("ExchangeOfficeName", reportParameters.ExchangeOfficeName.ToString());
+                    reportParameter.Add(parameter_ExchangeOfficeCode4);
+                    parameter_ExchangeOfficeCode4 = new ReportParameter("ExchangeOfficeEmployeeCode", reportParameters.ExchangeOfficeEmployeeCode.ToString());
+                    reportParameter.Add(parameter_ExchangeOfficeCode4);
+                    parameter_ExchangeOfficeCode4 = new ReportParameter("ExchangeOfficeEmployeeName", reportParameters.ExchangeOfficeEmployeeName.ToString());
+                    reportParameter.Add(parameter_ExchangeOfficeCode4);
+                    parameter_ExchangeOfficeCode4 = new ReportParameter("Date", reportParameters.Date.ToString());
+                    reportParameter.Add(parameter_ExchangeOfficeCode4);
+                    break;
+                case ReportType.ExchangeOfficeClient_KnjigovodstveniIzvestajReport:
+                    ReportParameter parameter_ExchangeOfficeCode5 = new ReportParameter("ExchangeOfficeCode", reportParameters.ExchangeOfficeCode.ToString());
+                    reportParameter.Add(parameter_ExchangeOfficeCode5);
+                    parameter_ExchangeOfficeCode5 = new ReportParameter("ExchangeOfficeName", reportParameters.ExchangeOfficeName.ToString());
+                    reportParameter.Add(parameter_ExchangeOfficeCode5);
+                    parameter_ExchangeOfficeCode5 = new ReportParameter("ExchangeOfficeEmployeeCode", reportParameters.ExchangeOfficeEmployeeCode.ToString());
+                    reportParameter.Add(parameter_ExchangeOfficeCode5);
+                    parameter_ExchangeOfficeCode5 = new ReportParameter("ExchangeOfficeEmployeeName", reportParameters.ExchangeOfficeEmployeeName.ToString());
+                    reportParameter.Add(parameter_ExchangeOfficeCode5);
+                    parameter_ExchangeOfficeCode5 = new ReportParameter("Date", reportParameters.Date.ToString());
+                    reportParameter.Add(parameter_ExchangeOfficeCode5);
+                    break;
+                case ReportType.ExchangeOfficeClient_KnjigovodstveniIzvestajInterniReport:
+                    ReportParameter parameter_ExchangeOfficeCode6 = new ReportParameter("ExchangeOfficeCode", reportParameters.ExchangeOfficeCode.ToString());
+                    reportParameter.Add(parameter_ExchangeOfficeCode6);
+                    parameter_ExchangeOfficeCode6 = new ReportParameter("ExchangeOfficeName", reportParameters.ExchangeOfficeName.ToString());
+                    reportParameter.Add(parameter_ExchangeOfficeCode6);
+                    parameter_ExchangeOfficeCode6 = new ReportParameter("ExchangeOfficeEmployeeCode", reportParameters.ExchangeOfficeEmployeeCode.ToString());
+                    reportParameter.Add(parameter_ExchangeOfficeCode6);
+                    parameter_ExchangeOfficeCode6 = new ReportParameter("ExchangeOfficeEmployeeName", reportParameters.ExchangeOfficeEmployeeName.ToString());
+                    reportParameter.Add(parameter_ExchangeOfficeCode6);
+                    parameter_ExchangeOfficeCode6 = new ReportParameter("Date", reportParameters.Date.ToString());
+                    reportParameter.Add(parameter_ExchangeOfficeCode6);
+                    break;
+                case ReportType.ExchangeOfficeClient_MinMaxDinariReport:
+                    ReportParameter parameter_ExchangeOfficeCode7 = new ReportParameter("ExchangeOfficeCode", reportParameters.ExchangeOfficeCode.ToString());
+                    reportParameter.Add(parameter_ExchangeOfficeCode7);
+                    parameter_ExchangeOfficeCode7 = new ReportParameter("ExchangeOfficeName", reportParameters.ExchangeOfficeName.ToString());
+                    reportParameter.Add(parameter_ExchangeOfficeCode7);
+                    parameter_ExchangeOfficeCode7 = new ReportParameter("Date", reportParameters.Date.ToString());
+                    reportParameter.Add(parameter_ExchangeOfficeCode7);
+                    break;
+                case ReportType.ExchangeOfficeClient_PregledProdajaBanciPoObaveziReport:
+                    ReportParameter parameter_ExchangeOfficeCode8 = new ReportParameter("ExchangeOfficeCode", reportParameters.ExchangeOfficeCode.ToString());
+                    reportParameter.Add(parameter_ExchangeOfficeCode8);
+                    parameter_ExchangeOfficeCode8 = new ReportParameter("ExchangeOfficeName", reportParameters.ExchangeOfficeName.ToString());
+                    reportParameter.Add(parameter_ExchangeOfficeCode8);
+                    // Period reports send StartDate and EndDate under the names DateFrom and
+                    // DateTo; the RDLC parameter names, not the property names, must be kept.
+                    parameter_ExchangeOfficeCode8 = new ReportParameter("DateFrom", reportParameters.StartDate.ToString());
+                    reportParameter.Add(parameter_ExchangeOfficeCode8);
+                    parameter_ExchangeOfficeCode8 = new ReportParameter("DateTo", reportParameters.EndDate.ToString());
+                    reportParameter.Add(parameter_ExchangeOfficeCode8);
+                    break;
+                case ReportType.ExchangeOfficeClient_PregledProdajaBanciProcenatReport:
+                    ReportParameter parameter_ExchangeOfficeCode9 = new ReportParameter("ExchangeOfficeCode", reportParameters.ExchangeOfficeCode.ToString());
+                    reportParameter.Add(parameter_ExchangeOfficeCode9);
+                    parameter_ExchangeOfficeCode9 = new ReportParameter("ExchangeOfficeName", reportParameters.ExchangeOfficeName.ToString());
+                    reportParameter.Add(parameter_ExchangeOfficeCode9);
+                    parameter_ExchangeOfficeCode9 = new ReportParameter("DateFrom", reportParameters.StartDate.ToString());
+                    reportParameter.Add(parameter_ExchangeOfficeCode9);
+                    parameter_ExchangeOfficeCode9 = new ReportParameter("DateTo", reportParameters.EndDate.ToString());
+                    reportParameter.Add(parameter_ExchangeOfficeCode9);
+                    // Only the percentage overview sends the market code and name, matching the
+                    // extra filter its data query takes.
+                    parameter_ExchangeOfficeCode9 = new ReportParameter("LegalEntityExchangeMarketCode", reportParameters.LegalEntityExchangeMarketCode.ToString());
+                    reportParameter.Add(parameter_ExchangeOfficeCode9);
+                    parameter_ExchangeOfficeCode9 = new ReportParameter("LegalEntityExchangeMarketName", reportParameters.LegalEntityExchangeMarketName.ToString());
+                    reportParameter.Add(parameter_ExchangeOfficeCode9);
+                    break;
+                case ReportType.ExchangeOfficeClient_ZbirniDnevnikBlagajneReport1:
+                    ReportParameter parameter_ExchangeOfficeCode10 = new ReportParameter("ExchangeOfficeCode", reportParameters.ExchangeOfficeCode.ToString());
+                    reportParameter.Add(parameter_ExchangeOfficeCode10);
+                    parameter_ExchangeOfficeCode10 = new ReportParameter("ExchangeOfficeName", reportParameters.ExchangeOfficeName.ToString());
+                    reportParameter.Add(parameter_ExchangeOfficeCode10);
+                    parameter_ExchangeOfficeCode10 = new ReportParameter("ExchangeOfficeEmployeeCode", reportParameters.ExchangeOfficeEmployeeCode.ToString());
+                    reportParameter.Add(parameter_ExchangeOfficeCode10);
+                    parameter_ExchangeOfficeCode10 = new ReportParameter("ExchangeOfficeEmployeeName", reportParameters.ExchangeOfficeEmployeeName.ToString());
+                    reportParameter.Add(parameter_ExchangeOfficeCode10);
+                    parameter_ExchangeOfficeCode10 = new ReportParameter("Date", reportParameters.Date.ToString());
+                    reportParameter.Add(parameter_ExchangeOfficeCode10);
+                    break;
+                case ReportType.ExchangeOfficeClient_ZbirniDnevnikBlagajneReport2:
+                    ReportParameter parameter_ExchangeOfficeCode11 = new ReportParameter("ExchangeOfficeCode", reportParameters.ExchangeOfficeCode.ToString());
+                    reportParameter.Add(parameter_ExchangeOfficeCode11);
+                    parameter_ExchangeOfficeCode11 = new ReportParameter("ExchangeOfficeName", reportParameters.ExchangeOfficeName.ToString());
+                    reportParameter.Add(parameter_ExchangeOfficeCode11);
+                    parameter_ExchangeOfficeCode11 = new ReportParameter("ExchangeOfficeEmployeeCode", reportParameters.ExchangeOfficeEmployeeCode.ToString());
+                    reportParameter.Add(parameter_ExchangeOfficeCode11);
+                    parameter_ExchangeOfficeCode11 = new ReportParameter("ExchangeOfficeEmployeeName", reportParameters.ExchangeOfficeEmployeeName.ToString());
+                    reportParameter.Add(parameter_ExchangeOfficeCode11);
+                    parameter_ExchangeOfficeCode11 = new ReportParameter("Date", reportParameters.Date.ToString());
+                    reportParameter.Add(parameter_ExchangeOfficeCode11);
+                    break;
+                case ReportType.ExchangeOfficeClient_ZbirniDnevnikBlagajneVanOpticajneOsteceneReport:
+                    ReportParameter parameter_ExchangeOfficeCode12 = new ReportParameter("ExchangeOfficeCode", reportParameters.ExchangeOfficeCode.ToString());
+                    reportParameter.Add(parameter_ExchangeOfficeCode12);
+                    parameter_ExchangeOfficeCode12 = new ReportParameter("ExchangeOfficeName", reportParameters.ExchangeOfficeName.ToString());
+                    reportParameter.Add(parameter_ExchangeOfficeCode12);
+                    parameter_ExchangeOfficeCode12 = new ReportParameter("ExchangeOfficeEmployeeCode", reportParameters.ExchangeOfficeEmployeeCode.ToString());
+                    reportParameter.Add(parameter_ExchangeOfficeCode12);
+                    parameter_ExchangeOfficeCode12 = new ReportParameter("ExchangeOfficeEmployeeName", reportParameters.ExchangeOfficeEmployeeName.ToString());
+                    reportParameter.Add(parameter_ExchangeOfficeCode12);
+                    parameter_ExchangeOfficeCode12 = new ReportParameter("Date", reportParameters.Date.ToString());
+                    reportParameter.Add(parameter_ExchangeOfficeCode12);
+                    break;
+                case ReportType.ExchangeOfficeClient_DnevnikTransakcijaReport:
+                    ReportParameter parameter_ExchangeOfficeCode13 = new ReportParameter("ExchangeOfficeCode", reportParameters.ExchangeOfficeCode.ToString());
+                    reportParameter.Add(parameter_ExchangeOfficeCode13);
+                    parameter_ExchangeOfficeCode13 = new ReportParameter("ExchangeOfficeName", reportParameters.ExchangeOfficeName.ToString());
+                    reportParameter.Add(parameter_ExchangeOfficeCode13);
+                    parameter_ExchangeOfficeCode13 = new ReportParameter("ExchangeOfficeEmployeeCode", reportParameters.ExchangeOfficeEmployeeCode.ToString());
+                    reportParameter.Add(parameter_ExchangeOfficeCode13);
+                    parameter_ExchangeOfficeCode13 = new ReportParameter("ExchangeOfficeEmployeeName", reportParameters.ExchangeOfficeEmployeeName.ToString());
+                    reportParameter.Add(parameter_ExchangeOfficeCode13);
+                    parameter_ExchangeOfficeCode13 = new ReportParameter("Date", reportParameters.Date.ToString());
+                    reportParameter.Add(parameter_ExchangeOfficeCode13);
+                    break;
+                // Unknown types return the empty list.
+                default:
+                    break;
+            }
+            return reportParameter;
+        }
+        /// <summary>
+        /// Creates the single data source bound to the report. Its Name must equal the dataset name
+        /// declared inside the RDLC, otherwise the report cannot find its data. One new business
+        /// controller is created per call and not reused.
+        /// </summary>
+        public ReportDataSource GetReportDataSource(ReportType reportType, ReportParameters reportParameters)
+        {
+            // For an unknown report type this is returned with no name and no value.
+            ReportDataSource reportDataSource = new Microsoft.Reporting.WinForms.ReportDataSource();
+            switch (reportType)
+            {
+                case ReportType.ExchangeOfficeClient_ExchangeRateListReport:
+                    reportDataSource.Name = "ExchangeOfficeClientReportDataSet_ExchangeRateList";
+                    ExchangeOfficeClientReportControler exchangeOfficeClientReportControler1 = new ExchangeOfficeClientReportControler();
+                    // Date.Value throws InvalidOperationException if no date was set, so this
+                    // report requires a date.
+                    DataTable dataTable1 = exchangeOfficeClientReportControler1.ExchangeRateList(reportParameters.Date.Value);
+                    reportDataSource.Value = dataTable1;
+                    break;
+                case ReportType.ExchangeOfficeClient_ExchangeOfficeExchangeRateListReport:
+                    reportDataSource.Name = "ExchangeOfficeClientReportDataSet_ExchangeOfficeExchangeRateList";
+                    ExchangeOfficeClientReportControler exchangeOfficeClientReportControler2 = new ExchangeOfficeClientReportControler();
+                    // Both ExchangeOfficeCode and Date are required here; either being null throws
+                    // at .Value before any query runs.
+                    DataTable dataTable2 = exchangeOfficeClientReportControler2.ExchangeOfficeExchangeRateList(reportParameters.ExchangeOfficeCode.Value, reportParameters.Date.Value);
+                    reportDataSource.Value = dataTable2;
+                    break;
+                case ReportType.ExchangeOfficeClient_ExchangeOfficeProvisionReport:
+                    reportDataSource.Name = "ExchangeOfficeClientReportDataSet_ExchangeOfficeProvision";
+                    ExchangeOfficeClientReportControler exchangeOfficeClientReportControler3 = new ExchangeOfficeClientReportControler();
+                    DataTable dataTable3 = exchangeOfficeClientReportControler3.ExchangeOfficeProvision(reportParameters.ExchangeOfficeCode.Value, reportParameters.Date.Value);
+                    reportDataSource.Value = dataTable3;
+                    break;
+                case ReportType.ExchangeOfficeClient_CashDeskStateReport:
+                    // This dataset name does not follow the "ExchangeOfficeClientReportDataSet_"
+                    // pattern of the others; it must still match the name inside
+                    // CashDeskStateReport.rdlc.
+                    reportDataSource.Name = "ExchangeOfficeClient_CashDeskStateReport";
+                    ExchangeOfficeClientReportControler exchangeOfficeClientReportControler4 = new ExchangeOfficeClientReportControler();
+                    // Office code and date are required; the employee code and state type ID are
+                    // passed as they are, possibly null, and the fourth argument is always null
+                    // here.
+                    DataTable dataTable4 = exchangeOfficeClientReportControler4.CashDeskState(reportParameters.ExchangeOfficeCode.Value, reportParameters.ExchangeOfficeEmployeeCode, reportParameters.Date.Value, null, reportParameters.ExchangeOfficeCashDeskStateTypeID);
+
+                    reportDataSource.Value = dataTable4;
+                    break;
+                case ReportType.ExchangeOfficeClient_BlagajnickiDnevnikDinariReport1:
+                    reportDataSource.Name = "ExchangeOfficeClientReportDataSet_BlagajnickiDnevnikDinari";
+                    ExchangeOfficeClientReportControler exchangeOfficeClientReportControler5 = new ExchangeOfficeClientReportControler();
+                    // Passes the office code through, or null when none is set, so the query can
+                    // run without an office filter; employee code and date are passed unchecked
+                    // and may be null.
+                    DataTable dataTable5 = exchangeOfficeClientReportControler5.BlagajnickiDnevnikDinari(reportParameters.ExchangeOfficeCode == null ? (long?)null : (long?)reportParameters.ExchangeOfficeCode, reportParameters.ExchangeOfficeEmployeeCode, reportParameters.Date);
+
+                    reportDataSource.Value = dataTable5;
+                    break;
+                case ReportType.ExchangeOfficeClient_BlagajnickiDnevnikDinariReport2:
+                    // Shares the dataset name and query with Report1, so both layouts must declare
+                    // the same dataset.
+                    reportDataSource.Name = "ExchangeOfficeClientReportDataSet_BlagajnickiDnevnikDinari";
+                    ExchangeOfficeClientReportControler exchangeOfficeClientReportControler6 = new ExchangeOfficeClientReportControler();
+                    DataTable dataTable6 = exchangeOfficeClientReportControler6.BlagajnickiDnevnikDinari(reportParameters.ExchangeOfficeCode == null ? (long?)null : (long?)reportParameters.ExchangeOfficeCode, reportParameters.ExchangeOfficeEmployeeCode, reportParameters.Date);
+                    reportDataSource.Value = dataTable6;
+                    break;
+                case ReportType.ExchangeOfficeClient_KnjigovodstveniIzvestajReport:
+                    reportDataSource.Name = "ExchangeOfficeClientReportDataSet_KnjigovodstveniIzvestaj";
+                    ExchangeOfficeClientReportControler exchangeOfficeClientReportControler7 = new ExchangeOfficeClientReportControler();
+                    DataTable dataTable7 = exchangeOfficeClientReportControler7.KnjigovodstveniIzvestaj(reportParameters.ExchangeOfficeCode == null ? (long?)null : (long?)reportParameters.ExchangeOfficeCode, reportParameters.ExchangeOfficeEmployeeCode, reportParameters.Date);
+                    reportDataSource.Value = dataTable7;
+                    break;
+                case ReportType.ExchangeOfficeClient_KnjigovodstveniIzvestajInterniReport:
+                    // The internal accounting report reuses the dataset name of the regular one
+                    // but calls a different query, so both result tables must fit the same dataset
+                    // definition.
+                    reportDataSource.Name = "ExchangeOfficeClientReportDataSet_KnjigovodstveniIzvestaj";
+                    ExchangeOfficeClientReportControler exchangeOfficeClientReportControler8 = new ExchangeOfficeClientReportControler();
+                    DataTable dataTable8 = exchangeOfficeClientReportControler8.KnjigovodstveniIzvestajInterni(reportParameters.ExchangeOfficeCode == null ? (long?)null : (long?)reportParameters.ExchangeOfficeCode, reportParameters.ExchangeOfficeEmployeeCode, reportParameters.Date);
+                    reportDataSource.Value = dataTable8;
+                    break;
+                case ReportType.ExchangeOfficeClient_MinMaxDinariReport:
+                    reportDataSource.Name = "ExchangeOfficeClientReportDataSet_MinMax";
+                    ExchangeOfficeClientReportControler exchangeOfficeClientReportControler9 = new ExchangeOfficeClientReportControler();
+                    // Unlike the other per-day reports, no employee code is passed.
+                    DataTable dataTable9 = exchangeOfficeClientReportControler9.ExchangeOfficeMinMax(reportParameters.ExchangeOfficeCode == null ? (long?)null : (long?)reportParameters.ExchangeOfficeCode, reportParameters.Date);
+                    reportDataSource.Value = dataTable9;
+                    break;
+                case ReportType.ExchangeOfficeClient_PregledProdajaBanciPoObaveziReport:
+                    reportDataSource.Name = "ExchangeOfficeClientReportDataSet_PregledProdajaBanciPoObavezi";
+                    ExchangeOfficeClientReportControler exchangeOfficeClientReportControler10 = new ExchangeOfficeClientReportControler();
+                    // Period reports take StartDate and EndDate instead of Date; neither is
+                    // checked for null or for order here.
+                    DataTable dataTable10 = exchangeOfficeClientReportControler10.PregledProdajaBanciPoObavezi(reportParameters.ExchangeOfficeCode == null ? (long?)null : (long?)reportParameters.ExchangeOfficeCode, reportParameters.StartDate, reportParameters.EndDate);
+                    reportDataSource.Value = dataTable10;
+                    break;
+                case ReportType.ExchangeOfficeClient_PregledProdajaBanciProcenatReport:
+                    reportDataSource.Name = "ExchangeOfficeClientReportDataSet_PregledProdajaBanciProcenat";
+                    ExchangeOfficeClientReportControler exchangeOfficeClientReportControler11 = new ExchangeOfficeClientReportControler();
+                    // Both the office code and the market code may be null and are passed on as
+                    // null.
+                    DataTable dataTable11 = exchangeOfficeClientReportControler11.PregledProdajaBanciProcenat(reportParameters.ExchangeOfficeCode == null ? (long?)null : (long?)reportParameters.ExchangeOfficeCode, reportParameters.LegalEntityExchangeMarketCode == null ? (long?)null : (long?)reportParameters.LegalEntityExchangeMarketCode, reportParameters.StartDate, reportParameters.EndDate);
+                    reportDataSource.Value = dataTable11;
+                    break;
+                case ReportType.ExchangeOfficeClient_ZbirniDnevnikBlagajneReport1:
+                    reportDataSource.Name = "ExchangeOfficeClientReportDataSet_ZbirniDnevnikBlagajne";
+                    ExchangeOfficeClientReportControler exchangeOfficeClientReportControler12 = new ExchangeOfficeClientReportControler();
+                    DataTable dataTable12 = exchangeOfficeClientReportControler12.ZbirniDnevnikBlagajne(reportParameters.ExchangeOfficeCode == null ? (long?)null : (long?)reportParameters.ExchangeOfficeCode, reportParameters.ExchangeOfficeEmployeeCode, reportParameters.Date);
+
+                    reportDataSource.Value = dataTable12;
+                    break;
+                case ReportType.ExchangeOfficeClient_ZbirniDnevnikBlagajneReport2:
+                    // Same dataset and query as ZbirniDnevnikBlagajneReport1; only the layout
+                    // differs.
+                    reportDataSource.Name = "ExchangeOfficeClientReportDataSet_ZbirniDnevnikBlagajne";
+                    ExchangeOfficeClientReportControler exchangeOfficeClientReportControler13 = new ExchangeOfficeClientReportControler();
+                    DataTable dataTable13 = exchangeOfficeClientReportControler13.ZbirniDnevnikBlagajne(reportParameters.ExchangeOfficeCode == null ? (long?)null : (long?)reportParameters.ExchangeOfficeCode, reportParameters.ExchangeOfficeEmployeeCode, reportParameters.Date);
+                    reportDataSource.Value = dataTable13;
+                    break;
+                case ReportType.ExchangeOfficeClient_ZbirniDnevnikBlagajneVanOpticajneOsteceneReport:
+                    reportDataSource.Name = "ExchangeOfficeClientReportDataSet_ZbirniDnevnikBlagajneVanOpticajneOstecene";
+                    ExchangeOfficeClientReportControler exchangeOfficeClientReportControler14 = new ExchangeOfficeClientReportControler();
+                    DataTable dataTable14 = exchangeOfficeClientReportControler14.ZbirniDnevnikBlagajneVanOpticajneOstecene(reportParameters.ExchangeOfficeCode == null ? (long?)null : (long?)reportParameters.ExchangeOfficeCode, reportParameters.ExchangeOfficeEmployeeCode, reportParameters.Date);
+                    reportDataSource.Value = dataTable14;
+                    break;
+                case ReportType.ExchangeOfficeClient_DnevnikTransakcijaReport:
+                    reportDataSource.Name = "ExchangeOfficeClientReportDataSet_DnevnikTransakcija";
+                    ExchangeOfficeClientReportControler exchangeOfficeClientReportControler15 = new ExchangeOfficeClientReportControler();
+                    DataTable dataTable15 = exchangeOfficeClientReportControler15.DnevnikTransakcija(reportParameters.ExchangeOfficeCode == null ? (long?)null : (long?)reportParameters.ExchangeOfficeCode, reportParameters.ExchangeOfficeEmployeeCode, reportParameters.Date);
+                    reportDataSource.Value = dataTable15;
+                    break;
+                // Unknown types leave the data source unnamed and empty.
+                default:
+                    break;
+            }
+            return reportDataSource;
+        }
+    }
+}
