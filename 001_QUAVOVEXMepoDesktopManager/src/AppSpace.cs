@@ -137,7 +137,7 @@ namespace QUAVOVEX.Mepo.DesktopManager
             foreach (var cmdSql in scriptParts)
             {
                 //Exception if error in sql statement.
-                db.Database.ExecuteSqlCommand(cmdSql);
+                Microsoft.EntityFrameworkCore.RelationalDatabaseFacadeExtensions.ExecuteSqlRaw(db.Database, cmdSql);
             }
         }
         /// <summary>

@@ -71,7 +71,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.BLL
             // The office comes from AppSpace, not from fromWorkDay.
             exchangeOfficeWorkDay.ExchangeOfficeID = AppSpace.ExchangeOffice.ID;
             exchangeOfficeWorkDay.Date = TimeController.GetCurrentDateInRequiredTimeZone();
-            exchangeOfficeWorkDay.StatusID = (int)StatusEnum.Opened;
+            exchangeOfficeWorkDay.StatusID = (int)ExchangeOfficeWorkDayStatusTypeEnum.Otvoren;
             exchangeOfficeWorkDay.IsExchangeRateListLoad = false;
             exchangeOfficeWorkDay.OpenDate = TimeController.GetCurrentTimeInRequiredTimeZone();
             CreateExchangeOfficeCashDeskState(exchangeOfficeWorkDay, fromWorkDay);

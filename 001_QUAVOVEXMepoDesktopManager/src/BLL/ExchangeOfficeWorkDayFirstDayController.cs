@@ -57,7 +57,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.BLL
             ExchangeOfficeWorkDay exchangeOfficeWorkDay = new ExchangeOfficeWorkDay();
             exchangeOfficeWorkDay.ExchangeOfficeID = this.Setting.ExchangeOffice.ID;
             exchangeOfficeWorkDay.Date = TimeController.GetCurrentDateInRequiredTimeZone();
-            exchangeOfficeWorkDay.StatusID = (int)StatusEnum.Opened;
+            exchangeOfficeWorkDay.StatusID = (int)ExchangeOfficeWorkDayStatusTypeEnum.Otvoren;
             exchangeOfficeWorkDay.IsExchangeRateListLoad = false;
             exchangeOfficeWorkDay.OpenDate = TimeController.GetCurrentTimeInRequiredTimeZone();
             // Each builder copies workDay.ID and workDay.OpenDate, so OpenDate must be set before

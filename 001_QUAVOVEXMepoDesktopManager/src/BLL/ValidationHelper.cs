@@ -24,7 +24,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.BLL
 
             // Status is checked before the date, so an inactive day reports the status message
             // even when the date also differs.
-            if (exchangeOfficeWorkDay.StatusID != (int)ExchangeOfficeWorkDayStatusEnum.Active)
+            if (exchangeOfficeWorkDay.StatusID != (int)ExchangeOfficeWorkDayStatusTypeEnum.Otvoren)
             {
                 errorMessage = "Операција може бити извршена само за активан радни дан.";
                 return false;

@@ -1,7 +1,7 @@
 namespace QUAVOVEX.Mepo.DesktopManager.Controller
 {
     using System;
-    using System.Data.Entity;
+    using Microsoft.EntityFrameworkCore;
     using System.Linq;
     using QUAVOVEX.Db.Mepo;
     using QUAVOVEX.Mepo.DesktopManager.Controller;
@@ -57,7 +57,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.Controller
             }
 
             // Cash desk start-state
-            foreach (ExchangeOfficeCashDesk cashDesk in exchangeOfficeWorkDay.ExchangeOfficeCashDesk.Where(x => x.ExchangeOfficeCashDeskStateTypeID == (int)ExchangeOfficeCashDeskStateType.Start))
+            foreach (ExchangeOfficeCashDesk cashDesk in exchangeOfficeWorkDay.ExchangeOfficeCashDesk.Where(x => x.ExchangeOfficeCashDeskStateTypeID == (int)ExchangeOfficeCashDeskStateTypeEnum.Before))
             {
                 foreach (ExchangeOfficeCashDeskItem cdItem in cashDesk.ExchangeOfficeCashDeskItem.OrderBy(x => x.ExchangeOfficeCashDesk.ExchangeOfficeCashDeskTypeID).ToList())
                 {
@@ -72,7 +72,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.Controller
             }
 
             // Cash desk end-state
-            foreach (ExchangeOfficeCashDesk cashDesk in exchangeOfficeWorkDay.ExchangeOfficeCashDesk.Where(x => x.ExchangeOfficeCashDeskStateTypeID == (int)ExchangeOfficeCashDeskStateType.End))
+            foreach (ExchangeOfficeCashDesk cashDesk in exchangeOfficeWorkDay.ExchangeOfficeCashDesk.Where(x => x.ExchangeOfficeCashDeskStateTypeID == (int)ExchangeOfficeCashDeskStateTypeEnum.After))
             {
                 foreach (ExchangeOfficeCashDeskItem cdItem in cashDesk.ExchangeOfficeCashDeskItem.OrderBy(x => x.ExchangeOfficeCashDesk.ExchangeOfficeCashDeskTypeID).ToList())
                 {

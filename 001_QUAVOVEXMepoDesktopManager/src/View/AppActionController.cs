@@ -1,5 +1,5 @@
 using System;
-using System.Data.Entity;
+using Microsoft.EntityFrameworkCore;
 using System.IO;
 using System.Linq;
 using System.Windows;
@@ -240,7 +240,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             }
 
             // The window always opens on the starting state (Pocetno), never the closing one.
-            ExchangeOfficeCashDeskEditWindow exchangeOfficeCashDeskEditWindow = new ExchangeOfficeCashDeskEditWindow(exchangeOfficeWorkDay, AppSpace.ExchangeOfficeEmployee, ExchangeOfficeCashDeskStateTypeEnum.Pocetno);
+            ExchangeOfficeCashDeskEditWindow exchangeOfficeCashDeskEditWindow = new ExchangeOfficeCashDeskEditWindow(exchangeOfficeWorkDay, AppSpace.ExchangeOfficeEmployee, ExchangeOfficeCashDeskStateTypeEnum.Before);
             exchangeOfficeCashDeskEditWindow.ShowDialog();
         }
 
@@ -326,7 +326,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             if (exchangeOfficeWorkDay == null)
                 return;
 
-            DoPreviewExchangeOfficeCashDesk(exchangeOfficeWorkDay, AppSpace.ExchangeOfficeEmployee, ExchangeOfficeCashDeskStateTypeEnum.Pocetno);
+            DoPreviewExchangeOfficeCashDesk(exchangeOfficeWorkDay, AppSpace.ExchangeOfficeEmployee, ExchangeOfficeCashDeskStateTypeEnum.Before);
         }
 
         internal static void DoPreviewExchangeOfficeCashDeskBegin(ExchangeOfficeWorkDay workDay, ExchangeOfficeEmployee exchangeOfficeEmployee)
@@ -334,7 +334,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             if (IsUserCanWork() == false)
                 return;
 
-            DoPreviewExchangeOfficeCashDesk(workDay, exchangeOfficeEmployee, ExchangeOfficeCashDeskStateTypeEnum.Pocetno);
+            DoPreviewExchangeOfficeCashDesk(workDay, exchangeOfficeEmployee, ExchangeOfficeCashDeskStateTypeEnum.Before);
         }
 
         internal static void DoPreviewExchangeOfficeCashDeskEnd()
@@ -347,7 +347,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             if (exchangeOfficeWorkDay == null)
                 return;
 
-            DoPreviewExchangeOfficeCashDesk(exchangeOfficeWorkDay, AppSpace.ExchangeOfficeEmployee, ExchangeOfficeCashDeskStateTypeEnum.Zavrsno);
+            DoPreviewExchangeOfficeCashDesk(exchangeOfficeWorkDay, AppSpace.ExchangeOfficeEmployee, ExchangeOfficeCashDeskStateTypeEnum.After);
         }
 
         internal static void DoPreviewExchangeOfficeCashDeskEnd(ExchangeOfficeWorkDay workDay, ExchangeOfficeEmployee exchangeOfficeEmployee)
@@ -355,7 +355,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             if (IsUserCanWork() == false)
                 return;
 
-            DoPreviewExchangeOfficeCashDesk(workDay, exchangeOfficeEmployee, ExchangeOfficeCashDeskStateTypeEnum.Zavrsno);
+            DoPreviewExchangeOfficeCashDesk(workDay, exchangeOfficeEmployee, ExchangeOfficeCashDeskStateTypeEnum.After);
         }
 
         internal static void DoPreviewExchangeOfficeCashDesk(ExchangeOfficeWorkDay workDay, ExchangeOfficeEmployee exchangeOfficeEmployee, ExchangeOfficeCashDeskStateTypeEnum state)
@@ -1030,7 +1030,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
                 reportParameters.Date = exchangeOfficeWorkDay.Date;
                 // The report type is shared with the closing report. The starting state type is
                 // what makes this the opening balance.
-                reportParameters.ExchangeOfficeCashDeskStateTypeID = (int)ExchangeOfficeCashDeskStateTypeEnum.Pocetno;
+                reportParameters.ExchangeOfficeCashDeskStateTypeID = (int)ExchangeOfficeCashDeskStateTypeEnum.Before;
 
                 ReportViewerController reportController = new ReportViewerController();
                 reportController.ShowReport(reportParameters);
@@ -1102,7 +1102,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
                 // balance. The start report uses the same report type and differs only by the
                 // state type.
                 reportParameters.ExchangeOfficeCashDeskTypeID = null;
-                reportParameters.ExchangeOfficeCashDeskStateTypeID = (int)ExchangeOfficeCashDeskStateTypeEnum.Zavrsno;
+                reportParameters.ExchangeOfficeCashDeskStateTypeID = (int)ExchangeOfficeCashDeskStateTypeEnum.After;
                 reportParameters.Date = exchangeOfficeWorkDay.Date;
 
                 ReportViewerController reportController = new ReportViewerController();

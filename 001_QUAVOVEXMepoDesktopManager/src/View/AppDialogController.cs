@@ -3,7 +3,7 @@ using System.Linq;
 using QUAVOVEX.Db.Mepo;
 using QUAVOVEX.Mepo.DesktopManager.ViewModel;
 using System.Windows;
-using System.Data.Entity;
+using Microsoft.EntityFrameworkCore;
 
 
 namespace QUAVOVEX.Mepo.DesktopManager.View
@@ -51,7 +51,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             // The base currency and its national-currency desk balance are kept as well, so plus
             // and minus amounts in base currency can be shown.
             createViewModel.BaseCurrency = AppSpace.BaseCurrency; //задржавамо из razloga plus i minus 
-            createViewModel.CashDeshBaseCurrency = GetCashDeskItem(workDay, employee, AppSpace.BaseCurrency, (int)DbConstantLibrary.ExchangeOfficeCashDeskTypeEnum.NationalCurrency); //задржавамо из razloga plus i minus 
+            createViewModel.CashDeshBaseCurrency = GetCashDeskItem(workDay, employee, AppSpace.BaseCurrency, (int)ExchangeOfficeCashDeskTypeEnum.Indoor); //задржавамо из razloga plus i minus 
 
 
             KonverzijaCreateWindow window = new KonverzijaCreateWindow(createViewModel);
@@ -99,7 +99,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             // national-currency desk instead of the service's own desk type.
             if (exchangeOfficeService.TypeID == (int)DbConstantLibrary.ExchangeOfficeServiceTypeEnum.InternalExchangeRateUsageServiceNaplataNeispravneMenice)
             {
-                createViewModel.CashDeshCurrency = GetCashDeskItem(workDay, employee, currency, (int)DbConstantLibrary.ExchangeOfficeCashDeskTypeEnum.NationalCurrency); 
+                createViewModel.CashDeshCurrency = GetCashDeskItem(workDay, employee, currency, (int)ExchangeOfficeCashDeskTypeEnum.Indoor); 
             }
             else
             {
@@ -107,7 +107,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             }
             
             createViewModel.BaseCurrency = AppSpace.BaseCurrency; //задржавамо из razloga plus i minus 
-            createViewModel.CashDeshBaseCurrency = GetCashDeskItem(workDay, employee, AppSpace.BaseCurrency, (int)DbConstantLibrary.ExchangeOfficeCashDeskTypeEnum.NationalCurrency); //задржавамо из razloga plus i minus 
+            createViewModel.CashDeshBaseCurrency = GetCashDeskItem(workDay, employee, AppSpace.BaseCurrency, (int)ExchangeOfficeCashDeskTypeEnum.Indoor); //задржавамо из razloga plus i minus 
 
 
             ExchangeOfficeTransactionCreateWindow window = new ExchangeOfficeTransactionCreateWindow(createViewModel);
@@ -135,7 +135,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
                                                         .SingleOrDefault(x =>
                                                                             x.ExchangeOfficeCashDesk.ExchangeOfficeWorkDayID == workDay.ID &&
                                                                             x.ExchangeOfficeCashDesk.ExchangeOfficeEmployeeID == employee.ID &&
-                                                                            x.ExchangeOfficeCashDesk.ExchangeOfficeCashDeskStateTypeID == (int)DbConstantLibrary.ExchangeOfficeCashDeskStateTypeEnum.Created &&
+                                                                            x.ExchangeOfficeCashDesk.ExchangeOfficeCashDeskStateTypeID == (int)ExchangeOfficeCashDeskStateTypeEnum.After &&
                                                                             x.ExchangeOfficeCashDesk.ExchangeOfficeCashDeskTypeID == cashDeskTypeID &&
                                                                             x.CurrencyID == currency.ID);
             if(retItem == null)
@@ -177,7 +177,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             {
                 selectedCurrency = AppSpace.CurrencyList.SingleOrDefault(x => x.CurrencyCode == currencyCode.Value);
             }
-            else if (exchangeOfficeService.CurrencyTypeID == (int)DbConstantLibrary.CurrencyTypeItemEnum.BaseCurrency)
+            else if (exchangeOfficeService.CurrencyTypeID == (int)CurrencyType.CurrencyCentralBankExchangeRate)
             {
                 selectedCurrency = AppSpace.BaseCurrency;
             }
@@ -200,7 +200,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
         internal static Currency SelectCurrency(int currencyTypeID, int exchangeOfficeServiceTypeID, int? exchangeOfficeCashDeskTypeID, bool? isInCurrency)
         {
             Currency selectedCurrency = null;
-            if (currencyTypeID == (int)DbConstantLibrary.CurrencyTypeItemEnum.BaseCurrency)
+            if (currencyTypeID == (int)CurrencyType.CurrencyCentralBankExchangeRate)
             {
                 selectedCurrency = AppSpace.BaseCurrency;
             }
@@ -292,7 +292,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
         internal static void ShowAppLocalSettingEditWindow()
         {
             Controller.AppLocalSettingController controller = new Controller.AppLocalSettingController();
-            QUAVOVEX.Db.Mepo.AppLocalSetting appLocalSetting = controller.OpenFromFile();
+            Model.AppLocalSetting appLocalSetting = controller.OpenFromFile();
 
             AppLocalSettingEditWindow window = new AppLocalSettingEditWindow(appLocalSetting);
             window.ShowDialog();

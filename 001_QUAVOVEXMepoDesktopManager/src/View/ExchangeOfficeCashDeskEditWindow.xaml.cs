@@ -20,7 +20,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
         protected ExchangeOfficeCashDeskStateTypeEnum ExchangeOfficeCashDeskStateTypeEnum;
 
         /// <summary>
-        /// The state type decides which cash desks LoadData shows; only StateBegin changes the
+        /// The state type decides which cash desks LoadData shows; only Before changes the
         /// title, other types keep the title from the XAML.
         /// </summary>
         public ExchangeOfficeCashDeskEditWindow(ExchangeOfficeWorkDay workDay, ExchangeOfficeEmployee exchangeOfficeEmployee, ExchangeOfficeCashDeskStateTypeEnum exchangeOfficeCashDeskStateTypeEnum)
@@ -29,7 +29,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             this.WorkDay = workDay;
             this.ExchangeOfficeEmployee = exchangeOfficeEmployee;
             this.ExchangeOfficeCashDeskStateTypeEnum = exchangeOfficeCashDeskStateTypeEnum;
-            if (ExchangeOfficeCashDeskStateTypeEnum == ExchangeOfficeCashDeskStateTypeEnum.StateBegin)
+            if (ExchangeOfficeCashDeskStateTypeEnum == ExchangeOfficeCashDeskStateTypeEnum.Before)
             {
                 this.Title = "Постављање почетног стања благајне";
             }
@@ -80,7 +80,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
         {
             // The third argument passes the cash-desk type as an int, so each tab's dialog is
             // asked for its own type.
-            Currency selectedItem = AppDialogController.SelectCurrency(10, 30, (int)ExchangeOfficeCashDeskTypeEnum.CashDeskPre);
+            Currency selectedItem = AppDialogController.SelectCurrency(10, 30, (int)ExchangeOfficeCashDeskTypeEnum.Indoor);
             if (selectedItem == null)
             {
                 return;
@@ -112,7 +112,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
 
         private void osteceneAdd_Click(object sender, RoutedEventArgs e)
         {
-            Currency selectedItem = AppDialogController.SelectCurrency(10, 30, (int)ExchangeOfficeCashDeskTypeEnum.CashDeskPost);
+            Currency selectedItem = AppDialogController.SelectCurrency(10, 30, (int)ExchangeOfficeCashDeskTypeEnum.Outdoor);
             if (selectedItem == null)
             {
                 return;
@@ -144,7 +144,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
 
         private void vanopticajneAdd_Click(object sender, RoutedEventArgs e)
         {
-            Currency selectedItem = AppDialogController.SelectCurrency(10, 30, (int)ExchangeOfficeCashDeskTypeEnum.CashDeskOff);
+            Currency selectedItem = AppDialogController.SelectCurrency(10, 30, (int)ExchangeOfficeCashDeskTypeEnum.Transit);
             if (selectedItem == null)
             {
                 return;
@@ -234,11 +234,11 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
                     // Find loads the entity into this context so Remove can delete it; the
                     // detached grid item cannot be removed directly.
                     dc.ExchangeOfficeCashDeskItem.Remove(entity);
-                    // The item with the same currency in the StateEnd cash desk of the same day,
+                    // The item with the same currency in the After cash desk of the same day,
                     // employee and cash-desk type is deleted together with this one.
                     // SingleOrDefault throws if more than one such item matches, and the catch
                     // below reports it.
-                    var entity2 = dc.ExchangeOfficeCashDeskItem.SingleOrDefault(x => x.ExchangeOfficeCashDesk.ExchangeOfficeWorkDayID == item.ExchangeOfficeCashDesk.ExchangeOfficeWorkDayID && x.ExchangeOfficeCashDesk.ExchangeOfficeEmployeeID == item.ExchangeOfficeCashDesk.ExchangeOfficeEmployeeID && x.ExchangeOfficeCashDesk.ExchangeOfficeCashDeskStateTypeID == (int)ExchangeOfficeCashDeskStateTypeEnum.StateEnd && x.ExchangeOfficeCashDesk.ExchangeOfficeCashDeskTypeID == item.ExchangeOfficeCashDesk.ExchangeOfficeCashDeskTypeID && x.CurrencyID == item.CurrencyID);
+                    var entity2 = dc.ExchangeOfficeCashDeskItem.SingleOrDefault(x => x.ExchangeOfficeCashDesk.ExchangeOfficeWorkDayID == item.ExchangeOfficeCashDesk.ExchangeOfficeWorkDayID && x.ExchangeOfficeCashDesk.ExchangeOfficeEmployeeID == item.ExchangeOfficeCashDesk.ExchangeOfficeEmployeeID && x.ExchangeOfficeCashDesk.ExchangeOfficeCashDeskStateTypeID == (int)ExchangeOfficeCashDeskStateTypeEnum.After && x.ExchangeOfficeCashDesk.ExchangeOfficeCashDeskTypeID == item.ExchangeOfficeCashDesk.ExchangeOfficeCashDeskTypeID && x.CurrencyID == item.CurrencyID);
                     dc.ExchangeOfficeCashDeskItem.Remove(entity2);
                     // Both removals are committed in one SaveChanges, so either both rows are
                     // deleted or neither is.
@@ -262,9 +262,9 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
                 ExchangeOfficeCashDeskStateViewModel newVM = new ExchangeOfficeCashDeskStateViewModel();
                 // SingleOrDefault throws if two cash desks share a type, and returns null when
                 // that type is missing.
-                newVM.Opticajne = list.SingleOrDefault(x => x.ExchangeOfficeCashDeskTypeID == (int)ExchangeOfficeCashDeskTypeEnum.CashDeskPre);
-                newVM.Ostecene = list.SingleOrDefault(x => x.ExchangeOfficeCashDeskTypeID == (int)ExchangeOfficeCashDeskTypeEnum.CashDeskPost);
-                newVM.Vanopticajne = list.SingleOrDefault(x => x.ExchangeOfficeCashDeskTypeID == (int)ExchangeOfficeCashDeskTypeEnum.CashDeskOff);
+                newVM.Opticajne = list.SingleOrDefault(x => x.ExchangeOfficeCashDeskTypeID == (int)ExchangeOfficeCashDeskTypeEnum.Indoor);
+                newVM.Ostecene = list.SingleOrDefault(x => x.ExchangeOfficeCashDeskTypeID == (int)ExchangeOfficeCashDeskTypeEnum.Outdoor);
+                newVM.Vanopticajne = list.SingleOrDefault(x => x.ExchangeOfficeCashDeskTypeID == (int)ExchangeOfficeCashDeskTypeEnum.Transit);
                 VM = newVM;
                 // DataContext is cleared before it is set again so the bindings refresh even when
                 // WPF would treat the new view model as unchanged.

@@ -21,7 +21,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             ExchangeOfficeCashDeskStateTypeEnum = exchangeOfficeCashDeskStateTypeEnum;
            
 
-            if (ExchangeOfficeCashDeskStateTypeEnum == Db.Mepo.ExchangeOfficeCashDeskStateTypeEnum.PocetnoStanje) { Title = "Почетно стање благајне"; } else if (WorkDay.StatusID == 20) { Title = "Текуће стање благајне"; } else { Title = "Крајње стање благајне"; }
+            if (ExchangeOfficeCashDeskStateTypeEnum == Db.Mepo.ExchangeOfficeCashDeskStateTypeEnum.Before) { Title = "Почетно стање благајне"; } else if (WorkDay.StatusID == 20) { Title = "Текуће стање благајне"; } else { Title = "Крајње стање благајне"; }
 
             captionLabel.Content = this.Title + " на дан: " + WorkDay.Date.ToString("dd.MM.yyyy") + ", Благајничко место: " + exchangeOfficeEmployee.Name;
             LoadData();

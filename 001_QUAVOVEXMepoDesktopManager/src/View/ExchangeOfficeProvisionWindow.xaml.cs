@@ -2,7 +2,7 @@ using QUAVOVEX.Db.Mepo;
 using QUAVOVEX.Mepo.DesktopManager.BLL;
 using System;
 using System.Collections.Generic;
-using System.Data.Entity;
+using Microsoft.EntityFrameworkCore;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
