@@ -30,7 +30,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.Controller
             // Exchange rate list
             foreach (ExchangeOfficeExchangeRate exchangeOfficeExchangeRate in exchangeOfficeWorkDay.ExchangeOfficeExchangeRateList.Take(1).ToList()[0].ExchangeOfficeExchangeRate)
             {
-                ExchangeRate erItem = new ExchangeRate();
+                Model.ExchangeRate erItem = new Model.ExchangeRate();
                 erItem.CurrencyCode = exchangeOfficeExchangeRate.Currency.CurrencyCode;
                 erItem.BuyingRate = exchangeOfficeExchangeRate.BuyingRate;
                 erItem.SellingRate = exchangeOfficeExchangeRate.SellingRate;
