@@ -41,7 +41,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             PrintTransaction(konverzijaCreateViewModel.Transaction2.ID);
         }
 
-        internal static void DoCreateExchangeOfficeTransaction(int exchangeOfficeServiceID, int? currencyCode)
+        internal static void DoCreateExchangeOfficeTransaction(int exchangeOfficeServiceID, int? currencyCode = null)
         {
             if (IsUserCanWork() == false)
                 return;

@@ -197,7 +197,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
         /// A base-currency type skips the dialog. Otherwise the choice is returned only when the
         /// dialog is confirmed, and null is returned on cancel.
         /// </summary>
-        internal static Currency SelectCurrency(int currencyTypeID, int exchangeOfficeServiceTypeID, int? exchangeOfficeCashDeskTypeID, bool? isInCurrency)
+        internal static Currency SelectCurrency(int currencyTypeID, int exchangeOfficeServiceTypeID, int? exchangeOfficeCashDeskTypeID, bool? isInCurrency = null)
         {
             Currency selectedCurrency = null;
             if (currencyTypeID == (int)CurrencyType.CurrencyCentralBankExchangeRate)
@@ -308,12 +308,12 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             string strEmployee = AppSpace.ExchangeOfficeEmployee.UserName.ToString();
             string user = strOffice + @"." + strEmployee;
 
-            System.Diagnostics.Process.Start("http://www.banknotes.example/BanknoteViewer/banknote/?userName=" + Uri.EscapeDataString(user));
+            System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("http://www.banknotes.example/BanknoteViewer/banknote/?userName=" + Uri.EscapeDataString(user)) { UseShellExecute = true });
         }
 
         internal static void ShowMessageWebContent()
         {
-            System.Diagnostics.Process.Start("https://currencyexchange.example/WebSite/News");
+            System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("https://currencyexchange.example/WebSite/News") { UseShellExecute = true });
         }
 
         internal static void ShowExchangeOfficeEmployeeWindow(ExchangeOfficeEmployee employee)
@@ -338,7 +338,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
 
         internal static void ShowHelpWebContent()
         {
-            System.Diagnostics.Process.Start("http://www.help.example/mepo");
+            System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("http://www.help.example/mepo") { UseShellExecute = true });
         }
 
         internal static void ShowAboutWindow()

@@ -258,7 +258,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             using (var dc = ModelController.CreateDbContext())
             {
                 // Only cash desks of this window's state type, work day and employee are loaded.
-                var list = dc.ExchangeOfficeCashDesk.Where(x => x.ExchangeOfficeWorkDayID == WorkDay.ID && x.ExchangeOfficeCashDeskStateTypeID == (int)ExchangeOfficeCashDeskStateTypeEnum).Where(x => x.ExchangeOfficeEmployeeID == ExchangeOfficeEmployee.ID).ToList();
+                var list = dc.ExchangeOfficeCashDesk.Include("ExchangeOfficeCashDeskItem.Currency").Where(x => x.ExchangeOfficeWorkDayID == WorkDay.ID && x.ExchangeOfficeCashDeskStateTypeID == (int)ExchangeOfficeCashDeskStateTypeEnum).Where(x => x.ExchangeOfficeEmployeeID == ExchangeOfficeEmployee.ID).ToList();
                 ExchangeOfficeCashDeskStateViewModel newVM = new ExchangeOfficeCashDeskStateViewModel();
                 // SingleOrDefault throws if two cash desks share a type, and returns null when
                 // that type is missing.

@@ -91,7 +91,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
 
         private void Hyperlink_RequestNavigate(object sender, RequestNavigateEventArgs e)
         {
-            Process.Start(e.Uri.AbsoluteUri);
+            Process.Start(new ProcessStartInfo(e.Uri.AbsoluteUri) { UseShellExecute = true });
         }
 
         private async void HyperlinkExchangeOfficeSoftwareLicence_RequestNavigate(object sender, RequestNavigateEventArgs e)

@@ -1,0 +1,3 @@
+namespace QUAVOVEX.Mepo.DesktopManager.CodeBook
+{
+}
