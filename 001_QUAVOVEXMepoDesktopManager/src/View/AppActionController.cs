@@ -933,7 +933,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             try
             {
                 ReportParameters reportParameters = new ReportParameters();             
-                reportParameters.ReportType = ReportType.RTExchangeRateList;
+                reportParameters.ReportType = ReportType.ExchangeOfficeClient_ExchangeRateListReport;
                 reportParameters.Date = exchangeOfficeWorkDay.Date;
 
                 ReportViewerController reportController = new ReportViewerController();
@@ -950,7 +950,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             try
             {
                 ReportParameters reportParameters = new ReportParameters();
-                reportParameters.ReportType = ReportType.RTExchangeOfficeExchangeRateList;
+                reportParameters.ReportType = ReportType.ExchangeOfficeClient_ExchangeOfficeExchangeRateListReport;
                 reportParameters.ExchangeOfficeCode = AppSpace.ExchangeOffice.Code;
                 reportParameters.ExchangeOfficeName = AppSpace.ExchangeOffice.Name;
                 reportParameters.Date = exchangeOfficeWorkDay.Date;
@@ -969,7 +969,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             try
             {
                 ReportParameters reportParameters = new ReportParameters();
-                reportParameters.ReportType = ReportType.RTExchangeOfficeProvision;
+                reportParameters.ReportType = ReportType.ExchangeOfficeClient_ExchangeOfficeProvisionReport;
                 reportParameters.ExchangeOfficeCode = AppSpace.ExchangeOffice.Code;
                 reportParameters.ExchangeOfficeName = AppSpace.ExchangeOffice.Name;
                 reportParameters.Date = exchangeOfficeWorkDay.Date;
@@ -988,7 +988,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             try
             {
                 ReportParameters reportParameters = new ReportParameters();
-                reportParameters.ReportType = ReportType.RTMinMaxValutaUBlagajni;
+                reportParameters.ReportType = ReportType.ExchangeOfficeClient_MinMaxDinariReport;
                 reportParameters.ExchangeOfficeCode = AppSpace.ExchangeOffice.Code;
                 reportParameters.ExchangeOfficeName = AppSpace.ExchangeOffice.Name;
                 reportParameters.Date = exchangeOfficeWorkDay.Date;
@@ -1012,7 +1012,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             try
             {
                 ReportParameters reportParameters = new ReportParameters();
-                reportParameters.ReportType = ReportType.RTExchangeOfficeBlagajna;
+                reportParameters.ReportType = ReportType.ExchangeOfficeClient_CashDeskStateReport;
                 reportParameters.ExchangeOfficeCode = AppSpace.ExchangeOffice.Code;
                 reportParameters.ExchangeOfficeName = AppSpace.ExchangeOffice.Name;
                 // A code of -1 clears the employee parameters. The report then gets no employee
@@ -1051,7 +1051,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             try
             {
                 ReportParameters reportParameters = new ReportParameters();
-                reportParameters.ReportType = ReportType.RTDnevnikTransakcija;
+                reportParameters.ReportType = ReportType.ExchangeOfficeClient_DnevnikTransakcijaReport;
                 reportParameters.ExchangeOfficeCode = AppSpace.ExchangeOffice.Code;
                 reportParameters.ExchangeOfficeName = AppSpace.ExchangeOffice.Name;
                 if (employee.Code == -1)
@@ -1085,7 +1085,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             try
             {
                 ReportParameters reportParameters = new ReportParameters();
-                reportParameters.ReportType = ReportType.RTExchangeOfficeBlagajna;
+                reportParameters.ReportType = ReportType.ExchangeOfficeClient_CashDeskStateReport;
                 reportParameters.ExchangeOfficeCode = AppSpace.ExchangeOffice.Code;
                 reportParameters.ExchangeOfficeName = AppSpace.ExchangeOffice.Name;
                 if (employee.Code == -1)
@@ -1134,9 +1134,9 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
                 // older summary report, and days on or after it use the physical-currency report.
                 // A date exactly on the cutoff gets the newer report.
                 if (reportParameters.Date < operationUpdateEffectsReportChangeDate)
-                    reportParameters.ReportType = ReportType.RTZbirniDnevnikBlagajneEfektiva;
+                    reportParameters.ReportType = ReportType.ExchangeOfficeClient_ZbirniDnevnikBlagajneReport1;
                 else
-                    reportParameters.ReportType = ReportType.RTFizickaValutaUBlagajni;
+                    reportParameters.ReportType = ReportType.ExchangeOfficeClient_ZbirniDnevnikBlagajneReport2;
 
                 reportParameters.ExchangeOfficeCode = AppSpace.ExchangeOffice.Code;
                 reportParameters.ExchangeOfficeName = AppSpace.ExchangeOffice.Name;
@@ -1170,7 +1170,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             try
             {
                 ReportParameters reportParameters = new ReportParameters();
-                reportParameters.ReportType = ReportType.RTZbirniDnevnikBlagajneOstecenaVanopticajna;
+                reportParameters.ReportType = ReportType.ExchangeOfficeClient_ZbirniDnevnikBlagajneVanOpticajneOsteceneReport;
                 reportParameters.ExchangeOfficeCode = AppSpace.ExchangeOffice.Code;
                 reportParameters.ExchangeOfficeName = AppSpace.ExchangeOffice.Name;
                 if (employee.Code == -1)
@@ -1210,9 +1210,9 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
                 // The same cutoff rule applies to the dinar journal. Days before it get the older
                 // dinar report, and days on or after it get the physical dinar report.
                 if (reportParameters.Date < operationUpdateEffectsReportChangeDate)
-                    reportParameters.ReportType = ReportType.RTZbirniDnevnikDinari;
+                    reportParameters.ReportType = ReportType.ExchangeOfficeClient_BlagajnickiDnevnikDinariReport1;
                 else
-                    reportParameters.ReportType = ReportType.RTZbirniDnevnikDinariFizicki;
+                    reportParameters.ReportType = ReportType.ExchangeOfficeClient_BlagajnickiDnevnikDinariReport2;
 
                 reportParameters.ExchangeOfficeCode = AppSpace.ExchangeOffice.Code;
                 reportParameters.ExchangeOfficeName = AppSpace.ExchangeOffice.Name;
@@ -1247,7 +1247,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             try
             {
                 ReportParameters reportParameters = new ReportParameters();
-                reportParameters.ReportType = ReportType.RTKnjigovodstveniIzvestaj;
+                reportParameters.ReportType = ReportType.ExchangeOfficeClient_KnjigovodstveniIzvestajReport;
                 reportParameters.ExchangeOfficeCode = AppSpace.ExchangeOffice.Code;
                 reportParameters.ExchangeOfficeName = AppSpace.ExchangeOffice.Name;
                 if (employee.Code == -1)
@@ -1281,7 +1281,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             try
             {
                 ReportParameters reportParameters = new ReportParameters();
-                reportParameters.ReportType = ReportType.RTKnjigovodstveniIzvestajInterni;
+                reportParameters.ReportType = ReportType.ExchangeOfficeClient_KnjigovodstveniIzvestajInterniReport;
                 reportParameters.ExchangeOfficeCode = AppSpace.ExchangeOffice.Code;
                 reportParameters.ExchangeOfficeName = AppSpace.ExchangeOffice.Name;
                 if (employee.Code == -1)

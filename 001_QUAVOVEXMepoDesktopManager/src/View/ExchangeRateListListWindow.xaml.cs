@@ -72,7 +72,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             {
                 var reportParams = new ReportViewer.Data.ReportParameters
                 {
-                    ReportType = ReportViewer.Data.ReportType.KursnaLista,
+                    ReportType = ReportViewer.Data.ReportType.ExchangeOfficeClient_ExchangeRateListReport,
                     Date = selectedExchangeRateList.Date
                 };
                 // A report error is shown to the user and the window stays open.

@@ -78,7 +78,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             {
                 var reportParams = new ReportViewer.Data.ReportParameters
                 {
-                    ReportType = ReportViewer.Data.ReportType.PregledProdajaBanci,
+                    ReportType = ReportViewer.Data.ReportType.ExchangeOfficeClient_PregledProdajaBanciPoObaveziReport,
                     ExchangeOfficeCode = AppSpace.ExchangeOffice.Code,
                     ExchangeOfficeName = AppSpace.ExchangeOffice.Name,
                     StartDate = dateFrom,
@@ -120,7 +120,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
                 // report leaves them unset.
                 var reportParams = new ReportViewer.Data.ReportParameters
                 {
-                    ReportType = ReportViewer.Data.ReportType.IzvestajOPrometuUzProvizijuPoMenjackimBankama,
+                    ReportType = ReportViewer.Data.ReportType.ExchangeOfficeClient_PregledProdajaBanciProcenatReport,
                     LegalEntityExchangeMarketCode = null,
                     LegalEntityExchangeMarketName = string.Empty,
                     ExchangeOfficeCode = AppSpace.ExchangeOffice.Code,
