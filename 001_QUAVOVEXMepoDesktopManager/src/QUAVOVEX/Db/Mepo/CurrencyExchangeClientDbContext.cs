@@ -74,6 +74,11 @@ namespace QUAVOVEX.Db.Mepo
             modelBuilder.Entity<ExchangeOfficeTransaction>().HasOne<ExchangeOfficeWorkDay>().WithMany().HasForeignKey(x => x.ExchangeOfficeWorkDayID);
             modelBuilder.Entity<ExchangeOfficeTransactionState>().HasOne<ExchangeOfficeWorkDay>().WithMany().HasForeignKey(x => x.ExchangeOfficeWorkDayID);
             modelBuilder.Entity<ExchangeRate>().HasOne<ExchangeRateList>().WithMany(x => x.ExchangeRate).HasForeignKey(x => x.ExchangeRateListID);
+
+            // The program sets every Guid key itself, so a new row it adds to a loaded row's
+            // collection is inserted, not taken for an existing row.
+            foreach (var key in modelBuilder.Model.GetEntityTypes().SelectMany(x => x.GetKeys()).SelectMany(x => x.Properties).Where(x => x.ClrType == typeof(Guid)))
+                key.ValueGenerated = Microsoft.EntityFrameworkCore.Metadata.ValueGenerated.Never;
         }
 
         /// <summary>
