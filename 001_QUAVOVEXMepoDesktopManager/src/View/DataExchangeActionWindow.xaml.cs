@@ -137,7 +137,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
         {
             await WriteMessage("Започет процес преузимања података о софтверској лиценци.");
 
-            ExchangeOfficeSoftwareLicence eosl = null;
+            Db.Mepo.ExchangeOfficeSoftwareLicence eosl = null;
             try
             {
                 CurrencyExchangeClientDbContext db = ModelController.CreateDbContext();
@@ -168,7 +168,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
         /// The three stages run in order, and any failure stops the process and returns false. The
         /// GetServiceInfo call serves only as an availability probe, and its result is discarded.
         /// </summary>
-        private async Task<bool> ProcessExchangeOfficeSoftwareLicence(ExchangeOfficeSoftwareLicence eosl)
+        private async Task<bool> ProcessExchangeOfficeSoftwareLicence(Db.Mepo.ExchangeOfficeSoftwareLicence eosl)
         {
             try
             {
@@ -216,7 +216,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             return true;
         }
 
-        private async Task<MepoSoftwareLicenceDef> GetExchangeOfficeSoftwareLicence(ExchangeOfficeSoftwareLicence eosl)
+        private async Task<MepoSoftwareLicenceDef> GetExchangeOfficeSoftwareLicence(Db.Mepo.ExchangeOfficeSoftwareLicence eosl)
         {
             ExchangeOfficeSoftwareLicenceInputParam client = new ExchangeOfficeSoftwareLicenceInputParam();
             client.ExchangeOfficeCode = eosl.ExchangeOffice.Code;

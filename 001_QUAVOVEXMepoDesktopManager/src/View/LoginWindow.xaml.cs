@@ -19,7 +19,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
     public partial class LoginWindow : Window
     {
         private string logString;
-        public ExchangeOfficeEmployee ExchangeOfficeEmployee { get; set; }
+        public Db.Mepo.ExchangeOfficeEmployee ExchangeOfficeEmployee { get; set; }
         public LoginWindow()
         {
             InitializeComponent();
@@ -74,7 +74,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             string userName = userNameTextBox.Text.Trim();
             string password = passwordTextBox.Password.Trim();
             password = SecurityUtilController.GetMD5Hash(password);
-            ExchangeOfficeEmployee exchangeOfficeEmployee = ModelController.CreateDbContext().ExchangeOfficeEmployee.SingleOrDefault(x => x.UserName == userName && x.Password == password);
+            Db.Mepo.ExchangeOfficeEmployee exchangeOfficeEmployee = ModelController.CreateDbContext().ExchangeOfficeEmployee.SingleOrDefault(x => x.UserName == userName && x.Password == password);
             if (exchangeOfficeEmployee == null)
             {
                 MessageBox.Show("Погрешно корсиничко име или лозинка!");
@@ -102,7 +102,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
 
         private async Task ProcessExchangeOfficeSoftwareLicence()
         {
-            ExchangeOfficeSoftwareLicence eosl = null;
+            Db.Mepo.ExchangeOfficeSoftwareLicence eosl = null;
             try
             {
                 eosl = ModelController.CreateDbContext().ExchangeOfficeSoftwareLicence.Take(1).ToList()[0];
@@ -119,7 +119,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
                 MessageBox.Show("Успешно извршено преузимање података о софтверској лиценци.", "Преузимање података о софтверској лиценци");
         }
 
-        private async Task<bool> ProcessExchangeOfficeSoftwareLicence(ExchangeOfficeSoftwareLicence eosl)
+        private async Task<bool> ProcessExchangeOfficeSoftwareLicence(Db.Mepo.ExchangeOfficeSoftwareLicence eosl)
         {
             try
             {
@@ -158,7 +158,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             return true;
         }
 
-        private async Task<MepoSoftwareLicenceDef> GetExchangeOfficeSoftwareLicence(ExchangeOfficeSoftwareLicence eosl)
+        private async Task<MepoSoftwareLicenceDef> GetExchangeOfficeSoftwareLicence(Db.Mepo.ExchangeOfficeSoftwareLicence eosl)
         {
             ExchangeOfficeSoftwareLicenceInputParam entity = new ExchangeOfficeSoftwareLicenceInputParam();
             entity.ExchangeOfficeCode = eosl.ExchangeOffice.Code;
