@@ -27,6 +27,9 @@ namespace QUAVOVEX.Mepo.DesktopManager
             // Must run before any FrameworkElement is created. Otherwise controls such as date
             // pickers format with the default en-US language instead of the culture set above.
             FrameworkElement.LanguageProperty.OverrideMetadata(typeof(FrameworkElement), new FrameworkPropertyMetadata(XmlLanguage.GetLanguage(CultureInfo.CurrentUICulture.IetfLanguageTag)));
+            // The amount boxes send every keystroke to their transaction; this keeps a typed decimal
+            // separator in the box instead of redisplaying the value already parsed.
+            FrameworkCompatibilityPreferences.KeepTextBoxDisplaySynchronizedWithTextProperty = false;
 
             AppSpace.Init();
 
