@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using QUAVOVEX.Db.Mepo;
 using QUAVOVEX.Mepo.DesktopManager;
+using QUAVOVEX.Mepo.DesktopManager.BLL;
 using QUAVOVEX.Mepo.DesktopManager.Controller;
 using Xunit;
 
@@ -82,6 +83,108 @@ namespace QUAVOVEX.Mepo.DesktopManager.Tests
                 TypeID = typeID, StatusID = (int)StatusEnum.Active, IsAllowedUlaz = true, IsAllowedIzlaz = true, IsAllowedOtkupOpticajne = true,
                 IsAllowedOtkupOstecene = true, IsAllowedOtkupVanopticajne = true, IsAllowedProdaja = true, IsAllowedZamena = true
             };
+        }
+
+        /// <summary>
+        /// An activated database with the dollar, five services (cash in dinars 1010, cash out to
+        /// a bank 1020, buy 2004, sell 2000, exchange of damaged notes 3050) and an authorization
+        /// amount of 50000; the employee is logged in and today's first work day is open with
+        /// rates (EUR 116/118, USD 100/110), provisions (EUR buy 1 %, damaged 5 %, sell 2 %) and
+        /// RSD 100000, EUR 1000, USD 500 in the employee's desk of notes in circulation.
+        /// </summary>
+        public static ExchangeOfficeWorkDay InstallOpenDay()
+        {
+            InstallActivated();
+            using (var db = ModelController.CreateDbContext())
+            {
+                db.Currency.Add(NewCurrency(840, "USD", 10, 3));
+                db.ExchangeOfficeService.Add(NewService(1010, 10, 0, 1, 1, "Uplata dinara"));
+                db.ExchangeOfficeService.Add(NewService(1020, 20, 200, 10, 1, "Isplata banci"));
+                db.ExchangeOfficeService.Add(NewService(2004, 30, 0, 10, 1, "Otkup efektive"));
+                db.ExchangeOfficeService.Add(NewService(2000, 40, 0, 10, 1, "Prodaja efektive"));
+                db.ExchangeOfficeService.Add(NewService(3050, 50, 0, 10, 2, "Zamena ostecenih"));
+                db.AppBusinessSetting.Single().TransactionAuthorizationAmmount = 50000m;
+                db.SaveChanges();
+            }
+            AppSpace.Load(EmployeeID);
+            new ExchangeOfficeWorkDayFirstDayController(new ExchangeOfficeWorkDayFirstDayControllerSetting { ExchangeOffice = AppSpace.ExchangeOffice, ExchangeOfficeEmployee = AppSpace.ExchangeOfficeEmployee }).CreateExchangeOfficeWorkDay();
+
+            using (var db = ModelController.CreateDbContext())
+            {
+                ExchangeOfficeWorkDay day = db.ExchangeOfficeWorkDay.Single();
+                foreach (ExchangeOfficeExchangeRate rate in day.ExchangeOfficeExchangeRateList.Single().ExchangeOfficeExchangeRate)
+                {
+                    bool euro = rate.Currency.CurrencyCodeAlfaChar == "EUR";
+                    rate.BuyingRate = euro ? 116m : 100m;
+                    rate.MiddleRate = euro ? 117m : 105m;
+                    rate.SellingRate = euro ? 118m : 110m;
+                }
+                ExchangeOfficeProvision provision = day.ExchangeOfficeProvisionList.Single().ExchangeOfficeProvision.Single(x => x.Currency.CurrencyCodeAlfaChar == "EUR");
+                provision.Otkup = 0.01m;
+                provision.OtkupOstecene = 0.05m;
+                provision.Prodaja = 0.02m;
+                foreach (ExchangeOfficeCashDesk desk in day.ExchangeOfficeCashDesk.Where(x => x.ExchangeOfficeCashDeskTypeID == 1))
+                {
+                    foreach (var amount in new[] { ("RSD", 100000m), ("EUR", 1000m), ("USD", 500m) })
+                    {
+                        desk.ExchangeOfficeCashDeskItem.Add(new ExchangeOfficeCashDeskItem { ID = Guid.NewGuid(), CurrencyID = AppSpace.CurrencyList.Single(x => x.CurrencyCodeAlfaChar == amount.Item1).ID, Ammount = amount.Item2 });
+                    }
+                }
+                db.SaveChanges();
+                return day;
+            }
+        }
+
+        public static ExchangeOfficeService NewService(int id, int typeID, int typeClientID, int currencyTypeID, int cashDeskTypeID, string name)
+        {
+            return new ExchangeOfficeService { ID = id, TypeID = typeID, TypeClientID = typeClientID, CurrencyTypeID = currencyTypeID, ExchangeOfficeCashDeskTypeID = cashDeskTypeID, Name1 = name, NameAscii = name, StatusID = 1 };
+        }
+
+        /// <summary>
+        /// What the transaction windows hand the rules: today's day, the logged-in employee, the
+        /// service and the currency.
+        /// </summary>
+        public static CurrencyExchangeControllerParam Param(int serviceID, string currency)
+        {
+            return new CurrencyExchangeControllerParam
+            {
+                ExchangeOfficeWorkDay = ModelController.CreateDbContext().ExchangeOfficeWorkDay.Single(x => x.Date == TimeController.GetCurrentDateInRequiredTimeZone()),
+                ExchangeOfficeEmployee = AppSpace.ExchangeOfficeEmployee,
+                ExchangeOfficeService = AppSpace.ExchangeOfficeServiceList.Single(x => x.ID == serviceID),
+                Currency = AppSpace.CurrencyList.Single(x => x.CurrencyCodeAlfaChar == currency),
+                BaseCurrency = AppSpace.BaseCurrency
+            };
+        }
+
+        /// <summary>
+        /// Enters a transaction as the create window does: default, typed amount, the user's
+        /// changes, prepare, validate, save.
+        /// </summary>
+        public static ExchangeOfficeTransaction Transact(int serviceID, string currency, decimal amount, Action<ExchangeOfficeTransaction> change = null)
+        {
+            CurrencyExchangeControllerParam param = Param(serviceID, currency);
+            var controller = new CurrencyExchangeController();
+            ExchangeOfficeTransaction transaction = controller.CreateDefaultTransaction(param);
+            transaction.CurrencyAmmountPreview = amount;
+            change?.Invoke(transaction);
+            controller.PrepareTransactionParams(transaction, param);
+            transaction.TransactionDate = TimeController.GetCurrentTimeInRequiredTimeZone();
+            controller.ValidateTransaction(transaction, param);
+            controller.SaveTransaction(transaction, param);
+            return transaction;
+        }
+
+        /// <summary>
+        /// The current balance of a currency in the employee's desk of the given type today.
+        /// </summary>
+        public static decimal Balance(int cashDeskTypeID, string currency, Guid? employeeID = null)
+        {
+            var db = ModelController.CreateDbContext();
+            long dayID = db.ExchangeOfficeWorkDay.Single(x => x.Date == TimeController.GetCurrentDateInRequiredTimeZone()).ID;
+            return db.ExchangeOfficeCashDeskItem
+                .Where(x => x.ExchangeOfficeCashDesk.ExchangeOfficeWorkDayID == dayID && x.ExchangeOfficeCashDesk.ExchangeOfficeEmployeeID == (employeeID ?? EmployeeID) && x.ExchangeOfficeCashDesk.ExchangeOfficeCashDeskStateTypeID == 2
+                    && x.ExchangeOfficeCashDesk.ExchangeOfficeCashDeskTypeID == cashDeskTypeID && x.Currency.CurrencyCodeAlfaChar == currency)
+                .Select(x => x.Ammount).ToList().Sum();
         }
     }
 }

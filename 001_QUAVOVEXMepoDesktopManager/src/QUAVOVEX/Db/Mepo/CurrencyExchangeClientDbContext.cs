@@ -74,6 +74,13 @@ namespace QUAVOVEX.Db.Mepo
             modelBuilder.Entity<ExchangeOfficeTransaction>().HasOne<ExchangeOfficeWorkDay>().WithMany().HasForeignKey(x => x.ExchangeOfficeWorkDayID);
             modelBuilder.Entity<ExchangeOfficeTransactionState>().HasOne<ExchangeOfficeWorkDay>().WithMany().HasForeignKey(x => x.ExchangeOfficeWorkDayID);
             modelBuilder.Entity<ExchangeRate>().HasOne<ExchangeRateList>().WithMany(x => x.ExchangeRate).HasForeignKey(x => x.ExchangeRateListID);
+
+            // The program makes its Guid keys itself (Guid.NewGuid()), so a new row added to a loaded
+            // row's collection is inserted, not taken for a stored one.
+            foreach (var key in modelBuilder.Model.GetEntityTypes().SelectMany(x => x.GetKeys()).SelectMany(x => x.Properties).Where(x => x.ClrType == typeof(Guid)))
+            {
+                key.ValueGenerated = Microsoft.EntityFrameworkCore.Metadata.ValueGenerated.Never;
+            }
         }
 
         /// <summary>

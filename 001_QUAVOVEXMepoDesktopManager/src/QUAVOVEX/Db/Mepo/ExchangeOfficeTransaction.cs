@@ -1,9 +1,10 @@
 namespace QUAVOVEX.Db.Mepo
 {
     using System;
+    using System.ComponentModel;
     using System.ComponentModel.DataAnnotations.Schema;
 
-    public partial class ExchangeOfficeTransaction
+    public partial class ExchangeOfficeTransaction : INotifyPropertyChanged
     {
         public Guid ID { get; set; }
         public long ExchangeOfficeWorkDayID { get; set; }
@@ -29,25 +30,46 @@ namespace QUAVOVEX.Db.Mepo
         public virtual ExchangeOfficeTransactionStorno ExchangeOfficeTransactionStorno { get; set; }
 
         /// <summary>
+        /// Tells bound views of the amounts a preview setter recomputed.
+        /// </summary>
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        /// <summary>
         /// The provision in percent (ProvisionPercent holds a fraction).
         /// </summary>
         [NotMapped]
         public decimal ProvisionPercentPreview
         {
             get { return this.ProvisionPercent * 100m; }
+            set { this.ProvisionPercent = value / 100m; this.CalculatePreview(); }
         }
 
         [NotMapped]
         public decimal CurrencyAmmountPreview
         {
             get { return this.CurrencyAmmount; }
-            set { this.CurrencyAmmount = value; }
+            set { this.CurrencyAmmount = value; this.CalculatePreview(); }
         }
 
         [NotMapped]
         public decimal BaseCurrencyAmmounFinalPreview
         {
             get { return this.BaseCurrencyAmmountFinal; }
+        }
+
+        /// <summary>
+        /// Recomputes the amounts as the user types, by the rule the save applies, from the
+        /// service and currency the transaction was created with.
+        /// </summary>
+        private void CalculatePreview()
+        {
+            new QUAVOVEX.Mepo.DesktopManager.BLL.CurrencyExchangeController().PrepareTransactionParams(this,
+                new QUAVOVEX.Mepo.DesktopManager.BLL.CurrencyExchangeControllerParam() { ExchangeOfficeService = this.ExchangeOfficeService, Currency = this.Currency });
+
+            foreach (string propertyName in new[] { "CurrencyAmmountPreview", "ProvisionPercentPreview", "ProvisionAmmount", "BaseCurrencyAmmount", "BaseCurrencyAmmountFinal", "BaseCurrencyAmmounFinalPreview" })
+            {
+                this.PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+            }
         }
     }
 }
