@@ -63,5 +63,62 @@ namespace QUAVOVEX.Mepo.DesktopManager.Tests
             ExchangeOfficeProvision provision = next.ExchangeOfficeProvisionList.Single().ExchangeOfficeProvision.Single(x => x.Currency.CurrencyCodeAlfaChar == "EUR");
             Assert.Equal((0.01m, 0.05m, 0.02m), (provision.Otkup, provision.OtkupOstecene, provision.Prodaja));
         }
+
+        /// <summary>
+        /// Today's day with the employee's buy with a client (EUR 100), sale (EUR 50) and a
+        /// stornoed buy (EUR 10), and a second employee, given desks when first working, with a
+        /// cash in (RSD 20000) and a buy (EUR 10); closed as View/AppActionController.DoEndWorkDay
+        /// closes it.
+        /// </summary>
+        internal static long CloseDayWithTransactions()
+        {
+            long dayID = TestDb.InstallOpenDay().ID;
+            TestDb.Transact(2004, "EUR", 100m, x => x.ExchangeOfficeTransactionClient = new ExchangeOfficeTransactionClient { ClientName = "Petar", ClientDocumentCode = "123456" });
+            TestDb.Transact(2000, "EUR", 50m);
+            Guid stornoedID = TestDb.Transact(2004, "EUR", 10m).ID;
+            new CurrencyExchangeController().StornoTransaction(stornoedID, new ExchangeOfficeTransactionStorno { StornoDate = DateTime.Now, StornoDescription = "Greska" }, TestDb.Param(2004, "EUR"));
+
+            var employee = new ExchangeOfficeEmployee { ID = Guid.NewGuid(), ExchangeOfficeID = TestDb.OfficeID, Code = 2, Name = "Мика", NameAscii = "Mika", TypeID = 1, StatusID = 20 };
+            using (var db = ModelController.CreateDbContext())
+            {
+                db.ExchangeOfficeEmployee.Add(employee);
+                db.SaveChanges();
+            }
+            new ExchangeOfficeCashDeskStateController().CreateExchangeOfficeCashDeskState(ModelController.CreateDbContext().ExchangeOfficeWorkDay.Find(dayID), employee);
+            AppSpace.Load(employee.ID);
+            TestDb.Transact(1010, "RSD", 20000m);
+            TestDb.Transact(2004, "EUR", 10m);
+
+            CurrencyExchangeClientDbContext closing = ModelController.CreateDbContext();
+            ExchangeOfficeWorkDay workDay = closing.ExchangeOfficeWorkDay.SingleOrDefault(x => x.Date == TimeController.GetCurrentDateInRequiredTimeZone());
+            foreach (var item in closing.PrepareExchangeOfficeTransactionState(workDay.ID, workDay.ExchangeOffice.Code).ToList())
+            {
+                closing.ExchangeOfficeTransactionState.Add(new ExchangeOfficeTransactionState()
+                {
+                    ID = Guid.NewGuid(), ExchangeOfficeWorkDayID = item.ExchangeOfficeWorkDayID, ExchangeOfficeEmployeeID = item.ExchangeOfficeEmployeeID,
+                    ExchangeOfficeServiceID = item.ExchangeOfficeServiceID, ClientCreateDate = DateTime.Now, CurrencyID = item.CurrencyID,
+                    CurrencyAmmount = item.CurrencyAmmount.Value, ExchangeRate = item.ExchangeRate.Value, ProvisionPercent = item.ProvisionPercent.Value,
+                    ProvisionAmmount = item.ProvisionAmmount.Value, BaseCurrencyAmmount = item.BaseCurrencyAmmount.Value, BaseCurrencyAmmountFinal = item.BaseCurrencyAmmountFinal.Value
+                });
+            }
+            workDay.StatusID = (int)ExchangeOfficeWorkDayStatusTypeEnum.Zatvoren;
+            closing.SaveChanges();
+            return dayID;
+        }
+
+        [Fact]
+        public void ClosedDayHoldsStatesPerEmployeeServiceAndCurrencyWithoutStornoed()
+        {
+            long dayID = CloseDayWithTransactions();
+
+            var db = ModelController.CreateDbContext();
+            Assert.Equal((int)ExchangeOfficeWorkDayStatusTypeEnum.Zatvoren, db.ExchangeOfficeWorkDay.Find(dayID).StatusID);
+            Assert.Equal(new[] { "1 2000 EUR 50 5900 6018", "1 2004 EUR 100 11600 11484", "2 1010 RSD 20000 20000 20000", "2 2004 EUR 10 1160 1148.4" },
+                db.ExchangeOfficeTransactionState.ToList()
+                    .Select(x => string.Join(" ", x.ExchangeOfficeEmployee.Code, x.ExchangeOfficeServiceID, x.Currency.CurrencyCodeAlfaChar, x.CurrencyAmmount, x.BaseCurrencyAmmount, x.BaseCurrencyAmmountFinal))
+                    .OrderBy(x => x));
+            Assert.Equal(new[] { 1, 2, 3 }, db.ExchangeOfficeTransaction.Where(x => x.ExchangeOfficeEmployeeID == TestDb.EmployeeID).Select(x => x.Code).OrderBy(x => x));
+            Assert.Equal(18851.6m, TestDb.Balance(1, "RSD", AppSpace.ExchangeOfficeEmployee.ID));
+        }
     }
 }

@@ -68,7 +68,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.Controller
             DataPackage dataPackage = new DataPackage();
             dataPackage.Head.ExchangeOfficeCode = workDay.ExchangeOfficeCode;
             dataPackage.Head.Date = workDay.Date;
-            dataPackage.Head.Version = "ExchangeOfficeWorkDay";
+            dataPackage.Head.Type = "ExchangeOfficeWorkDay";
             dataPackage.Head.Version = "1.0";
             dataPackage.Head.ClientCreateUserID = AppSpace.ExchangeOfficeEmployee.ID;
             dataPackage.Head.ClientCreateDate = TimeController.GetCurrentTimeInRequiredTimeZone();
