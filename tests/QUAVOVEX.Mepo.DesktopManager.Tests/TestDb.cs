@@ -21,6 +21,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.Tests
         public static readonly Guid OfficeID = Guid.NewGuid();
         public static readonly Guid EmployeeID = Guid.NewGuid();
         public const int OfficeCode = 1234;
+        public const string SoftwarePassword = "lozinka-licence";
 
         public static string NewBaseDir()
         {
@@ -64,6 +65,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.Tests
                     ID = OfficeID,
                     TypeID = 1,
                     StatusID = (int)ExchangeOfficeSoftwareLicenceStatusTypeEnum.Aktivan,
+                    SoftwarePassword = new SoftwarePasswordCryptController().EncryptPassword(SoftwarePassword),
                     ExchangeOfficeSoftwareLicenceParam = new ExchangeOfficeSoftwareLicenceParam { ID = OfficeID, LegalEntityName = "Menjac doo", LocationName = "Menjacnica 1", LocationAddress = "Glavna 1", LocationCity = "Beograd", CreateDate = DateTime.Now }
                 });
                 db.ExchangeOfficeEmployee.Add(new ExchangeOfficeEmployee { ID = EmployeeID, ExchangeOfficeID = OfficeID, Code = 1, UserName = "pera", Name = "Пера", NameAscii = "Pera", TypeID = 1, StatusID = 20 });
