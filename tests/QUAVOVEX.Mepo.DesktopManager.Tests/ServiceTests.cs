@@ -1,5 +1,9 @@
 using System;
+using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.ServiceModel;
 using System.Threading.Tasks;
 using QUAVOVEX.Db.Mepo;
 using QUAVOVEX.Mepo.CentralServer;
@@ -76,6 +80,42 @@ namespace QUAVOVEX.Mepo.DesktopManager.Tests
         }
 
         [Fact]
+        public void ClientsCarryLicenceIdAndDecryptedPassword()
+        {
+            InstallActivatedAndLoad();
+
+            foreach (var credentials in new[] { ServiceController.CreateExchangeOfficeInfoServiceClient().ClientCredentials, ServiceController.CreateAppSupportInfoServiceClient().ClientCredentials })
+            {
+                Assert.Equal(TestDb.OfficeID.ToString(), credentials.UserName.UserName);
+                Assert.Equal(TestDb.SoftwarePassword, credentials.UserName.Password);
+            }
+        }
+
+        /// <summary>
+        /// An unreachable server fails the call with the communication error, which the data
+        /// exchange logs before it stops.
+        /// </summary>
+        [Fact]
+        public async Task UnreachableServerFailsCallWithCommunicationError()
+        {
+            InstallActivatedAndLoad();
+            string config = File.ReadAllText(this.server.ConfigFilePath);
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            string closedAddress = "http://localhost:" + ((IPEndPoint)listener.LocalEndpoint).Port + "/";
+            listener.Stop();
+            File.WriteAllText(this.server.ConfigFilePath, config.Replace(this.server.Address, closedAddress));
+            try
+            {
+                await Assert.ThrowsAnyAsync<CommunicationException>(() => ServiceExchangeOfficeInfoController.GetServiceInfoAsync());
+            }
+            finally
+            {
+                File.WriteAllText(this.server.ConfigFilePath, config);
+            }
+        }
+
+        [Fact]
         public async Task ClientInfoIsSentAndKept()
         {
             InstallActivatedAndLoad();
@@ -85,6 +125,134 @@ namespace QUAVOVEX.Mepo.DesktopManager.Tests
             INFO.ClientInfo kept = this.server.Data.ClientInfo[TestDb.OfficeCode];
             Assert.Equal(Environment.MachineName, kept.MachineName);
             Assert.Equal(new[] { "QUAVOVEX.Mepo.DesktopManager", "Standard", "1.00.0004" }, new[] { kept.AppCode, kept.AppType, kept.AppVersion });
+        }
+
+        /// <summary>
+        /// The data exchange's downloads of the settings and code lists, imported as it imports
+        /// them; the second exchange puts back what changed locally.
+        /// </summary>
+        [Fact]
+        public async Task SettingsServicesAndCurrenciesAreImportedAndUpdatedOnNextImport()
+        {
+            InstallActivatedAndLoad();
+
+            for (int exchange = 0; exchange < 2; exchange++)
+            {
+                ImportDataFromServiceController.ImportAppBussinesSetting(await ServiceExchangeOfficeInfoController.GetAppBusinessSettingAsync(AppSpace.ExchangeOffice.Code));
+                ImportDataFromServiceController.ImportAppTechSetting(await ServiceExchangeOfficeInfoController.GetAppTechSettingAsync(AppSpace.ExchangeOffice.Code));
+                ImportDataFromServiceController.ImportExchangeOfficeService(await ServiceExchangeOfficeInfoController.GetExchangeOfficeServiceAsync());
+                ImportDataFromServiceController.ImportCurrency(await ServiceExchangeOfficeInfoController.GetCurrencyAsync());
+
+                using (var db = ModelController.CreateDbContext())
+                {
+                    Assert.Equal(15000m, db.AppBusinessSetting.Single().TransactionAuthorizationAmmountInCurrency);
+                    Assert.Equal(7, db.AppTechSetting.Single().SoftwareLicenceDisconectedWorkNumOfDay);
+                    ExchangeOfficeService otkup = db.ExchangeOfficeService.Single(x => x.ID == 2004);
+                    Assert.Equal(new[] { 30, 10, 1 }, new[] { otkup.TypeID, otkup.CurrencyTypeID, otkup.StatusID });
+                    Assert.Equal(40, db.ExchangeOfficeService.Single(x => x.ID == 2000).TypeID);
+                    Assert.Equal(2, db.ExchangeOfficeService.Count(x => x.TypeClientID == 200));
+                    Currency jpy = db.Currency.Single(x => x.CurrencyCodeAlfaChar == "JPY");
+                    Assert.Equal(new[] { 392, 100, 10 }, new[] { jpy.CurrencyCode, jpy.Unit, jpy.TypeID });
+                    Assert.Equal(0.03m, jpy.OtkupExchangeRatePercentMax);
+                    Assert.Equal(941, db.Currency.Single(x => x.TypeID == 1 && x.Name1 == "Српски динар").CurrencyCode);
+
+                    db.AppTechSetting.Single().SoftwareLicenceDisconectedWorkNumOfDay = 99;
+                    otkup.StatusID = 2;
+                    jpy.Unit = 1;
+                    db.SaveChanges();
+                }
+            }
+        }
+
+        /// <summary>
+        /// The data exchange asks for the list of each day it lacks: a day with a published list
+        /// is imported and its work day marked, a day without one is skipped.
+        /// </summary>
+        [Fact]
+        public async Task ExchangeRateListOfDateIsImportedAndDateWithoutListSkipped()
+        {
+            InstallActivatedAndLoad();
+            using (var db = ModelController.CreateDbContext())
+            {
+                db.Currency.RemoveRange(db.Currency);
+                db.ExchangeOfficeWorkDay.Add(new ExchangeOfficeWorkDay { ExchangeOfficeID = TestDb.OfficeID, Date = new DateTime(2024, 3, 4), StatusID = 30, OpenDate = new DateTime(2024, 3, 4, 8, 0, 0) });
+                db.SaveChanges();
+            }
+            ImportDataFromServiceController.ImportCurrency(await ServiceExchangeOfficeInfoController.GetCurrencyAsync());
+
+            foreach (DateTime date in new[] { new DateTime(2024, 3, 3), new DateTime(2024, 3, 4) })
+            {
+                INFO.ExchangeRateList list = await ServiceExchangeOfficeInfoController.GetExchangeRateListAsync(new INFO.ExchangeRateListInputParam { ExchangeRateListDate = date });
+                Assert.Equal(date.Day == 4, list != null);
+                if (list != null)
+                {
+                    ImportDataFromServiceController.ImportExchangeRateList(list);
+                }
+            }
+
+            using (var db = ModelController.CreateDbContext())
+            {
+                ExchangeRateList imported = db.ExchangeRateList.Single();
+                Assert.Equal(new DateTime(2024, 3, 4), imported.Date);
+                Assert.Equal(10, imported.ExchangeRate.Count);
+                Assert.Equal(117.2641m, imported.ExchangeRate.Single(x => x.Currency.CurrencyCode == 978).MiddleRate);
+                Assert.True(db.ExchangeOfficeWorkDay.Single().IsExchangeRateListLoad);
+            }
+        }
+
+        [Fact]
+        public async Task StoringMinDateRemovesOlderWorkDays()
+        {
+            InstallActivatedAndLoad();
+            using (var db = ModelController.CreateDbContext())
+            {
+                foreach (int daysAgo in new[] { 800, 10 })
+                {
+                    DateTime date = DateTime.Today.AddDays(-daysAgo);
+                    db.ExchangeOfficeWorkDay.Add(new ExchangeOfficeWorkDay { ExchangeOfficeID = TestDb.OfficeID, Date = date, StatusID = 40, OpenDate = date });
+                }
+                db.SaveChanges();
+            }
+
+            Nullable<DateTime> storingMinDate = await ServiceExchangeOfficeInfoController.GetWorkDayStoringMinDateAsync();
+            ImportDataFromServiceController.ExchangeOfficeWorkDayDeletePeriod(storingMinDate.Value);
+
+            Assert.Equal(DateTime.Today.AddDays(-10), ModelController.CreateDbContext().ExchangeOfficeWorkDay.Single().Date);
+        }
+
+        /// <summary>
+        /// Support info as the data exchange reads it: this version is still supported until its
+        /// end date and a newer one is offered; messages since the last check are counted.
+        /// </summary>
+        [Fact]
+        public async Task SupportInfoGivesUpdateInfoAndNewMessages()
+        {
+            TestDb.InstallActivated();
+            using (var db = ModelController.CreateDbContext())
+            {
+                db.AppParam.Single().SoftwareLicenceLastTimeChecked = new DateTime(2024, 2, 1);
+                db.SaveChanges();
+            }
+            AppSpace.Load(TestDb.EmployeeID);
+
+            await ServiceAppSupportInfoController.GetServiceInfoAsync();
+            var updateInfo = await ServiceAppSupportInfoController.GetUpdateInfoAsync(new SUP.UpdateInfoInputParam
+            {
+                AppCode = AppSpace.AppCode,
+                AppType = Enum.GetName(typeof(AppTypeEnum), AppSpace.AppType),
+                AppVersion = AppSpace.AppVersion,
+                LastCheckDate = BLL.TimeController.GetCurrentTimeInRequiredTimeZone()
+            });
+            var messageInfo = await ServiceAppSupportInfoController.GetMessageInfoAsync(new SUP.MessageInfoInputParam
+            {
+                AppCode = AppSpace.AppCode,
+                AppVersion = AppSpace.AppVersion,
+                LastCheckDate = AppSpace.AppParam.SoftwareLicenceLastTimeChecked
+            });
+
+            Assert.Equal(new DateTime(2030, 12, 31), updateInfo.SingleOrDefault(x => x.Version == AppSpace.AppVersion).EndDate);
+            Assert.Equal(new[] { "1.00.0004", "1.00.0005" }, updateInfo.Select(x => x.Version));
+            Assert.Single(messageInfo);
         }
     }
 }
