@@ -10,6 +10,7 @@ using QUAVOVEX.Mepo.CentralServer;
 using QUAVOVEX.Mepo.DesktopManager.Controller;
 using QUAVOVEX.Mepo.DesktopManager.Model;
 using Xunit;
+using DP = QUAVOVEX.Mepo.DesktopManager.DataPackageService;
 using INFO = QUAVOVEX.Mepo.DesktopManager.ExchangeOfficeInfoService;
 using LIC = QUAVOVEX.Mepo.DesktopManager.ExchangeOfficeSoftwareLicenceInfoService;
 using SUP = QUAVOVEX.Mepo.DesktopManager.AppSupportInfoService;
@@ -218,6 +219,35 @@ namespace QUAVOVEX.Mepo.DesktopManager.Tests
             ImportDataFromServiceController.ExchangeOfficeWorkDayDeletePeriod(storingMinDate.Value);
 
             Assert.Equal(DateTime.Today.AddDays(-10), ModelController.CreateDbContext().ExchangeOfficeWorkDay.Single().Date);
+        }
+
+        /// <summary>
+        /// The data exchange sends each closed day's package; checking a day against the server's
+        /// copy passes until the day changes locally.
+        /// </summary>
+        [Fact]
+        public async Task ClosedDaysPackagesAreSentAndValidatedAgainstServerCopy()
+        {
+            long dayID = WorkDayTests.CloseDayWithTransactions();
+
+            foreach (ExchangeOfficeWorkDay day in ModelController.CreateDbContext().ExchangeOfficeWorkDay.Where(x => x.StatusID == 30).ToList())
+            {
+                await ServiceProcessDataPackageController.SendDataPackageAsync(AppSpace.ExchangeOffice.Code, DateTime.Today, MappingController.PrepareServiceDataPackage(DataPackageController.GetDataPackage(day)));
+            }
+            ExchangeOfficeWorkDay workDay = ModelController.CreateDbContext().ExchangeOfficeWorkDay.Find(dayID);
+            Func<Task<DP.ValidateDataPackageInfo>> validate = () => ServiceProcessDataPackageController.SendDataPackageForValidationAsync(AppSpace.ExchangeOffice.Code, DateTime.Today, MappingController.PrepareServiceDataPackage(DataPackageController.GetDataPackage(workDay)));
+
+            Assert.True(this.server.Data.DataPackage.ContainsKey((TestDb.OfficeCode, workDay.Date)));
+            Assert.True((await validate()).IsValid);
+
+            using (var db = ModelController.CreateDbContext())
+            {
+                db.ExchangeOfficeTransaction.First(x => x.ExchangeOfficeWorkDayID == dayID).CurrencyAmmount += 1m;
+                db.SaveChanges();
+            }
+            DP.ValidateDataPackageInfo changed = await validate();
+            Assert.False(changed.IsValid);
+            Assert.Contains("се разликује", changed.ErrorMessage);
         }
 
         /// <summary>
