@@ -36,6 +36,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.Tests
                     new ExchangeOfficeService { ID = 2010, TypeID = 30, CurrencyTypeID = 2, ExchangeOfficeCashDeskTypeID = 2, Name1 = "Откуп оштећених" },
                     new ExchangeOfficeService { ID = 3001, TypeID = 20, TypeClientID = 200, CurrencyTypeID = 2, ExchangeOfficeCashDeskTypeID = 1, Name1 = "Продаја банци" });
                 db.ExchangeOfficeEmployee.Add(employee2);
+                db.AppBusinessSetting.Single().TransactionAuthorizationAmmount = 1000000m;
                 Guid euroID = db.Currency.Single(x => x.CurrencyCode == 978).ID;
                 foreach (var day in new[] { Day1, Day2 })
                 {
@@ -50,13 +51,13 @@ namespace QUAVOVEX.Mepo.DesktopManager.Tests
             new ExchangeOfficeWorkDayFirstDayController(new ExchangeOfficeWorkDayFirstDayControllerSetting { ExchangeOffice = AppSpace.ExchangeOffice, ExchangeOfficeEmployee = AppSpace.ExchangeOfficeEmployee }).CreateExchangeOfficeWorkDay();
             var workDay1 = SetRates(117m, 118m, 0.01m);
             new ExchangeOfficeCashDeskStateController().CreateExchangeOfficeCashDeskState(workDay1, employee2);
-            Save(workDay1, AppSpace.ExchangeOfficeEmployee, 1001, 941, 100000m);
-            Save(workDay1, AppSpace.ExchangeOfficeEmployee, 2004, 978, 100m);
-            Save(workDay1, AppSpace.ExchangeOfficeEmployee, 2000, 978, 10m);
-            Save(workDay1, AppSpace.ExchangeOfficeEmployee, 2010, 978, 5m);
-            Save(workDay1, AppSpace.ExchangeOfficeEmployee, 3001, 978, 50m, 117.5m);
-            Save(workDay1, employee2, 1001, 941, 5000m);
-            Save(workDay1, employee2, 2004, 978, 20m);
+            TestDb.Transact(1001, "RSD", 100000m);
+            TestDb.Transact(2004, "EUR", 100m);
+            TestDb.Transact(2000, "EUR", 10m);
+            TestDb.Transact(2010, "EUR", 5m);
+            TestDb.Transact(3001, "EUR", 50m, x => x.ExchangeRate = 117.5m);
+            TestDb.Transact(1001, "RSD", 5000m, null, employee2);
+            TestDb.Transact(2004, "EUR", 20m, null, employee2);
             using (var db = ModelController.CreateDbContext())
             {
                 var day = db.ExchangeOfficeWorkDay.Single();
@@ -67,10 +68,10 @@ namespace QUAVOVEX.Mepo.DesktopManager.Tests
                 db.SaveChanges();
                 new ExchangeOfficeWorkDayByWorkDayController(new ExchangeOfficeWorkDayByWorkDayControllerSetting { FromWorkDay = day }).CreateExchangeOfficeWorkDay();
             }
-            var workDay2 = SetRates(116m, 119m, 0.02m);
-            Save(workDay2, AppSpace.ExchangeOfficeEmployee, 2004, 978, 30m);
-            var param = Param(workDay2, AppSpace.ExchangeOfficeEmployee, 2000, 978);
-            var sale = Save(workDay2, AppSpace.ExchangeOfficeEmployee, 2000, 978, 5m);
+            SetRates(116m, 119m, 0.02m);
+            TestDb.Transact(2004, "EUR", 30m);
+            var param = TestDb.Param(2000, "EUR");
+            var sale = TestDb.Transact(2000, "EUR", 5m);
             new CurrencyExchangeController().StornoTransaction(sale.ID, new ExchangeOfficeTransactionStorno { StornoDate = DateTime.Now, StornoDescription = "грешка" }, param);
         }
 
@@ -93,28 +94,6 @@ namespace QUAVOVEX.Mepo.DesktopManager.Tests
                 db.SaveChanges();
                 return day;
             }
-        }
-
-        private static CurrencyExchangeControllerParam Param(ExchangeOfficeWorkDay day, ExchangeOfficeEmployee employee, int serviceID, int currencyCode)
-        {
-            return new CurrencyExchangeControllerParam
-            {
-                ExchangeOfficeWorkDay = day, ExchangeOfficeEmployee = employee, ExchangeOfficeService = AppSpace.ExchangeOfficeServiceList.Single(x => x.ID == serviceID),
-                Currency = AppSpace.CurrencyList.Single(x => x.CurrencyCode == currencyCode), BaseCurrency = AppSpace.BaseCurrency
-            };
-        }
-
-        private static ExchangeOfficeTransaction Save(ExchangeOfficeWorkDay day, ExchangeOfficeEmployee employee, int serviceID, int currencyCode, decimal amount, decimal? rate = null)
-        {
-            var param = Param(day, employee, serviceID, currencyCode);
-            var controller = new CurrencyExchangeController();
-            var transaction = controller.CreateDefaultTransaction(param);
-            transaction.CurrencyAmmount = amount;
-            if (rate != null)
-                transaction.ExchangeRate = rate.Value;
-            controller.PrepareTransactionParams(transaction, param);
-            controller.SaveTransaction(transaction, param);
-            return transaction;
         }
     }
 

@@ -146,12 +146,12 @@ namespace QUAVOVEX.Mepo.DesktopManager.Tests
         /// What the transaction windows hand the rules: today's day, the logged-in employee, the
         /// service and the currency.
         /// </summary>
-        public static CurrencyExchangeControllerParam Param(int serviceID, string currency)
+        public static CurrencyExchangeControllerParam Param(int serviceID, string currency, ExchangeOfficeEmployee employee = null)
         {
             return new CurrencyExchangeControllerParam
             {
                 ExchangeOfficeWorkDay = ModelController.CreateDbContext().ExchangeOfficeWorkDay.Single(x => x.Date == TimeController.GetCurrentDateInRequiredTimeZone()),
-                ExchangeOfficeEmployee = AppSpace.ExchangeOfficeEmployee,
+                ExchangeOfficeEmployee = employee ?? AppSpace.ExchangeOfficeEmployee,
                 ExchangeOfficeService = AppSpace.ExchangeOfficeServiceList.Single(x => x.ID == serviceID),
                 Currency = AppSpace.CurrencyList.Single(x => x.CurrencyCodeAlfaChar == currency),
                 BaseCurrency = AppSpace.BaseCurrency
@@ -162,9 +162,9 @@ namespace QUAVOVEX.Mepo.DesktopManager.Tests
         /// Enters a transaction as the create window does: default, typed amount, the user's
         /// changes, prepare, validate, save.
         /// </summary>
-        public static ExchangeOfficeTransaction Transact(int serviceID, string currency, decimal amount, Action<ExchangeOfficeTransaction> change = null)
+        public static ExchangeOfficeTransaction Transact(int serviceID, string currency, decimal amount, Action<ExchangeOfficeTransaction> change = null, ExchangeOfficeEmployee employee = null)
         {
-            CurrencyExchangeControllerParam param = Param(serviceID, currency);
+            CurrencyExchangeControllerParam param = Param(serviceID, currency, employee);
             var controller = new CurrencyExchangeController();
             ExchangeOfficeTransaction transaction = controller.CreateDefaultTransaction(param);
             transaction.CurrencyAmmountPreview = amount;
