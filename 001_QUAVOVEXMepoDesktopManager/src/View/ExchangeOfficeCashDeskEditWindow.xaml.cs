@@ -44,9 +44,8 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
                 {
                     ExchangeOfficeCashDeskStateController ctrl = new ExchangeOfficeCashDeskStateController();
                     // When the current employee has no cash desk for this day, the states are
-                    // created here and the constructor returns before LoadData runs.
+                    // created here and LoadData below shows them.
                     ctrl.CreateExchangeOfficeCashDeskState(workDay, AppSpace.ExchangeOfficeEmployee);
-                    return;
                 }
             }
             LoadData();
