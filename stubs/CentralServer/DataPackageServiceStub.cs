@@ -1,9 +1,11 @@
 // Stand-in for the central server's data package service: it keeps the work-day packages the
 // offices send (one per office and work day, the last one sent) and checks a package against the
-// one it keeps.
+// one it keeps by the work day they carry.
 using System;
 using System.Linq;
 using System.Threading.Tasks;
+using QUAVOVEX.Mepo.DesktopManager.BLL;
+using QUAVOVEX.Mepo.DesktopManager.Controller;
 using QUAVOVEX.Mepo.DesktopManager.DataPackageService;
 
 namespace QUAVOVEX.Mepo.CentralServer
@@ -50,11 +52,24 @@ namespace QUAVOVEX.Mepo.CentralServer
             {
                 return new ValidateDataPackageInfo { IsValid = false, ErrorMessage = "Централни сервер нема извештај о раду за дан " + day + "." };
             }
-            if (kept.Head.Hash != dataPackage.Head.Hash || kept.Content != dataPackage.Content)
+            if (WorkDayWithoutStatus(kept) != WorkDayWithoutStatus(dataPackage))
             {
                 return new ValidateDataPackageInfo { IsValid = false, ErrorMessage = "Извештај о раду за дан " + day + " се разликује од извештаја на централном серверу." };
             }
             return new ValidateDataPackageInfo { IsValid = true };
+        }
+
+        /// <summary>
+        /// The package's work day, unpacked as the program packs it, without the office's local
+        /// status flags: the office sets the day's status after it has sent the day.
+        /// </summary>
+        private static string WorkDayWithoutStatus(DataPackage dataPackage)
+        {
+            SerializationController serializationController = new SerializationController();
+            QUAVOVEX.Mepo.DesktopManager.Model.WorkDay workDay = serializationController.DeserializeFromXml<QUAVOVEX.Mepo.DesktopManager.Model.WorkDay>(ZipController.DecompressString(dataPackage.Content));
+            workDay.StatusID = 0;
+            workDay.IsExchangeRateListLoad = false;
+            return serializationController.SerializeToXml(workDay);
         }
 
         public Task<ValidateDataPackageInfo> ValidateDataPackageAsync(long exchangeOfficeCode, DateTime date, DataPackage dataPackage)

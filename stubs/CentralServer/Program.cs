@@ -1,12 +1,14 @@
 // Stand-in for the central server of the exchange offices: the five remote services the program
 // calls (licence activation, licence info, office info, data packages, support info), as SOAP
 // endpoints over plain http with the program's WSHttpBinding. The licence services always
-// refuse; the others work from the data files in Data/ and from what the program sends.
+// refuse; the others work from the data files in Data/ and from what the program sends. The
+// installer addresses of Data/Support.json are served from Data/Download, which holds placeholders.
 using System;
 using System.ServiceModel.Channels;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.FileProviders;
 using Microsoft.Extensions.Hosting;
 using QUAVOVEX.Mepo.DesktopManager.AppSoftwareLicenceActivationService;
 using QUAVOVEX.Mepo.DesktopManager.AppSupportInfoService;
@@ -48,6 +50,7 @@ namespace QUAVOVEX.Mepo.CentralServer
             WebApplication app = builder.Build();
             // The program's WSHttpBinding without security: SOAP 1.2 with WS-Addressing over http.
             SoapEncoderOptions encoder = new SoapEncoderOptions { MessageVersion = MessageVersion.Soap12WSAddressing10 };
+            app.UseStaticFiles(new StaticFileOptions { FileProvider = new PhysicalFileProvider(System.IO.Path.Combine(AppContext.BaseDirectory, "Data", "Download")), RequestPath = "/Download" });
             IApplicationBuilder soap = app;
             soap.UseSoapEndpoint<IAppSoftwareLicenceActivationService>("/ServiceAppSoftwareLicenceActivation.svc", encoder, SoapSerializer.DataContractSerializer);
             soap.UseSoapEndpoint<IExchangeOfficeSoftwareLicenceInfoService>("/ServiceExchangeOfficeSoftwareLicenceInfo.svc", encoder, SoapSerializer.DataContractSerializer);

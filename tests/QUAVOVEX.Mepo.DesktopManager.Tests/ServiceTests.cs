@@ -222,8 +222,8 @@ namespace QUAVOVEX.Mepo.DesktopManager.Tests
         }
 
         /// <summary>
-        /// The data exchange sends each closed day's package; checking a day against the server's
-        /// copy passes until the day changes locally.
+        /// The data exchange sends each closed day's package and then marks the day sent; checking
+        /// a day against the server's copy passes until the day's data changes locally.
         /// </summary>
         [Fact]
         public async Task ClosedDaysPackagesAreSentAndValidatedAgainstServerCopy()
@@ -233,6 +233,11 @@ namespace QUAVOVEX.Mepo.DesktopManager.Tests
             foreach (ExchangeOfficeWorkDay day in ModelController.CreateDbContext().ExchangeOfficeWorkDay.Where(x => x.StatusID == 30).ToList())
             {
                 await ServiceProcessDataPackageController.SendDataPackageAsync(AppSpace.ExchangeOffice.Code, DateTime.Today, MappingController.PrepareServiceDataPackage(DataPackageController.GetDataPackage(day)));
+            }
+            using (var db = ModelController.CreateDbContext())
+            {
+                db.ExchangeOfficeWorkDay.Where(x => x.StatusID == 30).ToList().ForEach(x => x.StatusID = 40);
+                db.SaveChanges();
             }
             ExchangeOfficeWorkDay workDay = ModelController.CreateDbContext().ExchangeOfficeWorkDay.Find(dayID);
             Func<Task<DP.ValidateDataPackageInfo>> validate = () => ServiceProcessDataPackageController.SendDataPackageForValidationAsync(AppSpace.ExchangeOffice.Code, DateTime.Today, MappingController.PrepareServiceDataPackage(DataPackageController.GetDataPackage(workDay)));
