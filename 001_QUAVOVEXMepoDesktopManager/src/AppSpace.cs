@@ -102,7 +102,7 @@ namespace QUAVOVEX.Mepo.DesktopManager
         /// </summary>
         public static Boolean ValidateDbVersion()
         {
-            CurrencyExchangeClientDbContext db = ModelController.CreateDbContext();
+            using CurrencyExchangeClientDbContext db = ModelController.CreateDbContext();
 
             if(db.AppParam.Count() == 0)
                 throw new Exception("Неочекивана грешка при провери валидности верзије базе података. База података је у невалидном стању. Не постоје подаци о апликативним параметрима.");
@@ -130,7 +130,7 @@ namespace QUAVOVEX.Mepo.DesktopManager
             string goKeyword = "GO" + Environment.NewLine;
             var scriptParts = x.Split(new string[] { goKeyword }, StringSplitOptions.RemoveEmptyEntries);
 
-            CurrencyExchangeClientDbContext db = ModelController.CreateDbContext();
+            using CurrencyExchangeClientDbContext db = ModelController.CreateDbContext();
 
             // Batches run in script order, each committing on its own. The first failing batch
             // throws and stops the loop, leaving earlier batches applied.

@@ -35,6 +35,31 @@ namespace QUAVOVEX.Mepo.DesktopManager.Tests
         }
 
         [Fact]
+        public void DayOpensOnTheOfficesDateWhenTheMachineIsInAnotherZone()
+        {
+            // A machine zone where it is now 23 o'clock: its midnight fell on the office's
+            // previous day, unless the office is in its own last hour too.
+            int offset = 23 - DateTime.UtcNow.Hour;
+            if (offset > 14) offset -= 24;
+            string machineZone = Environment.GetEnvironmentVariable("TZ");
+            Environment.SetEnvironmentVariable("TZ", "Etc/GMT" + (offset > 0 ? "-" + offset : offset < 0 ? "+" + -offset : ""));
+            TimeZoneInfo.ClearCachedData();
+            try
+            {
+                TestDb.InstallActivated();
+                AppSpace.Load(TestDb.EmployeeID);
+                new ExchangeOfficeWorkDayFirstDayController(new ExchangeOfficeWorkDayFirstDayControllerSetting { ExchangeOffice = AppSpace.ExchangeOffice, ExchangeOfficeEmployee = AppSpace.ExchangeOfficeEmployee }).CreateExchangeOfficeWorkDay();
+
+                Assert.Equal(TimeZoneInfo.ConvertTimeBySystemTimeZoneId(DateTime.UtcNow, "Central Europe Standard Time").Date, ModelController.CreateDbContext().ExchangeOfficeWorkDay.Single().Date);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("TZ", machineZone);
+                TimeZoneInfo.ClearCachedData();
+            }
+        }
+
+        [Fact]
         public void NextDayOpensWithLastDaysClosingBalancesRatesAndProvisions()
         {
             long firstDayID = TestDb.InstallOpenDay().ID;

@@ -528,7 +528,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.BLL
         /// </summary>
         public void SaveTransaction(ExchangeOfficeTransaction transaction, CurrencyExchangeControllerParam param)
         {
-            CurrencyExchangeClientDbContext db1 = ModelController.CreateDbContext();
+            using CurrencyExchangeClientDbContext db1 = ModelController.CreateDbContext();
             try
             {
                 this.SaveTransaction(transaction, param, db1, null);
@@ -547,7 +547,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.BLL
         /// </summary>
         public void SaveTransaction(ExchangeOfficeTransaction transaction, CurrencyExchangeControllerParam param, ExchangeOfficeTransaction transaction2, CurrencyExchangeControllerParam param2)
         {
-            CurrencyExchangeClientDbContext db1 = ModelController.CreateDbContext();
+            using CurrencyExchangeClientDbContext db1 = ModelController.CreateDbContext();
             try
             {
                 this.SaveTransaction(transaction, param, db1, null);
@@ -762,7 +762,8 @@ namespace QUAVOVEX.Mepo.DesktopManager.BLL
         {
             try
             {
-                int validateResultCode = ModelController.CreateDbContext().ExchangeOfficeTransaction
+                using CurrencyExchangeClientDbContext db = ModelController.CreateDbContext();
+                int validateResultCode = db.ExchangeOfficeTransaction
                    .Where(x => x.ExchangeOfficeWorkDayID == param.ExchangeOfficeWorkDay.ID &&
                        x.TransactionDate > currentTime).Count();
 
@@ -771,9 +772,9 @@ namespace QUAVOVEX.Mepo.DesktopManager.BLL
                     throw new Exception("Догодила се неочекивана грешка. У бази постоје трансакције које су одрађене после ове трансакције што није дозвољено! Проверите и синхронизујте системско време!");
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                throw new Exception("Догодила се неочекивана грешка при провери системског времена при уносу трансакције!");
+                throw new Exception("Догодила се неочекивана грешка при провери системског времена при уносу трансакције!" + Environment.NewLine + ex.Message);
             }
         }
 
@@ -785,7 +786,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.BLL
         /// </summary>
         public void StornoTransaction(Guid id, ExchangeOfficeTransactionStorno storno, CurrencyExchangeControllerParam param)
         {
-            CurrencyExchangeClientDbContext db1 = ModelController.CreateDbContext();
+            using CurrencyExchangeClientDbContext db1 = ModelController.CreateDbContext();
 
             ExchangeOfficeTransaction vm = db1.ExchangeOfficeTransaction.SingleOrDefault(x => x.ID == id);
             // Status 9 excludes the transaction from the day's min/max rate checks, which only

@@ -15,7 +15,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.BLL
         /// </summary>
         public void CreateExchangeOfficeCashDeskState(ExchangeOfficeWorkDay workDay, ExchangeOfficeEmployee exchangeofficeEmployee)
         {
-            CurrencyExchangeClientDbContext dbContext = ModelController.CreateDbContext();
+            using CurrencyExchangeClientDbContext dbContext = ModelController.CreateDbContext();
 
             ExchangeOfficeWorkDay workDayFromDb = dbContext.ExchangeOfficeWorkDay.Find(workDay.ID);
 

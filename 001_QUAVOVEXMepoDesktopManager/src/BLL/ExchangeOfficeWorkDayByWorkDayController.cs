@@ -41,7 +41,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.BLL
 
         public void CreateExchangeOfficeWorkDay()
         {
-            CurrencyExchangeClientDbContext dbContext = ModelController.CreateDbContext();
+            using CurrencyExchangeClientDbContext dbContext = ModelController.CreateDbContext();
             // Must run before CreateExchangeOfficeWorkDay(fromWorkDay), because both list builders
             // loop over CurrencyList; central bank rate currencies and inactive ones get no fee or
             // rate row.

@@ -40,7 +40,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.BLL
             ExchangeOfficeWorkDay exchangeOfficeWorkDay = CreateExchangeOfficeWorkDayFirst();
             // The lists are built before this context exists, and each currency query opens its
             // own context; only this one saves the work day.
-            CurrencyExchangeClientDbContext dbContext = ModelController.CreateDbContext();
+            using CurrencyExchangeClientDbContext dbContext = ModelController.CreateDbContext();
             dbContext.ExchangeOfficeWorkDay.Add(exchangeOfficeWorkDay);
             try
             {
@@ -139,7 +139,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.BLL
 
         private void CreateExchangeOfficeProvision(ExchangeOfficeWorkDay workDay)
         {
-            CurrencyExchangeClientDbContext dbContext = ModelController.CreateDbContext();
+            using CurrencyExchangeClientDbContext dbContext = ModelController.CreateDbContext();
             // Same filter as the day-by-day controller; changing it in one place and not the other
             // gives the two kinds of day different currency sets.
             List<Currency> currencyList = dbContext.Currency.Where(x => x.TypeID != (int)CurrencyType.CurrencyCentralBankExchangeRate && x.StatusID == (int)StatusEnum.Active).ToList();
@@ -180,7 +180,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.BLL
         private void FillExchangeOfficeExchangeRateList(ExchangeOfficeWorkDay workDay,
             ExchangeOfficeExchangeRateList eoerl)
         {
-            CurrencyExchangeClientDbContext dbContext = ModelController.CreateDbContext();
+            using CurrencyExchangeClientDbContext dbContext = ModelController.CreateDbContext();
             List<Currency> currencyList = dbContext.Currency.Where(x => x.TypeID != (int)CurrencyType.CurrencyCentralBankExchangeRate && x.StatusID == (int)StatusEnum.Active).ToList();
             foreach (Currency currency in currencyList)
             {

@@ -19,9 +19,9 @@ namespace QUAVOVEX.Mepo.DesktopManager.BLL
             String timeZone = "Central Europe Standard Time";
             #endregion serbian timezone
 
-            // DateTime.Today is local midnight; moving it to UTC and back can land on another
-            // calendar day when the machine is in a different zone.
-            DateTime systemTime = DateTime.Today.ToUniversalTime();
+            // The current instant, not local midnight, is moved to the office zone, so the date
+            // is the office's even when the machine's zone is on another calendar day.
+            DateTime systemTime = DateTime.Now.ToUniversalTime();
             // FindSystemTimeZoneById throws TimeZoneNotFoundException if the zone is not
             // registered on the machine.
             TimeZoneInfo currentTimeZoneInfo = TimeZoneInfo.FindSystemTimeZoneById(timeZone);

@@ -15,7 +15,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.Controller
     {
         public static DataPackage GetDataPackage(long exchangeOfficeWorkDayID)
         {
-            CurrencyExchangeClientDbContext db = ModelController.CreateDbContext();
+            using CurrencyExchangeClientDbContext db = ModelController.CreateDbContext();
             ExchangeOfficeWorkDay exchangeOfficeWorkDay = db.ExchangeOfficeWorkDay.SingleOrDefault(x => x.ID == exchangeOfficeWorkDayID);
 
             try

@@ -15,7 +15,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.Controller
         public static void ImportExchangeOfficeService(
             List<ExchangeOfficeInfoService.ExchangeOfficeService> serviceList)
         {
-            CurrencyExchangeClientDbContext db = ModelController.CreateDbContext();
+            using CurrencyExchangeClientDbContext db = ModelController.CreateDbContext();
 
             List<QUAVOVEX.Db.Mepo.ExchangeOfficeService> localList = db.ExchangeOfficeService.ToList();
 
@@ -71,7 +71,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.Controller
         public static void ImportCurrency(
             List<ExchangeOfficeInfoService.Currency> serviceList)
         {
-            CurrencyExchangeClientDbContext db = ModelController.CreateDbContext();
+            using CurrencyExchangeClientDbContext db = ModelController.CreateDbContext();
 
             List<QUAVOVEX.Db.Mepo.Currency> localList = db.Currency.ToList();
 
@@ -160,7 +160,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.Controller
             // The time is read once so that ClientCreateDate and ClientLastChangeDate get the same
             // value on insert.
             DateTime serverTime = TimeController.GetCurrentTimeInRequiredTimeZone();
-            CurrencyExchangeClientDbContext db = ModelController.CreateDbContext();
+            using CurrencyExchangeClientDbContext db = ModelController.CreateDbContext();
             // All local currencies are loaded up front. Each incoming rate is resolved against
             // this list by CurrencyCode, so a currency must already be imported before a rate list
             // that uses it.
@@ -277,7 +277,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.Controller
         /// </summary>
         public static void ImportAppBussinesSetting(ExchangeOfficeInfoService.AppBusinessSetting serviceItem)
         {
-            CurrencyExchangeClientDbContext db = ModelController.CreateDbContext();
+            using CurrencyExchangeClientDbContext db = ModelController.CreateDbContext();
             //we dont need to look for just one item in AppBussinesSetting because this table is (1) item
             List<QUAVOVEX.Db.Mepo.AppBusinessSetting> dbList = db.AppBusinessSetting.ToList();
 
@@ -321,7 +321,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.Controller
         /// </summary>
         public static void ImportAppTechSetting(ExchangeOfficeInfoService.AppTechSetting serviceItem)
         {
-            CurrencyExchangeClientDbContext db = ModelController.CreateDbContext();
+            using CurrencyExchangeClientDbContext db = ModelController.CreateDbContext();
             //we dont need to look for just one item in AppTechSetting because this table is (1) item
             List<QUAVOVEX.Db.Mepo.AppTechSetting> dbList = db.AppTechSetting.ToList();
 
@@ -362,7 +362,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.Controller
         /// </summary>
         public static void ExchangeOfficeWorkDayDeletePeriod(DateTime date)
         {
-            CurrencyExchangeClientDbContext db = ModelController.CreateDbContext();
+            using CurrencyExchangeClientDbContext db = ModelController.CreateDbContext();
             db.ExchangeOfficeWorkDayDeletePeriod(date);
         }
         #endregion ExchangeOfficeWorkDayDeletePeriod

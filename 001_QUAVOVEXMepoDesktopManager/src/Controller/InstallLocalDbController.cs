@@ -21,7 +21,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.Controller
                 File.WriteAllBytes(dbLdfFileFullPath, dbMdfFile);
             }
 
-            //grant full access for all on db folder
+            //grant the machine's users read and write access on db folder
             GrantAccess(dbDirPath);
         }
 
@@ -29,7 +29,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.Controller
         {
             DirectoryInfo dInfo = new DirectoryInfo(fullPath);
             DirectorySecurity dSecurity = dInfo.GetAccessControl();
-            dSecurity.AddAccessRule(new FileSystemAccessRule(new SecurityIdentifier(WellKnownSidType.WorldSid, null), FileSystemRights.FullControl, InheritanceFlags.ObjectInherit | InheritanceFlags.ContainerInherit, PropagationFlags.NoPropagateInherit, AccessControlType.Allow));
+            dSecurity.AddAccessRule(new FileSystemAccessRule(new SecurityIdentifier(WellKnownSidType.BuiltinUsersSid, null), FileSystemRights.Modify, InheritanceFlags.ObjectInherit | InheritanceFlags.ContainerInherit, PropagationFlags.NoPropagateInherit, AccessControlType.Allow));
             dInfo.SetAccessControl(dSecurity);
             return true;
         }

@@ -86,7 +86,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.Controller
                 }
             }
 
-            CurrencyExchangeClientDbContext db = ModelController.CreateDbContext();
+            using CurrencyExchangeClientDbContext db = ModelController.CreateDbContext();
             // Transaction list
             foreach (ExchangeOfficeTransaction exchangeOfficeTransaction in db.ExchangeOfficeTransaction
                 .Include("Currency")

@@ -182,6 +182,11 @@ namespace QUAVOVEX.Mepo.DesktopManager.Controller
                 retVal += "Поље Адреса мењ. места није дефинисано." + Environment.NewLine;
             }
 
+            if (eosl.ExchangeOfficeSoftwareLicenceParam.LocationCity == null)
+            {
+                retVal += "Поље Град мењ. места није дефинисано." + Environment.NewLine;
+            }
+
             if (eo.Phone == null)
             {
                 retVal += "Поље Телефон није дефинисано." + Environment.NewLine;
@@ -210,8 +215,6 @@ namespace QUAVOVEX.Mepo.DesktopManager.Controller
             content = content.Replace("#EXCHANGE_OFFICE_CODE#", eo.Code.ToString());
             content = content.Replace("#EXCHANGE_OFFICE_NAME#", eosl.ExchangeOfficeSoftwareLicenceParam.LocationName.ToString());
             content = content.Replace("#EXCHANGE_OFFICE_ADDRESS#", eosl.ExchangeOfficeSoftwareLicenceParam.LocationAddress.ToString());
-            // LocationCity is not checked in ValidateParams, so a null city throws
-            // NullReferenceException here instead of a readable message.
             content = content.Replace("#EXCHANGE_OFFICE_CITY#", eosl.ExchangeOfficeSoftwareLicenceParam.LocationCity.ToString());
             content = content.Replace("#EXCHANGE_OFFICE_PHONE#", eo.Phone.ToString());
 

@@ -38,7 +38,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.Controller
             }
 
             var safehandle = new SafeFileHandle(ptr, true);
-            var fileStream = new FileStream(safehandle, FileAccess.ReadWrite);
+            using var fileStream = new FileStream(safehandle, FileAccess.ReadWrite);
 
             byte[] bytes = new byte[4096];
             

@@ -24,9 +24,9 @@ namespace QUAVOVEX.Mepo.DesktopManager.Controller
 
         public bool SerializeToFile<T>(T obj, string fileName)
         {
-            // FileMode.Create truncates an existing file. The writer is never flushed or disposed,
-            // and the file is closed only on success, so an exception leaves the handle open.
-            FileStream file = new FileStream(fileName, FileMode.Create);
+            // FileMode.Create truncates an existing file. The writer is never disposed; the file is
+            // closed on success and disposed when an exception leaves the method.
+            using FileStream file = new FileStream(fileName, FileMode.Create);
             XmlTextWriter writer = new XmlTextWriter(file, Encoding.UTF8);
             XmlSerializer mySerializer = new XmlSerializer(typeof(T));
 
@@ -38,7 +38,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.Controller
 
         public bool SerializeToFile<T>(T obj, Type[] extraTypes, string fileName)
         {
-            FileStream file = new FileStream(fileName, FileMode.Create);
+            using FileStream file = new FileStream(fileName, FileMode.Create);
             XmlTextWriter writer = new XmlTextWriter(file, Encoding.UTF8);
             XmlSerializer mySerializer = new XmlSerializer(typeof(T), extraTypes);
 
@@ -50,7 +50,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.Controller
 
         public bool SerializeToFile<T>(T obj, Type[] extraTypes, string fileName, string defaultNamespace)
         {
-            FileStream file = new FileStream(fileName, FileMode.Create);
+            using FileStream file = new FileStream(fileName, FileMode.Create);
             XmlTextWriter writer = new XmlTextWriter(file, Encoding.UTF8);
             XmlSerializer mySerializer = new XmlSerializer(typeof(T), null, extraTypes, null, defaultNamespace);
 
@@ -62,7 +62,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.Controller
 
         public bool SerializeToFile(object obj, string fileName)
         {
-            FileStream file = new FileStream(fileName, FileMode.Create);
+            using FileStream file = new FileStream(fileName, FileMode.Create);
             XmlTextWriter writer = new XmlTextWriter(file, Encoding.UTF8);
             // The non-generic overloads use the runtime type of obj, so a null obj throws here.
             // The generic ones use the declared T.
@@ -76,7 +76,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.Controller
 
         public bool SerializeToFile(object obj, Type[] extraTypes, string fileName)
         {
-            FileStream file = new FileStream(fileName, FileMode.Create);
+            using FileStream file = new FileStream(fileName, FileMode.Create);
             XmlTextWriter writer = new XmlTextWriter(file, Encoding.UTF8);
             XmlSerializer mySerializer = new XmlSerializer(obj.GetType(), extraTypes);
 
@@ -88,7 +88,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.Controller
 
         public bool SerializeToFile(object obj, Type[] extraTypes, string fileName, string defaultNamespace)
         {
-            FileStream file = new FileStream(fileName, FileMode.Create);
+            using FileStream file = new FileStream(fileName, FileMode.Create);
             XmlTextWriter writer = new XmlTextWriter(file, Encoding.UTF8);
             XmlSerializer mySerializer = new XmlSerializer(obj.GetType(), null, extraTypes, null, defaultNamespace);
 
@@ -103,7 +103,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.Controller
             // The XmlTextWriter created here is never written to. Deserialize reads straight from
             // the FileStream, and the file is opened with FileMode.Open, so it must already exist.
             XmlSerializer mySerializer = new XmlSerializer(typeof(T));
-            FileStream file = new FileStream(fileName, FileMode.Open);
+            using FileStream file = new FileStream(fileName, FileMode.Open);
             XmlTextWriter writer = new XmlTextWriter(file, Encoding.UTF8);
             T obj = (T)mySerializer.Deserialize(file);
             file.Close();
@@ -114,7 +114,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.Controller
         public T DeserializeFromFile<T>(string fileName, Type[] extraTypes, string defaultNamespace)
         {
             XmlSerializer mySerializer = new XmlSerializer(typeof(T), null, extraTypes, null, defaultNamespace);
-            FileStream file = new FileStream(fileName, FileMode.Open);
+            using FileStream file = new FileStream(fileName, FileMode.Open);
             XmlTextWriter writer = new XmlTextWriter(file, Encoding.UTF8);
             T obj = (T)mySerializer.Deserialize(file);
             file.Close();
@@ -125,7 +125,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.Controller
         public object DeserializeFromFile(string fileName, Type type)
         {
             XmlSerializer mySerializer = new XmlSerializer(type);
-            FileStream file = new FileStream(fileName, FileMode.Open);
+            using FileStream file = new FileStream(fileName, FileMode.Open);
             XmlTextWriter writer = new XmlTextWriter(file, Encoding.UTF8);
             object obj = mySerializer.Deserialize(file);
             file.Close();
@@ -136,7 +136,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.Controller
         public object DeserializeFromFile(string fileName, Type type, Type[] extraTypes, string defaultNamespace)
         {
             XmlSerializer mySerializer = new XmlSerializer(type, null, extraTypes, null, defaultNamespace);
-            FileStream file = new FileStream(fileName, FileMode.Open);
+            using FileStream file = new FileStream(fileName, FileMode.Open);
             XmlTextWriter writer = new XmlTextWriter(file, Encoding.UTF8);
             object obj = mySerializer.Deserialize(file);
             file.Close();

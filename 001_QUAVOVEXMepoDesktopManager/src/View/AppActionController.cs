@@ -128,7 +128,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             //приказати поруку којом се упозорава на истецање софтверске лиценце
             ShowSoftwareLicencePaymentWarning();
 
-            CurrencyExchangeClientDbContext db = ModelController.CreateDbContext();
+            using CurrencyExchangeClientDbContext db = ModelController.CreateDbContext();
 
             // With no work days stored, this opens the very first day. It needs confirmation, and
             // the clerk sets the rates rather than taking them from the central bank list.
@@ -452,7 +452,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
                     return;
             }
 
-            CurrencyExchangeClientDbContext db = ModelController.CreateDbContext();
+            using CurrencyExchangeClientDbContext db = ModelController.CreateDbContext();
             ExchangeOfficeWorkDay workDay = db.ExchangeOfficeWorkDay.SingleOrDefault(x => x.Date == date);
 
             // The selected date can be missing when this is called with a date that was never

@@ -83,6 +83,11 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
                 SetSelectedItem();
             }
 
+            // The list does not take an index past its end and keeps the old selection, so a
+            // number key first clears it.
+            if (e.Key >= Key.D0 && e.Key <= Key.D9)
+                currencyListView.SelectedIndex = -1;
+
             //  1 -> Prva u listi
             if (e.Key == Key.D1)
             {

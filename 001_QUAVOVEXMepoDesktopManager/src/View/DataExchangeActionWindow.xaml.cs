@@ -70,7 +70,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
         /// </summary>
         private async void Window_Loaded(object sender, RoutedEventArgs e)
         {
-            BeginProcess();
+            await BeginProcess();
             await this.WriteMessage(MessageServiceDelimiter);
 
             if (Action == "ProcessExchangeOfficeSoftwareLicence")
@@ -298,7 +298,16 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             }
             #endregion
             // This is reached only after the service answered its info probe.
-            DataPackageService.DataPackage serviceDataPackage = MappingController.PrepareServiceDataPackage(DataPackageController.GetDataPackage(workDay));
+            DataPackageService.DataPackage serviceDataPackage;
+            try
+            {
+                serviceDataPackage = MappingController.PrepareServiceDataPackage(DataPackageController.GetDataPackage(workDay));
+            }
+            catch (Exception ex)
+            {
+                await WriteMessage("Догодила се неочекивана грешка при припреми података за проверу, за радни дан." + Environment.NewLine + "Грешка: " + ex.Message);
+                return;
+            }
             // The work day status is changed only when the server confirms the data. A mismatch or
             // an exception leaves the local status as it was.
             bool result = await SendDataPackageForValidation(serviceDataPackage);
@@ -351,7 +360,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
         {
             try
             {
-                CurrencyExchangeClientDbContext db = ModelController.CreateDbContext();
+                using CurrencyExchangeClientDbContext db = ModelController.CreateDbContext();
                 // A fresh context reloads the row by ID, because the passed work day is not
                 // tracked by this context. If the row is missing, the status is not written.
                 ExchangeOfficeWorkDay dbWorkDay = db.ExchangeOfficeWorkDay.SingleOrDefault(x => x.ID == workDay.ID);
@@ -371,7 +380,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
         }
         #endregion
         #region Help Functions and Members
-        private async void BeginProcess()
+        private async Task BeginProcess()
         {
             isCanCloseWindow = false;
             cancelButton.IsEnabled = isCanCloseWindow;

@@ -125,9 +125,8 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             IsProcessDataPackageServiceValid = true;
             IsProcessAppSupportInfoServiceValid = true;
 
-            // BeginProcess is async void and is not awaited. It returns at its first await, so the
-            // log clearing and the wait label may take effect after the first messages are queued.
-            BeginProcess();
+            // The log is cleared before the first message is written.
+            await BeginProcess();
 
             //Service Exchange Office Software Licence Activation Service
             await WriteMessage("Почетак размене података са централним сервером");
@@ -497,7 +496,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
         /// <returns></returns>
         private async Task ProcessExchangeOfficeInfoService()
         {
-            // The probe failure and the server-time failure set
+            // The probe, server-time and settings failures set
             // IsProcessExchangeOfficeInfoServiceValid to false and skip everything after them.
             // Failures in client info, job codes, currencies, rate lists and the retention period
             // are only logged, and the following steps still run.
@@ -574,9 +573,10 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             {
                 // A business settings failure returns from the whole info step. Tech settings,
                 // code lists, exchange rate lists and the retention cleanup are then skipped, and
-                // the step flag stays true.
+                // the step flag is cleared.
                 await WriteMessage(@"Догодила се неочекивана грешка при преузимању бизнис правила са централног сервера.
  Грешка:" + exceptionGetAppBusinessSetting.Message);
+                IsProcessExchangeOfficeInfoServiceValid = false;
                 return;
             }
 
@@ -590,9 +590,10 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             catch (Exception exceptionGetAppTechSetting)
             {
                 // Same as for business settings: the remaining downloads and the cleanup are
-                // skipped, and the flag is not cleared.
+                // skipped, and the flag is cleared.
                 await WriteMessage(@"Догодила се неочекивана грешка при преузимању апликативних правила са централног сервера.
  Грешка:" + exceptionGetAppTechSetting.Message);
+                IsProcessExchangeOfficeInfoServiceValid = false;
                 return;
             }
 
@@ -899,7 +900,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             try
             {
                 await WriteMessage("Започета провера доступности сервиса за слање извештаја о раду.");
-                Controller.ServiceController.CreateDataPackageServiceClient().GetServiceInfoAsync();
+                await Controller.ServiceController.CreateDataPackageServiceClient().GetServiceInfoAsync();
                 await WriteMessage("Успешно  завршена провера доступности сервиса за слање извештаја о раду.");
             }
             catch (Exception exceptionGetServiceInfo)
@@ -1044,11 +1045,11 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
         private async Task ProcessAppSupportInfoService()
         {
             // A message failure returns before the update check, so IsExistNewUpdate stays false.
-            // Failures here never clear IsProcessAppSupportInfoServiceValid.
+            // A failed message or update download clears IsProcessAppSupportInfoServiceValid.
             try
             {
                 await WriteMessage("Започета провера доступности сервиса за подршку Мепо апликацији.");
-                GetAppSupportInfoServiceInfo();
+                await GetAppSupportInfoServiceInfo();
                 await WriteMessage("Успешно завршена провера доступности сервиса за подршку Мепо апликацији.");
             }
             catch (Exception exceptionFromServiceInfo)
@@ -1087,6 +1088,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             {
                 await WriteMessage(@"Догодила се неочекивана грешка при преузимању података о порукама.
  Грешка:" + exceptionFromGetMessageStatusInfo.Message);
+                IsProcessAppSupportInfoServiceValid = false;
                 return;
             }
 
@@ -1152,6 +1154,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             {
                 await WriteMessage(@"Догодила се неочекивана грешка при преузимању података о новим верзијама апликације.
  Грешка:" + exceptionFromGetUpdateInfo.Message);
+                IsProcessAppSupportInfoServiceValid = false;
                 return;
             }
         }
@@ -1208,7 +1211,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
         /// <summary>
         /// Disables the close button and clears the log before the steps start writing.
         /// </summary>
-        private async void BeginProcess()
+        private async Task BeginProcess()
         {
             isCanCloseWindow = false;
             cancelButton.IsEnabled = isCanCloseWindow;

@@ -128,9 +128,11 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
 
             await WriteMessage(MessageActionGroupDelimiter);
             await WriteMessage("Започето преузимање нове верзије апликације:" + updateInfo.Version + ":" + updateInfo.Url);
-            System.Net.WebClient client = new System.Net.WebClient();
+            using System.Net.WebClient client = new System.Net.WebClient();
             client.DownloadFileCompleted += new System.ComponentModel.AsyncCompletedEventHandler(client_DownloadFileCompleted);
-            client.DownloadFileAsync(new Uri(Url), DownloadedFilePath);
+            // The window stays locked until the download ends; client_DownloadFileCompleted reports
+            // its result, an error included.
+            try { await client.DownloadFileTaskAsync(new Uri(Url), DownloadedFilePath); } catch (Exception) { }
         }
 
         private async void client_DownloadFileCompleted(object sender, System.ComponentModel.AsyncCompletedEventArgs e)

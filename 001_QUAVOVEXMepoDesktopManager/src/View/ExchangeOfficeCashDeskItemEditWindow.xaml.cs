@@ -56,7 +56,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
 
             if (IsEdit)
             {
-                CurrencyExchangeClientDbContext db = ModelController.CreateDbContext();
+                using CurrencyExchangeClientDbContext db = ModelController.CreateDbContext();
 
                 // The bound item may come from another context, so it is reloaded here and only
                 // the amount is copied onto the tracked copy.
@@ -80,7 +80,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             }
             else
             {
-                CurrencyExchangeClientDbContext db = ModelController.CreateDbContext();
+                using CurrencyExchangeClientDbContext db = ModelController.CreateDbContext();
 
                 // At most one item per currency on a cash desk; a second entry is rejected instead
                 // of added.

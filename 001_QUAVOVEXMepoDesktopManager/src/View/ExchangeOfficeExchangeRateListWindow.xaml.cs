@@ -29,6 +29,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             InitializeComponent();
 
             db = ModelController.CreateDbContext();
+            Closed += (s, e) => db.Dispose();
 
             this.WorkDay = workDay;
 
@@ -66,11 +67,12 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
         }
 
         /// <summary>
-        /// Creates a fresh context each time, so anything added or edited in an earlier context is
-        /// dropped and only what this call tracks is saved by okButton_Click.
+        /// Creates a fresh context each time and disposes the earlier one, so anything added or
+        /// edited in it is dropped and only what this call tracks is saved by okButton_Click.
         /// </summary>
         public void LoadData()
         {
+            db?.Dispose();
             db = ModelController.CreateDbContext();
 
             // Assumes the work day already has exactly one office rate list; if it has none the
@@ -264,7 +266,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
         /// </summary>
         private List<ExchangeOfficeExchangeRate> GetExchangeOfficeExchangeRateList()
         {
-            var db = ModelController.CreateDbContext();
+            using var db = ModelController.CreateDbContext();
             var previousExchangeOfficeExchangeRateList = db.ExchangeOfficeExchangeRateList.SingleOrDefault(x => x.ExchangeOfficeWorkDayID == WorkDay.ID).ExchangeOfficeExchangeRate.ToList();
 
             return previousExchangeOfficeExchangeRateList;

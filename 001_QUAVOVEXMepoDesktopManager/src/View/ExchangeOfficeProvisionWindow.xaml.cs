@@ -18,7 +18,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
         protected ExchangeOfficeWorkDay WorkDay;
         /// <summary>
         /// One context lives as long as the window, so rows added in LoadData and edits in the grid
-        /// are saved together by SaveChanges.
+        /// are saved together by SaveChanges; it is disposed when the window closes.
         /// </summary>
         protected CurrencyExchangeClientDbContext db;
         protected List<Currency> CurrencyList { get; set; }
@@ -28,6 +28,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             InitializeComponent();
 
             db = ModelController.CreateDbContext();
+            Closed += (s, e) => db.Dispose();
             WorkDay = workDay;
 
             if (WorkDay.StatusID == 20) //Active
@@ -186,7 +187,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
 
         private List<ExchangeOfficeProvision> GetExchangeOfficeProvisionList()
         {            
-            var db_x = ModelController.CreateDbContext();
+            using var db_x = ModelController.CreateDbContext();
             var currentList = db_x.ExchangeOfficeProvisionList.Where(x => x.ExchangeOfficeWorkDayID == WorkDay.ID).SingleOrDefault();
             return currentList.ExchangeOfficeProvision.ToList();
         }

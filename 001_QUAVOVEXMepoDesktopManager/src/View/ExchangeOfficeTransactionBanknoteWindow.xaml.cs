@@ -38,9 +38,8 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
 
         private void okButton_Click(object sender, RoutedEventArgs e)
         {
-            // Throws if BanknoteSerialNumber is null, so the bound item must carry a non-null
-            // value before OK is pressed.
-            this.Data.BanknoteSerialNumber = this.Data.BanknoteSerialNumber.Trim();
+            // A new record has no serial number until one is typed; OK then leaves it empty.
+            this.Data.BanknoteSerialNumber = (this.Data.BanknoteSerialNumber ?? string.Empty).Trim();
 
             // The limit is checked after trimming, so surrounding spaces do not count toward the
             // 3800 characters.

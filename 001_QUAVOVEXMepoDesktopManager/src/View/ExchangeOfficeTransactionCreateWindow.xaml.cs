@@ -107,7 +107,10 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             }
             else
             {
-                data = this.ViewModel.Transaction.ExchangeOfficeTransactionBanknote;
+                // A copy goes to the dialog, so a cancelled edit leaves the record untouched.
+                data = new ExchangeOfficeTransactionBanknote();
+                data.ExchangeOfficeTransactionID = this.ViewModel.Transaction.ID;
+                data.BanknoteSerialNumber = this.ViewModel.Transaction.ExchangeOfficeTransactionBanknote.BanknoteSerialNumber;
             }
             var window = new ExchangeOfficeTransactionBanknoteWindow(data, false);           
             if(window.ShowDialog() == false)

@@ -37,7 +37,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
 
         private void importExchangeRate_Click(object sender, RoutedEventArgs e)
         {
-            CurrencyExchangeClientDbContext db = ModelController.CreateDbContext();
+            using CurrencyExchangeClientDbContext db = ModelController.CreateDbContext();
             ExchangeOfficeWorkDay source = db.ExchangeOfficeWorkDay.Find(ExchangeOfficeWorkDay.ID);
 
             string message = string.Empty;
@@ -76,7 +76,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             //Validacija korektnosti kursne liste. Ukoliko je lista nekorektna, odbacuju se sve promene kursne liste pre importa.
             string errorMessageExchangeRate = string.Empty;
             // Validation runs on the whole destination list after the edits, so unchanged rows are
-            // checked too; returning here drops the context with all edits unsaved.
+            // checked too; returning here disposes the context with all edits unsaved.
             if (!ValidationHelper.ValidateExchangeOfficeExchangeRateList(destination, out errorMessageExchangeRate))
             {
                 MessageBox.Show("Курсна листа није валидна." + "\r\n" + errorMessageExchangeRate, "Грешка у курсној листи");
@@ -98,7 +98,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
 
         private void importProvision_Click(object sender, RoutedEventArgs e)
         {            
-            CurrencyExchangeClientDbContext db = ModelController.CreateDbContext();
+            using CurrencyExchangeClientDbContext db = ModelController.CreateDbContext();
             // Loaded before the work day lookup because provision validation checks the list
             // against every active non-dinar currency.
             List<Db.Mepo.Currency> allCurrencyList = db.Currency.Where(x => x.TypeID != 1 && x.StatusID == 20).ToList(); //Sve u opticaju afirmisane valute, koje nisu tipa dinar.
@@ -137,7 +137,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
 
             //Validacija korektnosti liste provizija. Ukoliko je lista nekorektna, odbacuju se sve promene liste provizija pre importa.
             string errorMessageProvision = string.Empty;
-            // On failure the context is abandoned, so none of the provision edits reach the
+            // On failure the context is disposed unsaved, so none of the provision edits reach the
             // database.
             if (!ValidationHelper.ValidateExchangeOfficeProvisionList(destination, allCurrencyList, out errorMessageProvision))
             {

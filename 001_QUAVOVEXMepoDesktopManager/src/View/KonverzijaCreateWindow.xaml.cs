@@ -152,7 +152,10 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             }
             else
             {
-                exchangeOfficeTransactionBanknote = this.ViewModel.Transaction.ExchangeOfficeTransactionBanknote;
+                // A copy goes to the dialog, so a cancelled edit leaves the record untouched.
+                exchangeOfficeTransactionBanknote = new ExchangeOfficeTransactionBanknote();
+                exchangeOfficeTransactionBanknote.ExchangeOfficeTransactionID = this.ViewModel.Transaction.ID;
+                exchangeOfficeTransactionBanknote.BanknoteSerialNumber = this.ViewModel.Transaction.ExchangeOfficeTransactionBanknote.BanknoteSerialNumber;
             }
 
             ExchangeOfficeTransactionBanknoteWindow w = new ExchangeOfficeTransactionBanknoteWindow(exchangeOfficeTransactionBanknote, false);
@@ -207,9 +210,10 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             }
             else
             {
-                // The existing record is passed to the dialog directly, so edits made before a
-                // cancel may already be on the transaction.
-                exchangeOfficeTransactionBanknote = this.ViewModel.Transaction2.ExchangeOfficeTransactionBanknote;
+                // A copy goes to the dialog, so a cancelled edit leaves the record untouched.
+                exchangeOfficeTransactionBanknote = new ExchangeOfficeTransactionBanknote();
+                exchangeOfficeTransactionBanknote.ExchangeOfficeTransactionID = this.ViewModel.Transaction2.ID;
+                exchangeOfficeTransactionBanknote.BanknoteSerialNumber = this.ViewModel.Transaction2.ExchangeOfficeTransactionBanknote.BanknoteSerialNumber;
             }
 
             ExchangeOfficeTransactionBanknoteWindow w = new ExchangeOfficeTransactionBanknoteWindow(exchangeOfficeTransactionBanknote, false);

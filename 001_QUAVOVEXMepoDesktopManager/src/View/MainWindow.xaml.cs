@@ -186,7 +186,8 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
 
     private void dispatcherTimerForSql_Tick(object sender, EventArgs e)
     {
-        int i = ModelController.CreateDbContext().AppParam.Count();
+        using CurrencyExchangeClientDbContext db = ModelController.CreateDbContext();
+        int i = db.AppParam.Count();
     }
 
     private void Window_MouseDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
@@ -513,6 +514,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
         catch (Exception ex)
         {
             MessageBox.Show("Неочекивана грешка.\r\n" + ex.Message);
+            isProcessKeyEnabled = true;
         }
     }
     #endregion
@@ -915,6 +917,17 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
     /// </summary>
     private MenuItem GetSpecificMenuItemInFocus()
     {
+        // Without a dinar submenu the efektiva services stand directly under the ulaz or izlaz item.
+        if (ulazMenuItem != null && ulazDinarMenuItem == null && ulazMenuItem.IsFocused)
+        {
+            return ulazMenuItem;
+        }
+
+        if (izlazMenuItem != null && izlazDinarMenuItem == null && izlazMenuItem.IsFocused)
+        {
+            return izlazMenuItem;
+        }
+
         if (ulazDinarMenuItem != null && ulazDinarMenuItem.IsFocused)
         {
             return ulazDinarMenuItem;

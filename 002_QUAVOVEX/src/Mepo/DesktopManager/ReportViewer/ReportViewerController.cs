@@ -36,7 +36,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.ReportViewer
             // shown.
             ICollection<ReportParameter> reportParameter = GetReportParameter(reportParameters.ReportType, reportParameters);
             ReportDataSource reportDataSource = GetReportDataSource(reportParameters.ReportType, reportParameters);
-            UI.ReportForm reportForm = new UI.ReportForm(reportPath,
+            using UI.ReportForm reportForm = new UI.ReportForm(reportPath,
                                                          reportParameter,
                                                          reportDataSource);
             // ShowDialog blocks the caller until the report window is closed.
@@ -53,7 +53,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.ReportViewer
             // Data is fetched synchronously on the calling thread, so a slow query delays the
             // dialog opening.
             ReportDataSource reportDataSource = GetReportDataSource(reportParameters.ReportType, reportParameters);
-            UI.ReportForm reportForm = new UI.ReportForm(reportPath,
+            using UI.ReportForm reportForm = new UI.ReportForm(reportPath,
                                                          reportParameter,
                                                          reportDataSource);
             // Modal: control returns to the caller only after the user closes the report.
@@ -74,12 +74,12 @@ namespace QUAVOVEX.Mepo.DesktopManager.ReportViewer
             return reportPath + reportName;
         }
         /// <summary>
-        /// Builds a file system path from a fixed folder and the report name, joined by plain
-        /// concatenation with no separator added.
+        /// Builds a file system path from a fixed folder, ending in its separator, and the report
+        /// name.
         /// </summary>
         protected string GetReportPath(ReportType reportType)
         {
-            string reportPath = @"D:\_Temp\Report";
+            string reportPath = @"D:\_Temp\Report\";
             string reportName = GetReportName(reportType);
             return reportPath + reportName;
         }
