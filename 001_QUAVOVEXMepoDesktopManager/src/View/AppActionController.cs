@@ -1410,7 +1410,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
        internal static ExchangeOfficeWorkDay GetCurrentExchangeOfficeWorkDay()
         {
             DateTime today = TimeController.GetCurrentDateInRequiredTimeZone();
-            CurrencyExchangeClientDbContext db = ModelController.CreateDbContext();
+            using CurrencyExchangeClientDbContext db = ModelController.CreateDbContext();
             // The match is on the date alone, with the same date source that is used when opening
             // a day.
             ExchangeOfficeWorkDay exchangeOfficeWorkDay = db.ExchangeOfficeWorkDay.SingleOrDefault(x => x.Date == today);

@@ -130,7 +130,8 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
         /// </summary>
         internal static ExchangeOfficeCashDeskItem GetCashDeskItem(ExchangeOfficeWorkDay workDay, ExchangeOfficeEmployee employee, Currency currency, int cashDeskTypeID)
         {
-            ExchangeOfficeCashDeskItem retItem = ModelController.CreateDbContext()
+            using CurrencyExchangeClientDbContext db = ModelController.CreateDbContext();
+            ExchangeOfficeCashDeskItem retItem = db
                                                         .ExchangeOfficeCashDeskItem
                                                         .SingleOrDefault(x =>
                                                                             x.ExchangeOfficeCashDesk.ExchangeOfficeWorkDayID == workDay.ID &&

@@ -244,10 +244,9 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
 
             try
             {
-                ExchangeOfficeInfoServiceClient exchangeOfficeInfoServiceClient = ServiceController.CreateExchangeOfficeInfoServiceClient();
                 ExchangeRateListInputParam param = new ExchangeRateListInputParam();
                 param.ExchangeRateListDate = dateToLaod;
-                var exchaneRateList = await exchangeOfficeInfoServiceClient.GetExchangeRateListAsync(param);
+                var exchaneRateList = await ServiceExchangeOfficeInfoController.GetExchangeRateListAsync(param);
                 // A null reply from the service is treated as "no list published for this date"
                 // rather than as an error.
                 if (exchaneRateList == null)
@@ -286,7 +285,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             try
             {
                 await WriteMessage("Започета провера доступности сервиса за слање извештаја о раду.");
-                DataPackageService.ServiceInfo serviceInfo = await ServiceController.CreateDataPackageServiceClient().GetServiceInfoAsync();
+                DataPackageService.ServiceInfo serviceInfo = await ServiceProcessDataPackageController.GetServiceInfoAsync();
                 await WriteMessage("Успешно  завршена провера доступности сервиса за слање извештаја о раду.");
             }
             catch (Exception ex)

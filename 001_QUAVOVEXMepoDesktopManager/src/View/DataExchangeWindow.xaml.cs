@@ -900,7 +900,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             try
             {
                 await WriteMessage("Започета провера доступности сервиса за слање извештаја о раду.");
-                await Controller.ServiceController.CreateDataPackageServiceClient().GetServiceInfoAsync();
+                await Controller.ServiceProcessDataPackageController.GetServiceInfoAsync();
                 await WriteMessage("Успешно  завршена провера доступности сервиса за слање извештаја о раду.");
             }
             catch (Exception exceptionGetServiceInfo)

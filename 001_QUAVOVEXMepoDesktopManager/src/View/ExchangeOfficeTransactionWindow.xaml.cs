@@ -21,6 +21,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
         /// </summary>
         protected ExchangeOfficeWorkDay WorkDay;
         protected ExchangeOfficeEmployee ExchangeOfficeEmployee;
+        protected CurrencyExchangeClientDbContext db;
         public ExchangeOfficeTransactionWindow(ExchangeOfficeWorkDay workDay, ExchangeOfficeEmployee exchangeOfficeEmployee)
         {
             this.InitializeComponent();
@@ -37,13 +38,16 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
                 this.stornoTransactionButton.Visibility = Visibility.Collapsed;
             }
             this.captionLabel.Content = "Трансакције на дан: " + this.WorkDay.Date.ToString("dd.MM.yyyy") + ", Благајничко место: " + exchangeOfficeEmployee.Name;
+            this.Closed += (s, e) => db.Dispose();
             this.LoadData();
         }
         public void LoadData()
         {
             // A fresh context is created on every load, so the grid always shows what is in the
-            // database right now, including reversals just written.
-            List<ExchangeOfficeTransaction> list = ModelController.CreateDbContext().ExchangeOfficeTransaction.Include("Currency")
+            // database right now, including reversals just written. The earlier one is disposed.
+            db?.Dispose();
+            db = ModelController.CreateDbContext();
+            List<ExchangeOfficeTransaction> list = db.ExchangeOfficeTransaction.Include("Currency")
                 .Include("ExchangeOfficeEmployee")
                 .Include("ExchangeOfficeService")
                 .Include("ExchangeOfficeTransactionStatus")
@@ -211,7 +215,8 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
         }
         private ExchangeOfficeEmployee GetExchangeOfficeEmpolyee(ExchangeOfficeTransaction trans)
         {
-            return ModelController.CreateDbContext().ExchangeOfficeEmployee.SingleOrDefault(x => x.ID == trans.ExchangeOfficeEmployeeID);
+            using CurrencyExchangeClientDbContext employeeDb = ModelController.CreateDbContext();
+            return employeeDb.ExchangeOfficeEmployee.SingleOrDefault(x => x.ID == trans.ExchangeOfficeEmployeeID);
         }
     }
 }

@@ -14,9 +14,16 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
     {
         private string NotSelectedItemMesage = "Нисте селектовали ни један радни дан. Морате селектовати радни дан за који желите да одрадите ову акцију.";
 
+        /// <summary>
+        /// The listed days load their exchange office and lists through this context when
+        /// exported, so it lives until the next load or until the window closes.
+        /// </summary>
+        private CurrencyExchangeClientDbContext db;
+
         public ExchangeOfficeWorkDayWindow()
         {
             InitializeComponent();
+            Closed += (s, e) => db.Dispose();
             LoadData();
         }
 
@@ -195,11 +202,12 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
 
         /// <summary>
         /// A fresh context is created on every load, so the grid always shows current database rows
-        /// rather than cached entities.
+        /// rather than cached entities. The earlier one is disposed.
         /// </summary>
         public void LoadData()
         {
-            var db = ModelController.CreateDbContext();
+            db?.Dispose();
+            db = ModelController.CreateDbContext();
             var lista = db.ExchangeOfficeWorkDay.OrderByDescending(x => x.Date).ToList();
 
             this.DataContext = lista;

@@ -22,6 +22,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
         protected MenuItem otkupMenuItem;
         protected MenuItem prodajaMenuItem;
         protected MenuItem zamenaMenuItem;
+        protected List<MenuItem> serviceTypeMenuItemList = new List<MenuItem>();
 
         private bool prviPutSeAktiviraWindow;
         private bool isProcessKeyEnabled;
@@ -92,6 +93,12 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
         {
             this.mainMenu.Items.Remove(zamenaMenuItem);
         }
+        // A type with another code has no field of its own, so every generated menu is removed.
+        foreach (MenuItem serviceTypeMenuItem in serviceTypeMenuItemList)
+        {
+            this.mainMenu.Items.Remove(serviceTypeMenuItem);
+        }
+        serviceTypeMenuItemList.Clear();
         // The side panel is cleared for the same reason. It holds only generated expanders.
         this.leftExpanderPanelContentPlace.Children.Clear();
         #endregion
@@ -853,6 +860,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             // Inserting at i places the generated menus before the static XAML menus and keeps
             // them in database order.
             destinationMenu.Items.Insert(i, mi);
+            serviceTypeMenuItemList.Add(mi);
             i++;
         }
     }

@@ -128,7 +128,8 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
         {
             // Every cashier, ordered by code. SelectedValuePath "Code" lets the current cashier be
             // preselected by code alone.
-            var exchangeOfficeEmployeeList = QUAVOVEX.Db.Mepo.ModelController.CreateDbContext().ExchangeOfficeEmployee.OrderBy(x => x.Code).ToList();
+            using var db = QUAVOVEX.Db.Mepo.ModelController.CreateDbContext();
+            var exchangeOfficeEmployeeList = db.ExchangeOfficeEmployee.OrderBy(x => x.Code).ToList();
             this.exchangeOfficeEmployeeComboBox.SelectedValuePath = "Code";
             this.exchangeOfficeEmployeeComboBox.DisplayMemberPath = "Name";
             this.exchangeOfficeEmployeeComboBox.ItemsSource = exchangeOfficeEmployeeList;
@@ -157,7 +158,8 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             // SingleOrDefault throws when more than one work day row has the same date, so dates
             // are expected to be unique. With no picked date, the comparison against a null value
             // matches no row.
-            return ModelController.CreateDbContext().ExchangeOfficeWorkDay.SingleOrDefault(x => x.Date == date);
+            using var db = ModelController.CreateDbContext();
+            return db.ExchangeOfficeWorkDay.SingleOrDefault(x => x.Date == date);
         }
 
         private ExchangeOfficeEmployee GetExchangeOfficeEmployee()

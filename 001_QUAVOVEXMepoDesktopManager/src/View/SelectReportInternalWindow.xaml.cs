@@ -40,7 +40,8 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
 
         private List<ExchangeOfficeEmployee> GetExchangeOfficeEmployeeList()
         {
-            var exchangeOfficeEmployeeList = ModelController.CreateDbContext().ExchangeOfficeEmployee.OrderBy(x => x.Code).ToList();
+            using var db = ModelController.CreateDbContext();
+            var exchangeOfficeEmployeeList = db.ExchangeOfficeEmployee.OrderBy(x => x.Code).ToList();
             // The "all cash desks" entry is added only when there is more than one cashier; with
             // one cashier the list stays as is.
             if (exchangeOfficeEmployeeList.Count > 1)
@@ -99,7 +100,8 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
         {
             var date = this.dateFromDatePicker.SelectedDate;
             // SingleOrDefault throws if more than one work day row has the picked date.
-            return ModelController.CreateDbContext().ExchangeOfficeWorkDay.SingleOrDefault(x => x.Date == date);
+            using var db = ModelController.CreateDbContext();
+            return db.ExchangeOfficeWorkDay.SingleOrDefault(x => x.Date == date);
         }
 
         private ExchangeOfficeEmployee GetExchangeOfficeEmployee()

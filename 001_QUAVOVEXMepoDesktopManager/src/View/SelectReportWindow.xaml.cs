@@ -56,7 +56,8 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
         /// </summary>
         List<ExchangeOfficeEmployee> GetExchangeOfficeEmployeeList()
         {
-            List<ExchangeOfficeEmployee> retList = ModelController.CreateDbContext()
+            using CurrencyExchangeClientDbContext db = ModelController.CreateDbContext();
+            List<ExchangeOfficeEmployee> retList = db
                                     .ExchangeOfficeEmployee
                                     .OrderBy(x => x.Code)
                                     .ToList();
@@ -278,7 +279,8 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
         {
             DateTime? dateFrom = this.dateFromDatePicker.SelectedDate;
 
-            ExchangeOfficeWorkDay retWorkDay = ModelController.CreateDbContext()
+            using CurrencyExchangeClientDbContext db = ModelController.CreateDbContext();
+            ExchangeOfficeWorkDay retWorkDay = db
                                         .ExchangeOfficeWorkDay
                                         .SingleOrDefault(x => x.Date == dateFrom);
 
