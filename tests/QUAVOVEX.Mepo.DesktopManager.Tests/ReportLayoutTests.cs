@@ -15,9 +15,9 @@ namespace QUAVOVEX.Mepo.DesktopManager.Tests
         private static string FindReportFolder()
         {
             string dir = AppContext.BaseDirectory;
-            while (!Directory.Exists(Path.Combine(dir, "002_QUAVOVEX")))
+            while (!Directory.Exists(Path.Combine(dir, "QUAVOVEX")))
                 dir = Path.GetDirectoryName(dir.TrimEnd(Path.DirectorySeparatorChar));
-            return Path.Combine(dir, "002_QUAVOVEX", "src", "Mepo", "DesktopManager", "ReportViewer", "Report");
+            return Path.Combine(dir, "QUAVOVEX", "Mepo", "DesktopManager", "ReportViewer", "Report");
         }
 
         /// <summary>
