@@ -881,11 +881,11 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
         var orderedEosList = from eos in eosList where eos.StatusID == 1 orderby eos.OrderNumber, eos.ID select eos;
 
         int i = 1;
-        foreach (ExchangeOfficeService eostdc in orderedEosList)
+        foreach (ExchangeOfficeService orderedEos in orderedEosList)
         {
-            MenuItem mi = CreateMenuItem(eostdc);
-            mi.Header = eostdc.Name1;
-            mi.Tag = eostdc.ID;
+            MenuItem mi = CreateMenuItem(orderedEos);
+            mi.Header = orderedEos.Name1;
+            mi.Tag = orderedEos.ID;
 
             // Items 1 to 9 get [1]..[9] and the tenth gets [0]. From the eleventh on there is no
             // shortcut, and those items can be reached only by mouse or arrow keys.
@@ -984,21 +984,21 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
         {
             if (item is MenuItem)
             {
-                MenuItem item1 = (MenuItem)item;
+                MenuItem menuItem = (MenuItem)item;
 
-                if (item1.Name == menuItemName)
+                if (menuItem.Name == menuItemName)
                 {
-                    return item1;
+                    return menuItem;
                 }
 
-                foreach (var item2 in item1.Items)
+                foreach (var subItem in menuItem.Items)
                 {
-                    if (item2 is MenuItem)
+                    if (subItem is MenuItem)
                     {
-                        MenuItem mi2 = (MenuItem)item2;
-                        if (mi2.Name == menuItemName)
+                        MenuItem subMenuItem = (MenuItem)subItem;
+                        if (subMenuItem.Name == menuItemName)
                         {
-                            return mi2;
+                            return subMenuItem;
                         }
                     }
                 }
@@ -1070,8 +1070,8 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
         int i = 0;
         foreach (ExchangeOfficeServiceType eost in exchangeOfficeServiceTypeList)
         {
-            Expander mi = CreateExpander(eost);
-            StackPanel miContPan = (StackPanel)mi.Content;
+            Expander expander = CreateExpander(eost);
+            StackPanel expanderPanel = (StackPanel)expander.Content;
 
             List<ExchangeOfficeService> eosList = eost.ExchangeOfficeService.ToList();
 
@@ -1092,9 +1092,9 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
                     List<ExchangeOfficeService> eosListDinar = eosList.Where(x => x.CurrencyTypeID == 1).ToList();
                     if (eosListDinar.Count > 0)
                     {
-                        Expander miDinar = CreateExpander("Динари");
-                        miContPan.Children.Add(miDinar);
-                        FillExpander((StackPanel)miDinar.Content, eosListDinar);
+                        Expander dinarExpander = CreateExpander("Динари");
+                        expanderPanel.Children.Add(dinarExpander);
+                        FillExpander((StackPanel)dinarExpander.Content, eosListDinar);
                     }
                 }
 
@@ -1102,18 +1102,18 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
                     List<ExchangeOfficeService> eosListEfektiva = eosList.Where(x => x.CurrencyTypeID == 10).ToList();
                     if (eosListEfektiva.Count > 0)
                     {
-                        Expander miEfektiva = CreateExpander("Ефектива");
-                        miContPan.Children.Add(miEfektiva);
-                        FillExpander((StackPanel)miEfektiva.Content, eosListEfektiva);
+                        Expander efektivaExpander = CreateExpander("Ефектива");
+                        expanderPanel.Children.Add(efektivaExpander);
+                        FillExpander((StackPanel)efektivaExpander.Content, eosListEfektiva);
                     }
                 }
             }
             else
             {
-                FillExpander(miContPan, eosList);
+                FillExpander(expanderPanel, eosList);
             }
 
-            destinationStackPanel.Children.Insert(i, mi);
+            destinationStackPanel.Children.Insert(i, expander);
             i++;
         }
     }
