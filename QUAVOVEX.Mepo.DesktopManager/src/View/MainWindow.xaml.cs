@@ -429,7 +429,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
                     e.Handled = true;
 
                     isProcessKeyEnabled = false;
-                    AppActionController.DoCreateExchangeOfficeTransaction(2004, 978);
+                    AppActionController.DoCreateExchangeOfficeTransaction((int)DbConstantLibrary.ExchangeOfficeServiceTypeEnum.ExternalSaleKupovinaDeviza, 978);
                     isProcessKeyEnabled = true;
                 }
 
@@ -438,7 +438,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
                     e.Handled = true;
 
                     isProcessKeyEnabled = false;
-                    AppActionController.DoCreateExchangeOfficeTransaction(2004, 840);
+                    AppActionController.DoCreateExchangeOfficeTransaction((int)DbConstantLibrary.ExchangeOfficeServiceTypeEnum.ExternalSaleKupovinaDeviza, 840);
                     isProcessKeyEnabled = true;
                 }
 
@@ -447,7 +447,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
                     e.Handled = true;
 
                     isProcessKeyEnabled = false;
-                    AppActionController.DoCreateExchangeOfficeTransaction(2004, 756);
+                    AppActionController.DoCreateExchangeOfficeTransaction((int)DbConstantLibrary.ExchangeOfficeServiceTypeEnum.ExternalSaleKupovinaDeviza, 756);
                     isProcessKeyEnabled = true;
                 }
 
@@ -456,7 +456,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
                     e.Handled = true;
 
                     isProcessKeyEnabled = false;
-                    AppActionController.DoCreateExchangeOfficeTransaction(2004, 826);
+                    AppActionController.DoCreateExchangeOfficeTransaction((int)DbConstantLibrary.ExchangeOfficeServiceTypeEnum.ExternalSaleKupovinaDeviza, 826);
                     isProcessKeyEnabled = true;
                 }
 
@@ -465,7 +465,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
                     e.Handled = true;
 
                     isProcessKeyEnabled = false;
-                    AppActionController.DoCreateExchangeOfficeTransaction(2004);
+                    AppActionController.DoCreateExchangeOfficeTransaction((int)DbConstantLibrary.ExchangeOfficeServiceTypeEnum.ExternalSaleKupovinaDeviza);
                     isProcessKeyEnabled = true;
                 }
 
@@ -474,7 +474,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
                     e.Handled = true;
 
                     isProcessKeyEnabled = false;
-                    AppActionController.DoCreateExchangeOfficeTransaction(2000, 978);
+                    AppActionController.DoCreateExchangeOfficeTransaction((int)DbConstantLibrary.ExchangeOfficeServiceTypeEnum.ExternalPurchaseProdajaDeviza, 978);
                     isProcessKeyEnabled = true;
                 }
 
@@ -483,7 +483,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
                     e.Handled = true;
 
                     isProcessKeyEnabled = false;
-                    AppActionController.DoCreateExchangeOfficeTransaction(2000, 840);
+                    AppActionController.DoCreateExchangeOfficeTransaction((int)DbConstantLibrary.ExchangeOfficeServiceTypeEnum.ExternalPurchaseProdajaDeviza, 840);
                     isProcessKeyEnabled = true;
                 }
 
@@ -492,7 +492,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
                     e.Handled = true;
 
                     isProcessKeyEnabled = false;
-                    AppActionController.DoCreateExchangeOfficeTransaction(2000, 756);
+                    AppActionController.DoCreateExchangeOfficeTransaction((int)DbConstantLibrary.ExchangeOfficeServiceTypeEnum.ExternalPurchaseProdajaDeviza, 756);
                     isProcessKeyEnabled = true;
                 }
 
@@ -501,7 +501,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
                     e.Handled = true;
 
                     isProcessKeyEnabled = false;
-                    AppActionController.DoCreateExchangeOfficeTransaction(2000, 826);
+                    AppActionController.DoCreateExchangeOfficeTransaction((int)DbConstantLibrary.ExchangeOfficeServiceTypeEnum.ExternalPurchaseProdajaDeviza, 826);
                     isProcessKeyEnabled = true;
                 }
 
@@ -510,7 +510,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
                     e.Handled = true;
 
                     isProcessKeyEnabled = false;
-                    AppActionController.DoCreateExchangeOfficeTransaction(2000);
+                    AppActionController.DoCreateExchangeOfficeTransaction((int)DbConstantLibrary.ExchangeOfficeServiceTypeEnum.ExternalPurchaseProdajaDeviza);
                     isProcessKeyEnabled = true;
                 }
                 #endregion
@@ -582,7 +582,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
         }
         try
         {
-            AppActionController.DoCreateExchangeOfficeTransaction(2004, currencyNumb);
+            AppActionController.DoCreateExchangeOfficeTransaction((int)DbConstantLibrary.ExchangeOfficeServiceTypeEnum.ExternalSaleKupovinaDeviza, currencyNumb);
         }
         catch (Exception ex)
         {
@@ -602,7 +602,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
         }
         try
         {
-            AppActionController.DoCreateExchangeOfficeTransaction(2000, currencyNumb);
+            AppActionController.DoCreateExchangeOfficeTransaction((int)DbConstantLibrary.ExchangeOfficeServiceTypeEnum.ExternalPurchaseProdajaDeviza, currencyNumb);
         }
         catch (Exception ex)
         {
