@@ -43,8 +43,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             // and version are read from it right below.
             AppSpace.Load(exchangeOfficeEmployeeID);
 
-            string sAppTypeName = AppSpace.GetAppTypeCaption();
-            appTypeLabel.Content = appTypeLabel.Content + sAppTypeName;
+            appTypeLabel.Content = appTypeLabel.Content + AppSpace.GetAppTypeCaption();
 
             appVersionLabel.Content = appVersionLabel.Content + AppSpace.AppVersion.ToString();
             #endregion
@@ -194,7 +193,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
     private void dispatcherTimerForSql_Tick(object sender, EventArgs e)
     {
         using CurrencyExchangeClientDbContext db = ModelController.CreateDbContext();
-        int i = db.AppParam.Count();
+        db.AppParam.Count();
     }
 
     private void Window_MouseDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
@@ -1120,8 +1119,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
 
     private Expander CreateExpander(ExchangeOfficeServiceType item)
     {
-        Expander newExpander = CreateExpander(item.Name);
-        return newExpander;
+        return CreateExpander(item.Name);
     }
 
     private Expander CreateExpander(string name)
