@@ -600,14 +600,14 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             try
             {
                 await WriteMessage("Започето преузимање шифарника послова.");
-                var currentcyList = await this.GetExchangeOfficeServiceAsync();
-                Controller.ImportDataFromServiceController.ImportExchangeOfficeService(currentcyList);
+                var exchangeOfficeServiceList = await this.GetExchangeOfficeServiceAsync();
+                Controller.ImportDataFromServiceController.ImportExchangeOfficeService(exchangeOfficeServiceList);
                 await WriteMessage("Успешно извршено преузимање шифарника послова.");
             }
-            catch (Exception exceptionSendingClientInfo)
+            catch (Exception exceptionGetExchangeOfficeService)
             {
                 await WriteMessage(@"Догодила се неочекивана грешка при преузимању информација о шифарнику мењачких послова. Проверите да ли је активна ваша интернет конекција.
- Грешка:" + exceptionSendingClientInfo.Message);
+ Грешка:" + exceptionGetExchangeOfficeService.Message);
             }
 
             // The outer catch covers the download and the inner one covers the local save. A null
@@ -624,18 +624,18 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
                     Controller.ImportDataFromServiceController.ImportCurrency(curList.ToList());
                     await WriteMessage("Успешно извршено преузимање шифарника валута.");
                 }
-                catch (Exception exceptionSendingClientInfo)
+                catch (Exception exceptionSaveCurrency)
                 {
                     await WriteMessage(
                           @"Догодила се неочекивана грешка при снимању података о шифарнику валута у локалну базу података.
- Грешка:" + exceptionSendingClientInfo.Message);
+ Грешка:" + exceptionSaveCurrency.Message);
                 }
              }
-                 catch (Exception exceptionSendingClientInfo)
+                 catch (Exception exceptionGetCurrency)
                  {
                      await WriteMessage(
                          @"Догодила се неочекивана грешка при преузимању информација о шифарнику валута. Проверите да ли је активна ваша интернет конекција.
- Грешка:" + exceptionSendingClientInfo.Message);
+ Грешка:" + exceptionGetCurrency.Message);
                  }
 
 
@@ -644,17 +644,17 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             // Dates are fetched one by one. A date that has no published list, or whose download
             // fails, yields null and is skipped. Such a date is not marked here, so it is
             // requested again on the next run if it is still missing locally.
-            var datesForExchangeRateListLoaf = GetDateForExchangeRateList();
+            var datesForExchangeRateListLoad = GetDateForExchangeRateList();
 
-            if (datesForExchangeRateListLoaf != null)
+            if (datesForExchangeRateListLoad != null)
             {
-                foreach (var date in datesForExchangeRateListLoaf)
+                foreach (var date in datesForExchangeRateListLoad)
                 {
-                    var exchaneRateList = await GetExchangeRateList(date);
+                    var exchangeRateList = await GetExchangeRateList(date);
 
-                    if (exchaneRateList != null)
+                    if (exchangeRateList != null)
                     {
-                        await SaveExchangeRateListToLocalDb(exchaneRateList);
+                        await SaveExchangeRateListToLocalDb(exchangeRateList);
                     }
                 }
             }
@@ -754,72 +754,72 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
 
         private async Task<List<ExchangeOfficeInfoService.ExchangeOfficeService>> GetExchangeOfficeServiceAsync()
         {
-            var exchangeOfficeServiceAsync = await Controller.ServiceExchangeOfficeInfoController.GetExchangeOfficeServiceAsync();
-            return exchangeOfficeServiceAsync;
+            var exchangeOfficeServiceList = await Controller.ServiceExchangeOfficeInfoController.GetExchangeOfficeServiceAsync();
+            return exchangeOfficeServiceList;
         }
 
         private async Task<List<ExchangeOfficeInfoService.Currency>> GetCurrencyAsync()
         {
-            var exchangeOfficeServiceAsync = await Controller.ServiceExchangeOfficeInfoController.GetCurrencyAsync();
-            return exchangeOfficeServiceAsync;
+            var currencyList = await Controller.ServiceExchangeOfficeInfoController.GetCurrencyAsync();
+            return currencyList;
         }
         
         /// <summary>
         /// Never throws. Both "no list for that date" and a failed download return null, and they
         /// differ only in the logged message.
         /// </summary>
-        private async Task<ExchangeOfficeInfoService.ExchangeRateList> GetExchangeRateList(DateTime dateToLaod)
+        private async Task<ExchangeOfficeInfoService.ExchangeRateList> GetExchangeRateList(DateTime dateToLoad)
         {
             try
             {
                 await WriteMessage(this.MessageActionDelimiter);
-                await WriteMessage("Започето преузимање курсне листе. Датум:" + dateToLaod);
-                var exchangeRateList = await this.GetExchangeRateListAsync(dateToLaod);
+                await WriteMessage("Започето преузимање курсне листе. Датум:" + dateToLoad);
+                var exchangeRateList = await this.GetExchangeRateListAsync(dateToLoad);
 
                 var exchaneRateList = exchangeRateList;
                 if(exchaneRateList==null)
                 {
-                    await WriteMessage("За овај дан не постоји објављена курсна листа Народне банке Србије. Датум:" + dateToLaod);
+                    await WriteMessage("За овај дан не постоји објављена курсна листа Народне банке Србије. Датум:" + dateToLoad);
                     return null;
                 }
 
-                await WriteMessage("Успешно извршено преузимање курсне листе. Датум:" + dateToLaod);
+                await WriteMessage("Успешно извршено преузимање курсне листе. Датум:" + dateToLoad);
                 await WriteMessage(this.MessageActionDelimiter);
 
                 return exchaneRateList;
             }
-            catch (Exception exceptionReceiveingExchangeRateList)
+            catch (Exception exceptionReceivingExchangeRateList)
             {
                 await WriteMessage(@"Догодила се неочекивана грешка при преузимању курсне листе НБС. Проверите да ли је активна ваша интернет конекција.
- Грешка:" + exceptionReceiveingExchangeRateList.Message);
+ Грешка:" + exceptionReceivingExchangeRateList.Message);
                 await WriteMessage(this.MessageActionDelimiter);
                 return null;
             }
         }
 
-        private async Task<ExchangeOfficeInfoService.ExchangeRateList> GetExchangeRateListAsync(DateTime dateToLaod)
+        private async Task<ExchangeOfficeInfoService.ExchangeRateList> GetExchangeRateListAsync(DateTime dateToLoad)
         {
 
-            var exchaneRateList = await Controller.ServiceExchangeOfficeInfoController.GetExchangeRateListAsync(
-                             new ExchangeOfficeInfoService.ExchangeRateListInputParam() {ExchangeRateListDate = dateToLaod});
+            var exchangeRateList = await Controller.ServiceExchangeOfficeInfoController.GetExchangeRateListAsync(
+                             new ExchangeOfficeInfoService.ExchangeRateListInputParam() {ExchangeRateListDate = dateToLoad});
 
-            return exchaneRateList;
+            return exchangeRateList;
         }
 
         /// <summary>
         /// A failed save is logged and swallowed, so the loop over dates continues and no step flag
         /// changes.
         /// </summary>
-        private async Task SaveExchangeRateListToLocalDb(Mepo.DesktopManager.ExchangeOfficeInfoService.ExchangeRateList exchaneRateList)
+        private async Task SaveExchangeRateListToLocalDb(Mepo.DesktopManager.ExchangeOfficeInfoService.ExchangeRateList exchangeRateList)
         {
             try
             {
-                Controller.ImportDataFromServiceController.ImportExchangeRateList(exchaneRateList);
+                Controller.ImportDataFromServiceController.ImportExchangeRateList(exchangeRateList);
             }
-            catch (Exception exceptionSaveingExchangeRateListToTheLocalDb)
+            catch (Exception exceptionSavingExchangeRateListToTheLocalDb)
             {
                 await WriteMessage(@"Догодила се неочекивана грешка при снимању курсне листе НБС у локалну базу података.
- Грешка:" + exceptionSaveingExchangeRateListToTheLocalDb.Message);
+ Грешка:" + exceptionSavingExchangeRateListToTheLocalDb.Message);
                 return;
             }
         }
@@ -840,25 +840,25 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
                 .Select(x => x.Date).ToList();
 
 
-            List<DateTime> wordDayList = new List<DateTime>();
+            List<DateTime> dateList = new List<DateTime>();
 
             foreach (var item in workDayDTList)
             {
-                DateTime wordDay = item.AddDays(-1);
+                DateTime dayBefore = item.AddDays(-1);
 
-                wordDayList.Add(wordDay);
-                wordDayList.Add(item);
+                dateList.Add(dayBefore);
+                dateList.Add(item);
             }
 
-            wordDayList = wordDayList.Distinct().ToList();
+            dateList = dateList.Distinct().ToList();
 
-            if (wordDayList.Count() == 0)
+            if (dateList.Count() == 0)
             {
-                return wordDayList;
+                return dateList;
             }
 
 
-            var minDate = wordDayList.Min();
+            var minDate = dateList.Min();
 
 
 
@@ -868,16 +868,16 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             var quavovexDateList = cedb.ExchangeRateList.Where(x => x.Date >= minDate).Select(x=>x.Date).ToList();
 
 
-            List<DateTime> datesForExchangeRateListLoaf = new List<DateTime>();
-            foreach (var item in wordDayList)
+            List<DateTime> datesForExchangeRateListLoad = new List<DateTime>();
+            foreach (var item in dateList)
             {
                 if (quavovexDateList.Contains(item)==false)
                 {
-                    datesForExchangeRateListLoaf.Add(item);
+                    datesForExchangeRateListLoad.Add(item);
                 }
             }
 
-            return datesForExchangeRateListLoaf;
+            return datesForExchangeRateListLoad;
         }
 
         private async Task<Nullable<DateTime>> GetWorkDayStoringMinDateAsync()
@@ -991,16 +991,16 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             {
                 var cedb = Db.Mepo.ModelController.CreateDbContext();
 
-                var con = cedb.ExchangeOfficeWorkDay.SingleOrDefault(x => x.ID == item.ID);
+                var workDay = cedb.ExchangeOfficeWorkDay.SingleOrDefault(x => x.ID == item.ID);
 
-                con.StatusID = 40;
+                workDay.StatusID = 40;
 
                 cedb.SaveChanges();
             }
-            catch (Exception exceptionSetWorkDayDbxStatus)
+            catch (Exception exceptionSetWorkDayStatus)
             {
                 await WriteMessage(@"Догодила се неочекивана грешка при снимању информације да је извршено слање радног дана:" + item.Date + @"
-" + exceptionSetWorkDayDbxStatus.Message);
+" + exceptionSetWorkDayStatus.Message);
                 return;
             }
         }
