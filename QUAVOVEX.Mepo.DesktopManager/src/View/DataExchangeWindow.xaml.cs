@@ -615,8 +615,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             // save error.
             try
             {
-                var currency = await this.GetCurrencyAsync();
-                var curList = currency;
+                var curList = await this.GetCurrencyAsync();
 
                 try
                 {
@@ -671,8 +670,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             try
             {
                 await WriteMessage("Започето преузимање информације о периоду.");
-                var tmpStoringMinDate =  await GetWorkDayStoringMinDateAsync();
-                storingMinDate = tmpStoringMinDate;
+                storingMinDate = await GetWorkDayStoringMinDateAsync();
                 await WriteMessage("Успешно извршено преузимање информације о периоду.");
             }
             catch (Exception exceptionGetWorkDayStoringMinDate)
@@ -776,8 +774,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
                 await WriteMessage("Започето преузимање курсне листе. Датум:" + dateToLoad);
                 var exchangeRateList = await this.GetExchangeRateListAsync(dateToLoad);
 
-                var exchaneRateList = exchangeRateList;
-                if(exchaneRateList==null)
+                if(exchangeRateList==null)
                 {
                     await WriteMessage("За овај дан не постоји објављена курсна листа Народне банке Србије. Датум:" + dateToLoad);
                     return null;
@@ -786,7 +783,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
                 await WriteMessage("Успешно извршено преузимање курсне листе. Датум:" + dateToLoad);
                 await WriteMessage(this.MessageActionDelimiter);
 
-                return exchaneRateList;
+                return exchangeRateList;
             }
             catch (Exception exceptionReceivingExchangeRateList)
             {
@@ -1062,8 +1059,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             try
             {
                 await WriteMessage("Започето преузимање информација о новим обавештењима");
-                var tmpMessageInfo = await this.GetMessageInfoAsync();
-                var messageInfo = tmpMessageInfo;
+                var messageInfo = await this.GetMessageInfoAsync();
 
                 await WriteMessage("Завршено преузимање информација о новим обавештењима");
 
