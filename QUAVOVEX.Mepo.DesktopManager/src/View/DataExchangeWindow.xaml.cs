@@ -965,7 +965,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             {
                 var cedb = Db.Mepo.ModelController.CreateDbContext();
 
-                var workDayList = cedb.ExchangeOfficeWorkDay.Where(x => x.StatusID == 30).ToList();
+                var workDayList = cedb.ExchangeOfficeWorkDay.Where(x => x.StatusID == (int)Db.Mepo.ExchangeOfficeWorkDayStatusTypeEnum.Zatvoren).ToList();
 
                 return workDayList;
             }
