@@ -62,7 +62,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
         }
         #endregion
 
-        #region UI Evnets
+        #region UI Events
         /// <summary>
         /// The checks are case-sensitive string compares, and at most one of them can match.
         /// EndProcess runs only after the chosen action has finished, so the window stays locked
@@ -231,31 +231,31 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
         {
             // Null means either that no list is published for the date or that the download
             // failed. Both cases are already logged, so nothing is saved.
-            var exchaneRateList = await this.GetExchangeRateList(date);
-            if(exchaneRateList != null)
+            var exchangeRateList = await this.GetExchangeRateList(date);
+            if(exchangeRateList != null)
             {
-                await this.SaveExchangeRateListToLocalDb(exchaneRateList);
+                await this.SaveExchangeRateListToLocalDb(exchangeRateList);
             }
         }
 
-        private async Task<ExchangeOfficeInfoService.ExchangeRateList> GetExchangeRateList(DateTime dateToLaod)
+        private async Task<ExchangeOfficeInfoService.ExchangeRateList> GetExchangeRateList(DateTime dateToLoad)
         {
-            await WriteMessage("Започето преузимање курсне листе Народне банке Србије. Датум: " + dateToLaod);
+            await WriteMessage("Започето преузимање курсне листе Народне банке Србије. Датум: " + dateToLoad);
 
             try
             {
                 ExchangeRateListInputParam param = new ExchangeRateListInputParam();
-                param.ExchangeRateListDate = dateToLaod;
-                var exchaneRateList = await ServiceExchangeOfficeInfoController.GetExchangeRateListAsync(param);
+                param.ExchangeRateListDate = dateToLoad;
+                var exchangeRateList = await ServiceExchangeOfficeInfoController.GetExchangeRateListAsync(param);
                 // A null reply from the service is treated as "no list published for this date"
                 // rather than as an error.
-                if (exchaneRateList == null)
+                if (exchangeRateList == null)
                 {
-                    await this.WriteMessage("За овај дан не постоји објављена курсна листа Народне банке Србије. Датум: " + dateToLaod);
+                    await this.WriteMessage("За овај дан не постоји објављена курсна листа Народне банке Србије. Датум: " + dateToLoad);
                     return null;
                 }
-                await WriteMessage("Успешно извршено преузимање курсне листе. Датум: " + dateToLaod);
-                return exchaneRateList;
+                await WriteMessage("Успешно извршено преузимање курсне листе. Датум: " + dateToLoad);
+                return exchangeRateList;
             }
             catch (Exception ex)
             {
@@ -267,11 +267,11 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
         /// Save failures are only written to the log. The caller is not told, and no success
         /// message follows.
         /// </summary>
-        private async Task SaveExchangeRateListToLocalDb(ExchangeOfficeInfoService.ExchangeRateList exchaneRateList)
+        private async Task SaveExchangeRateListToLocalDb(ExchangeOfficeInfoService.ExchangeRateList exchangeRateList)
         {
             try
             {
-                ImportDataFromServiceController.ImportExchangeRateList(exchaneRateList);
+                ImportDataFromServiceController.ImportExchangeRateList(exchangeRateList);
             }
             catch (Exception ex)
             {
