@@ -175,25 +175,25 @@ namespace QUAVOVEX.Mepo.DesktopManager.BLL
         }
 
         /// <summary>
-        /// Unlike the day-by-day path, each rate row here points at its list through eoerl.ID.
+        /// Unlike the day-by-day path, each rate row here points at its list through exchangeOfficeExchangeRateList.ID.
         /// </summary>
         private void FillExchangeOfficeExchangeRateList(ExchangeOfficeWorkDay workDay,
-            ExchangeOfficeExchangeRateList eoerl)
+            ExchangeOfficeExchangeRateList exchangeOfficeExchangeRateList)
         {
             using CurrencyExchangeClientDbContext dbContext = ModelController.CreateDbContext();
             List<Currency> currencyList = dbContext.Currency.Where(x => x.TypeID != (int)CurrencyType.CurrencyCentralBankExchangeRate && x.StatusID == (int)StatusEnum.Active).ToList();
             foreach (Currency currency in currencyList)
             {
-                ExchangeOfficeExchangeRate eoer = new ExchangeOfficeExchangeRate();
-                eoer.ID = Guid.NewGuid();
-                eoer.CurrencyID = currency.ID;
-                eoer.ExchangeOfficeExchangeRateListID = eoerl.ID;
-                eoer.BuyingRate = decimal.Zero;
-                eoer.MiddleRate = decimal.Zero;
-                eoer.SellingRate = decimal.Zero;
-                eoer.ClientCreateDate = workDay.OpenDate;
-                eoer.ClientLastChangeDate = workDay.OpenDate;
-                eoerl.ExchangeOfficeExchangeRate.Add(eoer);
+                ExchangeOfficeExchangeRate exchangeOfficeExchangeRate = new ExchangeOfficeExchangeRate();
+                exchangeOfficeExchangeRate.ID = Guid.NewGuid();
+                exchangeOfficeExchangeRate.CurrencyID = currency.ID;
+                exchangeOfficeExchangeRate.ExchangeOfficeExchangeRateListID = exchangeOfficeExchangeRateList.ID;
+                exchangeOfficeExchangeRate.BuyingRate = decimal.Zero;
+                exchangeOfficeExchangeRate.MiddleRate = decimal.Zero;
+                exchangeOfficeExchangeRate.SellingRate = decimal.Zero;
+                exchangeOfficeExchangeRate.ClientCreateDate = workDay.OpenDate;
+                exchangeOfficeExchangeRate.ClientLastChangeDate = workDay.OpenDate;
+                exchangeOfficeExchangeRateList.ExchangeOfficeExchangeRate.Add(exchangeOfficeExchangeRate);
             }
         }
         #endregion Methods 
