@@ -13,13 +13,13 @@ namespace QUAVOVEX.Mepo.DesktopManager.BLL
         /// saved by that context. An ID missing from the database gives null and then a
         /// NullReferenceException.
         /// </summary>
-        public void CreateExchangeOfficeCashDeskState(ExchangeOfficeWorkDay workDay, ExchangeOfficeEmployee exchangeofficeEmployee)
+        public void CreateExchangeOfficeCashDeskState(ExchangeOfficeWorkDay workDay, ExchangeOfficeEmployee exchangeOfficeEmployee)
         {
             using CurrencyExchangeClientDbContext dbContext = ModelController.CreateDbContext();
 
             ExchangeOfficeWorkDay workDayFromDb = dbContext.ExchangeOfficeWorkDay.Find(workDay.ID);
 
-            DoCreateExchangeOfficeCashDeskState(workDayFromDb, exchangeofficeEmployee);
+            DoCreateExchangeOfficeCashDeskState(workDayFromDb, exchangeOfficeEmployee);
 
             try
             {
@@ -37,17 +37,17 @@ namespace QUAVOVEX.Mepo.DesktopManager.BLL
         /// owned by the employee and dated at the day's open time. Nothing here stops a second call
         /// from adding a duplicate set.
         /// </summary>
-        protected void DoCreateExchangeOfficeCashDeskState(ExchangeOfficeWorkDay workDay, ExchangeOfficeEmployee exchangeofficeEmployee)
+        protected void DoCreateExchangeOfficeCashDeskState(ExchangeOfficeWorkDay workDay, ExchangeOfficeEmployee exchangeOfficeEmployee)
         {
-            Guid empGuid = exchangeofficeEmployee.ID;
+            Guid empGuid = exchangeOfficeEmployee.ID;
 
             ExchangeOfficeCashDesk eocd = new ExchangeOfficeCashDesk();
 
             eocd.ID = Guid.NewGuid();
             eocd.ExchangeOfficeWorkDayID = workDay.ID;
             eocd.ExchangeOfficeEmployeeID = empGuid;
-            eocd.ExchangeOfficeCashDeskTypeID = 1;
-            eocd.ExchangeOfficeCashDeskStateTypeID = 1;
+            eocd.ExchangeOfficeCashDeskTypeID = (int)ExchangeOfficeCashDeskTypeEnum.Indoor;
+            eocd.ExchangeOfficeCashDeskStateTypeID = (int)ExchangeOfficeCashDeskStateTypeEnum.Before;
             eocd.ClientCreateDate = workDay.OpenDate;
             workDay.ExchangeOfficeCashDesk.Add(eocd);
 
@@ -55,8 +55,8 @@ namespace QUAVOVEX.Mepo.DesktopManager.BLL
             eocd.ID = Guid.NewGuid();
             eocd.ExchangeOfficeWorkDayID = workDay.ID;
             eocd.ExchangeOfficeEmployeeID = empGuid;
-            eocd.ExchangeOfficeCashDeskTypeID = 1;
-            eocd.ExchangeOfficeCashDeskStateTypeID = 2;
+            eocd.ExchangeOfficeCashDeskTypeID = (int)ExchangeOfficeCashDeskTypeEnum.Indoor;
+            eocd.ExchangeOfficeCashDeskStateTypeID = (int)ExchangeOfficeCashDeskStateTypeEnum.After;
             eocd.ClientCreateDate = workDay.OpenDate;
             workDay.ExchangeOfficeCashDesk.Add(eocd);
 
@@ -64,8 +64,8 @@ namespace QUAVOVEX.Mepo.DesktopManager.BLL
             eocd.ID = Guid.NewGuid();
             eocd.ExchangeOfficeWorkDayID = workDay.ID;
             eocd.ExchangeOfficeEmployeeID = empGuid;
-            eocd.ExchangeOfficeCashDeskTypeID = 2;
-            eocd.ExchangeOfficeCashDeskStateTypeID = 1;
+            eocd.ExchangeOfficeCashDeskTypeID = (int)ExchangeOfficeCashDeskTypeEnum.Outdoor;
+            eocd.ExchangeOfficeCashDeskStateTypeID = (int)ExchangeOfficeCashDeskStateTypeEnum.Before;
             eocd.ClientCreateDate = workDay.OpenDate;
             workDay.ExchangeOfficeCashDesk.Add(eocd);
 
@@ -73,8 +73,8 @@ namespace QUAVOVEX.Mepo.DesktopManager.BLL
             eocd.ID = Guid.NewGuid();
             eocd.ExchangeOfficeWorkDayID = workDay.ID;
             eocd.ExchangeOfficeEmployeeID = empGuid;
-            eocd.ExchangeOfficeCashDeskTypeID = 2;
-            eocd.ExchangeOfficeCashDeskStateTypeID = 2;
+            eocd.ExchangeOfficeCashDeskTypeID = (int)ExchangeOfficeCashDeskTypeEnum.Outdoor;
+            eocd.ExchangeOfficeCashDeskStateTypeID = (int)ExchangeOfficeCashDeskStateTypeEnum.After;
             eocd.ClientCreateDate = workDay.OpenDate;
             workDay.ExchangeOfficeCashDesk.Add(eocd);
 
@@ -82,8 +82,8 @@ namespace QUAVOVEX.Mepo.DesktopManager.BLL
             eocd.ID = Guid.NewGuid();
             eocd.ExchangeOfficeWorkDayID = workDay.ID;
             eocd.ExchangeOfficeEmployeeID = empGuid;
-            eocd.ExchangeOfficeCashDeskTypeID = 3;
-            eocd.ExchangeOfficeCashDeskStateTypeID = 1;
+            eocd.ExchangeOfficeCashDeskTypeID = (int)ExchangeOfficeCashDeskTypeEnum.Transit;
+            eocd.ExchangeOfficeCashDeskStateTypeID = (int)ExchangeOfficeCashDeskStateTypeEnum.Before;
             eocd.ClientCreateDate = workDay.OpenDate;
             workDay.ExchangeOfficeCashDesk.Add(eocd);
 
@@ -91,8 +91,8 @@ namespace QUAVOVEX.Mepo.DesktopManager.BLL
             eocd.ID = Guid.NewGuid();
             eocd.ExchangeOfficeWorkDayID = workDay.ID;
             eocd.ExchangeOfficeEmployeeID = empGuid;
-            eocd.ExchangeOfficeCashDeskTypeID = 3;
-            eocd.ExchangeOfficeCashDeskStateTypeID = 2;
+            eocd.ExchangeOfficeCashDeskTypeID = (int)ExchangeOfficeCashDeskTypeEnum.Transit;
+            eocd.ExchangeOfficeCashDeskStateTypeID = (int)ExchangeOfficeCashDeskStateTypeEnum.After;
             eocd.ClientCreateDate = workDay.OpenDate;
             workDay.ExchangeOfficeCashDesk.Add(eocd);
         }
