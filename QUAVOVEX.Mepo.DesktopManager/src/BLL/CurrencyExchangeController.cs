@@ -744,9 +744,9 @@ namespace QUAVOVEX.Mepo.DesktopManager.BLL
                     maxTransactionCode = 0;
                 }
 
-                int? newTransatcionCode = (maxTransactionCode + 1);
+                int? newTransactionCode = (maxTransactionCode + 1);
 
-                transaction.Code = (int)newTransatcionCode;
+                transaction.Code = (int)newTransactionCode;
             }
             else
             {
@@ -865,7 +865,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.BLL
         //only used for buying and selling
         private decimal GetExchangeRateValue(CurrencyExchangeControllerParam param)
         {
-            ExchangeOfficeExchangeRate exchnageRate = this.GetExchangeOfficeExchangeRate(param);
+            ExchangeOfficeExchangeRate exchangeRate = this.GetExchangeOfficeExchangeRate(param);
 
             return this.GetExchangeRateValue(param.ExchangeOfficeService.TypeID, param);
         }
@@ -876,19 +876,19 @@ namespace QUAVOVEX.Mepo.DesktopManager.BLL
         /// </summary>
         private decimal GetExchangeRateValue(int exchangeOfficeServiceTypeID, CurrencyExchangeControllerParam param)
         {
-            ExchangeOfficeExchangeRate exchnageRate = this.GetExchangeOfficeExchangeRate(param);
+            ExchangeOfficeExchangeRate exchangeRate = this.GetExchangeOfficeExchangeRate(param);
 
             decimal toReturn;
             toReturn = decimal.Zero;
 
             if (exchangeOfficeServiceTypeID == 30)
             {
-                toReturn = exchnageRate.BuyingRate.Value;
+                toReturn = exchangeRate.BuyingRate.Value;
             }
 
             if (exchangeOfficeServiceTypeID == 40)
             {
-                toReturn = exchnageRate.SellingRate.Value;
+                toReturn = exchangeRate.SellingRate.Value;
             }
 
             return toReturn;
