@@ -788,11 +788,11 @@ namespace QUAVOVEX.Mepo.DesktopManager.BLL
         {
             using CurrencyExchangeClientDbContext db1 = ModelController.CreateDbContext();
 
-            ExchangeOfficeTransaction vm = db1.ExchangeOfficeTransaction.SingleOrDefault(x => x.ID == id);
+            ExchangeOfficeTransaction transaction = db1.ExchangeOfficeTransaction.SingleOrDefault(x => x.ID == id);
             // Status 9 excludes the transaction from the day's min/max rate checks, which only
             // read status 0.
-            vm.ExchangeOfficeTransactionStatusID = 9;
-            vm.ExchangeOfficeTransactionStorno = storno;
+            transaction.ExchangeOfficeTransactionStatusID = 9;
+            transaction.ExchangeOfficeTransactionStorno = storno;
 
             ExchangeOfficeCashDeskItem eocdi = db1.ExchangeOfficeCashDesk
                 .SingleOrDefault(x => x.ExchangeOfficeWorkDayID == param.ExchangeOfficeWorkDay.ID &&
@@ -809,41 +809,41 @@ namespace QUAVOVEX.Mepo.DesktopManager.BLL
                         x.ExchangeOfficeCashDeskTypeID == 1);
 
             ExchangeOfficeCashDeskItem eocdiBase1 = dinarCashDesk.ExchangeOfficeCashDeskItem.SingleOrDefault(x => x.CurrencyID == param.Currency.ID);
-            ExchangeOfficeCashDeskItem eocdiCurrency = dinarCashDesk.ExchangeOfficeCashDeskItem.SingleOrDefault(x => x.CurrencyID == param.BaseCurrency.ID);
+            ExchangeOfficeCashDeskItem eocdiBase = dinarCashDesk.ExchangeOfficeCashDeskItem.SingleOrDefault(x => x.CurrencyID == param.BaseCurrency.ID);
 
 
             DateTime currentTime = TimeController.GetCurrentTimeInRequiredTimeZone();
 
             if (param.ExchangeOfficeService.TypeID == 10)
             {
-                eocdi.Ammount = eocdi.Ammount - vm.CurrencyAmmount;
+                eocdi.Ammount = eocdi.Ammount - transaction.CurrencyAmmount;
             }
 
             if (param.ExchangeOfficeService.TypeID == 20)
             {
-                eocdi.Ammount = eocdi.Ammount + vm.CurrencyAmmount;
+                eocdi.Ammount = eocdi.Ammount + transaction.CurrencyAmmount;
             }
 
             if (param.ExchangeOfficeService.TypeID == 30)
             {
-                eocdi.Ammount = eocdi.Ammount - vm.CurrencyAmmount;
-                eocdiCurrency.Ammount = eocdiCurrency.Ammount + vm.BaseCurrencyAmmountFinal;
+                eocdi.Ammount = eocdi.Ammount - transaction.CurrencyAmmount;
+                eocdiBase.Ammount = eocdiBase.Ammount + transaction.BaseCurrencyAmmountFinal;
             }
 
             if (param.ExchangeOfficeService.TypeID == 40)
             {
-                eocdi.Ammount = eocdi.Ammount + vm.CurrencyAmmount;
-                eocdiCurrency.Ammount = eocdiCurrency.Ammount - vm.BaseCurrencyAmmountFinal;
+                eocdi.Ammount = eocdi.Ammount + transaction.CurrencyAmmount;
+                eocdiBase.Ammount = eocdiBase.Ammount - transaction.BaseCurrencyAmmountFinal;
             }
 
 
             if (param.ExchangeOfficeService.TypeID == 50)
             {
-                eocdi.Ammount = eocdi.Ammount - vm.CurrencyAmmount;
+                eocdi.Ammount = eocdi.Ammount - transaction.CurrencyAmmount;
                 //umanjuje se porez
-                eocdiBase1.Ammount = eocdiBase1.Ammount + vm.CurrencyAmmount;
+                eocdiBase1.Ammount = eocdiBase1.Ammount + transaction.CurrencyAmmount;
                 //dodaje se dinarski deo provizije
-                eocdiCurrency.Ammount = eocdiCurrency.Ammount - vm.ProvisionAmmount;
+                eocdiBase.Ammount = eocdiBase.Ammount - transaction.ProvisionAmmount;
             }
 
             eocdi.ClientLastChangeDate = currentTime;
@@ -851,7 +851,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.BLL
 
             // eocdiBase1 is only used for type 50 and may be null otherwise. The other two items
             // are required.
-            if ((eocdi.Ammount < decimal.Zero || eocdiBase1 != null && eocdiBase1.Ammount < decimal.Zero || eocdiCurrency.Ammount < decimal.Zero))
+            if ((eocdi.Ammount < decimal.Zero || eocdiBase1 != null && eocdiBase1.Ammount < decimal.Zero || eocdiBase.Ammount < decimal.Zero))
             {
                 throw new Exception("Догодила се грешка. Благајна не сме да буде у минусу, а уколико би се ова трансакција извршила благајна би отишла у минус!");
             }
