@@ -35,7 +35,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.BLL
             
             // For other currency types, both a rate and a provision for the work day are
             // mandatory. SingleOrDefault also throws when duplicates exist.
-            if (param.Currency.TypeID != 1)
+            if (param.Currency.TypeID != (int)CurrencyType.CurrencyCentralBankExchangeRate)
             {
                 exchangeRate = db1.ExchangeOfficeExchangeRate
                 .SingleOrDefault(x => x.CurrencyID == param.Currency.ID &&
@@ -132,22 +132,22 @@ namespace QUAVOVEX.Mepo.DesktopManager.BLL
             {
                 if (param.ExchangeOfficeService.TypeID == 30)
                 {
-                    if(param.ExchangeOfficeService.ExchangeOfficeCashDeskTypeID == 1)
+                    if(param.ExchangeOfficeService.ExchangeOfficeCashDeskTypeID == (int)ExchangeOfficeCashDeskTypeEnum.Indoor)
                         toReturn = provision.Otkup;
 
-                    if(param.ExchangeOfficeService.ExchangeOfficeCashDeskTypeID == 3)
+                    if(param.ExchangeOfficeService.ExchangeOfficeCashDeskTypeID == (int)ExchangeOfficeCashDeskTypeEnum.Transit)
                         toReturn = provision.OtkupVanOpticajne;
 
-                    if(param.ExchangeOfficeService.ExchangeOfficeCashDeskTypeID == 2)
+                    if(param.ExchangeOfficeService.ExchangeOfficeCashDeskTypeID == (int)ExchangeOfficeCashDeskTypeEnum.Outdoor)
                         toReturn = provision.OtkupOstecene;
                 }
 
                 if (param.ExchangeOfficeService.TypeID == 50)
                 {
-                    if(param.ExchangeOfficeService.ExchangeOfficeCashDeskTypeID == 3)
+                    if(param.ExchangeOfficeService.ExchangeOfficeCashDeskTypeID == (int)ExchangeOfficeCashDeskTypeEnum.Transit)
                         toReturn = provision.OtkupVanOpticajne;
 
-                    if(param.ExchangeOfficeService.ExchangeOfficeCashDeskTypeID == 2)
+                    if(param.ExchangeOfficeService.ExchangeOfficeCashDeskTypeID == (int)ExchangeOfficeCashDeskTypeEnum.Outdoor)
                         toReturn = provision.OtkupOstecene;
                 }
                 
@@ -174,7 +174,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.BLL
             // when the service's currency type is 1, and are zero otherwise.
             if ((service.TypeID == 10 ) || (service.TypeID == 20))
             {
-                if (service.CurrencyTypeID == 1)
+                if (service.CurrencyTypeID == (int)CurrencyType.CurrencyCentralBankExchangeRate)
                 {
                     //uplata folira u domacoj valuti
                     transaction.BaseCurrencyAmmount = transaction.CurrencyAmmount;
@@ -477,7 +477,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.BLL
 
             if (param.ExchangeOfficeService.TypeID == 30)
             {
-                decimal cashDeskStateValue = this.GetExchangeOfficeCashDeskStateItemValue(1, param.BaseCurrency, param);
+                decimal cashDeskStateValue = this.GetExchangeOfficeCashDeskStateItemValue((int)ExchangeOfficeCashDeskTypeEnum.Indoor, param.BaseCurrency, param);
 
                 // For a buy the payout in base currency, BaseCurrencyAmmountFinal, must be
                 // covered.
@@ -489,7 +489,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.BLL
 
             if (param.ExchangeOfficeService.TypeID == 40)
             {
-                decimal cashDeskStateValue = this.GetExchangeOfficeCashDeskStateItemValue(1, param.Currency, param);
+                decimal cashDeskStateValue = this.GetExchangeOfficeCashDeskStateItemValue((int)ExchangeOfficeCashDeskTypeEnum.Indoor, param.Currency, param);
 
                 if (cashDeskStateValue < eot.CurrencyAmmount)
                 {
@@ -499,7 +499,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.BLL
 
             if (param.ExchangeOfficeService.TypeID == 50)
             {
-                decimal cashDeskStateValue = this.GetExchangeOfficeCashDeskStateItemValue(1, param.Currency, param);
+                decimal cashDeskStateValue = this.GetExchangeOfficeCashDeskStateItemValue((int)ExchangeOfficeCashDeskTypeEnum.Indoor, param.Currency, param);
 
                 if (cashDeskStateValue < eot.CurrencyAmmount)
                 {
@@ -585,7 +585,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.BLL
             ExchangeOfficeCashDesk eocd = db.ExchangeOfficeCashDesk
                 .SingleOrDefault(x => x.ExchangeOfficeWorkDayID == param.ExchangeOfficeWorkDay.ID &&
                     x.ExchangeOfficeEmployeeID == param.ExchangeOfficeEmployee.ID &&
-                    x.ExchangeOfficeCashDeskStateTypeID == 2 &&
+                    x.ExchangeOfficeCashDeskStateTypeID == (int)ExchangeOfficeCashDeskStateTypeEnum.After &&
                     x.ExchangeOfficeCashDeskTypeID == service.ExchangeOfficeCashDeskTypeID);
 
             ExchangeOfficeCashDeskItem eocdi = eocd.ExchangeOfficeCashDeskItem.SingleOrDefault(x => x.CurrencyID == param.Currency.ID);
@@ -596,8 +596,8 @@ namespace QUAVOVEX.Mepo.DesktopManager.BLL
             ExchangeOfficeCashDesk dinarCashDesk =
                     db.ExchangeOfficeCashDesk.SingleOrDefault(x => x.ExchangeOfficeWorkDayID == param.ExchangeOfficeWorkDay.ID &&
                         x.ExchangeOfficeEmployeeID == param.ExchangeOfficeEmployee.ID &&
-                        x.ExchangeOfficeCashDeskStateTypeID == 2 &&
-                        x.ExchangeOfficeCashDeskTypeID == 1);
+                        x.ExchangeOfficeCashDeskStateTypeID == (int)ExchangeOfficeCashDeskStateTypeEnum.After &&
+                        x.ExchangeOfficeCashDeskTypeID == (int)ExchangeOfficeCashDeskTypeEnum.Indoor);
 
             ExchangeOfficeCashDeskItem eocdiBase1 = dinarCashDesk.ExchangeOfficeCashDeskItem.SingleOrDefault(x => x.CurrencyID == foreignCurrency.ID);
 
@@ -797,7 +797,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.BLL
             ExchangeOfficeCashDeskItem eocdi = db1.ExchangeOfficeCashDesk
                 .SingleOrDefault(x => x.ExchangeOfficeWorkDayID == param.ExchangeOfficeWorkDay.ID &&
                     x.ExchangeOfficeEmployeeID == param.ExchangeOfficeEmployee.ID &&
-                    x.ExchangeOfficeCashDeskStateTypeID == 2 &&
+                    x.ExchangeOfficeCashDeskStateTypeID == (int)ExchangeOfficeCashDeskStateTypeEnum.After &&
                     x.ExchangeOfficeCashDeskTypeID == param.ExchangeOfficeService.ExchangeOfficeCashDeskTypeID)
                     .ExchangeOfficeCashDeskItem.SingleOrDefault(x => x.CurrencyID == param.Currency.ID);
 
@@ -805,8 +805,8 @@ namespace QUAVOVEX.Mepo.DesktopManager.BLL
             ExchangeOfficeCashDesk dinarCashDesk =
                     db1.ExchangeOfficeCashDesk.SingleOrDefault(x => x.ExchangeOfficeWorkDayID == param.ExchangeOfficeWorkDay.ID &&
                         x.ExchangeOfficeEmployeeID == param.ExchangeOfficeEmployee.ID &&
-                        x.ExchangeOfficeCashDeskStateTypeID == 2 &&
-                        x.ExchangeOfficeCashDeskTypeID == 1);
+                        x.ExchangeOfficeCashDeskStateTypeID == (int)ExchangeOfficeCashDeskStateTypeEnum.After &&
+                        x.ExchangeOfficeCashDeskTypeID == (int)ExchangeOfficeCashDeskTypeEnum.Indoor);
 
             ExchangeOfficeCashDeskItem eocdiBase1 = dinarCashDesk.ExchangeOfficeCashDeskItem.SingleOrDefault(x => x.CurrencyID == param.Currency.ID);
             ExchangeOfficeCashDeskItem eocdiBase = dinarCashDesk.ExchangeOfficeCashDeskItem.SingleOrDefault(x => x.CurrencyID == param.BaseCurrency.ID);
@@ -918,13 +918,13 @@ namespace QUAVOVEX.Mepo.DesktopManager.BLL
             {
                 if (param.ExchangeOfficeService.TypeID == 30)
                 {
-                    if (param.ExchangeOfficeService.ExchangeOfficeCashDeskTypeID == 1)
+                    if (param.ExchangeOfficeService.ExchangeOfficeCashDeskTypeID == (int)ExchangeOfficeCashDeskTypeEnum.Indoor)
                         toReturn = provision.Otkup;
 
-                    if (param.ExchangeOfficeService.ExchangeOfficeCashDeskTypeID == 2)
+                    if (param.ExchangeOfficeService.ExchangeOfficeCashDeskTypeID == (int)ExchangeOfficeCashDeskTypeEnum.Outdoor)
                         toReturn = provision.OtkupOstecene;
 
-                    if (param.ExchangeOfficeService.ExchangeOfficeCashDeskTypeID == 3)
+                    if (param.ExchangeOfficeService.ExchangeOfficeCashDeskTypeID == (int)ExchangeOfficeCashDeskTypeEnum.Transit)
                         toReturn = provision.OtkupVanOpticajne;
 
                 }
@@ -936,10 +936,10 @@ namespace QUAVOVEX.Mepo.DesktopManager.BLL
 
                 if (param.ExchangeOfficeService.TypeID == 50)
                 {
-                    if (param.ExchangeOfficeService.ExchangeOfficeCashDeskTypeID == 2)
+                    if (param.ExchangeOfficeService.ExchangeOfficeCashDeskTypeID == (int)ExchangeOfficeCashDeskTypeEnum.Outdoor)
                         toReturn = provision.OtkupOstecene;
 
-                    if (param.ExchangeOfficeService.ExchangeOfficeCashDeskTypeID == 3)
+                    if (param.ExchangeOfficeService.ExchangeOfficeCashDeskTypeID == (int)ExchangeOfficeCashDeskTypeEnum.Transit)
                         toReturn = provision.OtkupVanOpticajne;
 
                 }
@@ -975,7 +975,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.BLL
                             (
                                 x.ExchangeOfficeCashDesk.ExchangeOfficeWorkDayID == param.ExchangeOfficeWorkDay.ID &&
                                 x.ExchangeOfficeCashDesk.ExchangeOfficeEmployeeID == param.ExchangeOfficeEmployee.ID &&
-                                x.ExchangeOfficeCashDesk.ExchangeOfficeCashDeskStateTypeID == 2 &&
+                                x.ExchangeOfficeCashDesk.ExchangeOfficeCashDeskStateTypeID == (int)ExchangeOfficeCashDeskStateTypeEnum.After &&
                                 (
                                     x.ExchangeOfficeCashDesk.ExchangeOfficeCashDeskTypeID == exchangeOfficeCashDeskType)
                                     && x.CurrencyID == currencyID
