@@ -27,7 +27,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.BLL
 
             // A separate context is used, so the entities loaded here are not tracked by db or by
             // the context that later saves.
-            CurrencyExchangeClientDbContext db1 = ModelController.CreateDbContext();
+            CurrencyExchangeClientDbContext dbContext = ModelController.CreateDbContext();
 
             ExchangeOfficeExchangeRate exchangeRate = null;
 
@@ -37,7 +37,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.BLL
             // mandatory. SingleOrDefault also throws when duplicates exist.
             if (param.Currency.TypeID != (int)CurrencyType.CurrencyCentralBankExchangeRate)
             {
-                exchangeRate = db1.ExchangeOfficeExchangeRate
+                exchangeRate = dbContext.ExchangeOfficeExchangeRate
                 .SingleOrDefault(x => x.CurrencyID == param.Currency.ID &&
                     (
                        x.ExchangeOfficeExchangeRateList.ExchangeOfficeWorkDay.ID == param.ExchangeOfficeWorkDay.ID)
@@ -48,7 +48,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.BLL
                     throw new Exception("Не постоји курс у курсној листи мењачког места за изабрану валуту. Поставите курс у курсној листи мењачког места.");
                 }
 
-                provision = db1.ExchangeOfficeProvision
+                provision = dbContext.ExchangeOfficeProvision
                  .SingleOrDefault(x => x.CurrencyID == param.Currency.ID &&
                      (
                         x.ExchangeOfficeProvisionList.ExchangeOfficeWorkDay.ID == param.ExchangeOfficeWorkDay.ID)
@@ -73,10 +73,10 @@ namespace QUAVOVEX.Mepo.DesktopManager.BLL
                 ExchangeOfficeWorkDayID = param.ExchangeOfficeWorkDay.ID,
                 ExchangeOfficeEmployeeID = param.ExchangeOfficeEmployee.ID,
                 ExchangeOfficeServiceID = param.ExchangeOfficeService.ID,
-                ExchangeOfficeService = db1.ExchangeOfficeService.SingleOrDefault(x => x.ID == param.ExchangeOfficeService.ID),
+                ExchangeOfficeService = dbContext.ExchangeOfficeService.SingleOrDefault(x => x.ID == param.ExchangeOfficeService.ID),
                 TransactionDate = currentTime,
                 CurrencyID = param.Currency.ID,
-                Currency = db1.Currency.SingleOrDefault(x => x.ID == param.Currency.ID),
+                Currency = dbContext.Currency.SingleOrDefault(x => x.ID == param.Currency.ID),
                 CurrencyAmmount = Decimal.Zero,
                 ExchangeRate = exchangeRateValue,
                 ProvisionPercent = provisionValue,
@@ -528,17 +528,17 @@ namespace QUAVOVEX.Mepo.DesktopManager.BLL
         /// </summary>
         public void SaveTransaction(ExchangeOfficeTransaction transaction, CurrencyExchangeControllerParam param)
         {
-            using CurrencyExchangeClientDbContext db1 = ModelController.CreateDbContext();
+            using CurrencyExchangeClientDbContext dbContext = ModelController.CreateDbContext();
             try
             {
-                this.SaveTransaction(transaction, param, db1, null);
+                this.SaveTransaction(transaction, param, dbContext, null);
             }
             catch (Exception e)
             {
                 throw e;
             }
 
-            db1.SaveChanges();
+            dbContext.SaveChanges();
         }
 
         /// <summary>
@@ -547,20 +547,20 @@ namespace QUAVOVEX.Mepo.DesktopManager.BLL
         /// </summary>
         public void SaveTransaction(ExchangeOfficeTransaction transaction, CurrencyExchangeControllerParam param, ExchangeOfficeTransaction transaction2, CurrencyExchangeControllerParam param2)
         {
-            using CurrencyExchangeClientDbContext db1 = ModelController.CreateDbContext();
+            using CurrencyExchangeClientDbContext dbContext = ModelController.CreateDbContext();
             try
             {
-                this.SaveTransaction(transaction, param, db1, null);
+                this.SaveTransaction(transaction, param, dbContext, null);
                 // The second transaction takes the first's code plus one instead of querying the
                 // maximum. Its own pending row is not yet saved, so a query would return the same
                 // maximum again.
-                this.SaveTransaction(transaction2, param2, db1, transaction.Code + 1);
+                this.SaveTransaction(transaction2, param2, dbContext, transaction.Code + 1);
             }
             catch (Exception e)
             {
                 throw e;
             }
-            db1.SaveChanges();
+            dbContext.SaveChanges();
         }
 
 
@@ -786,15 +786,15 @@ namespace QUAVOVEX.Mepo.DesktopManager.BLL
         /// </summary>
         public void StornoTransaction(Guid id, ExchangeOfficeTransactionStorno storno, CurrencyExchangeControllerParam param)
         {
-            using CurrencyExchangeClientDbContext db1 = ModelController.CreateDbContext();
+            using CurrencyExchangeClientDbContext dbContext = ModelController.CreateDbContext();
 
-            ExchangeOfficeTransaction transaction = db1.ExchangeOfficeTransaction.SingleOrDefault(x => x.ID == id);
+            ExchangeOfficeTransaction transaction = dbContext.ExchangeOfficeTransaction.SingleOrDefault(x => x.ID == id);
             // Status 9 excludes the transaction from the day's min/max rate checks, which only
             // read status 0.
             transaction.ExchangeOfficeTransactionStatusID = 9;
             transaction.ExchangeOfficeTransactionStorno = storno;
 
-            ExchangeOfficeCashDeskItem eocdi = db1.ExchangeOfficeCashDesk
+            ExchangeOfficeCashDeskItem eocdi = dbContext.ExchangeOfficeCashDesk
                 .SingleOrDefault(x => x.ExchangeOfficeWorkDayID == param.ExchangeOfficeWorkDay.ID &&
                     x.ExchangeOfficeEmployeeID == param.ExchangeOfficeEmployee.ID &&
                     x.ExchangeOfficeCashDeskStateTypeID == (int)ExchangeOfficeCashDeskStateTypeEnum.After &&
@@ -803,7 +803,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.BLL
 
 
             ExchangeOfficeCashDesk dinarCashDesk =
-                    db1.ExchangeOfficeCashDesk.SingleOrDefault(x => x.ExchangeOfficeWorkDayID == param.ExchangeOfficeWorkDay.ID &&
+                    dbContext.ExchangeOfficeCashDesk.SingleOrDefault(x => x.ExchangeOfficeWorkDayID == param.ExchangeOfficeWorkDay.ID &&
                         x.ExchangeOfficeEmployeeID == param.ExchangeOfficeEmployee.ID &&
                         x.ExchangeOfficeCashDeskStateTypeID == (int)ExchangeOfficeCashDeskStateTypeEnum.After &&
                         x.ExchangeOfficeCashDeskTypeID == (int)ExchangeOfficeCashDeskTypeEnum.Indoor);
@@ -856,7 +856,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.BLL
                 throw new Exception("Догодила се грешка. Благајна не сме да буде у минусу, а уколико би се ова трансакција извршила благајна би отишла у минус!");
             }
 
-            db1.SaveChanges();
+            dbContext.SaveChanges();
         }
 
 
