@@ -296,7 +296,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.BLL
             ValidateTransactionByExchangeRate(eot, param);
             ValidateTransactionByProvision(eot, param);
             ValidateTransactionByCashDeskState(eot, param);
-            ValidateTransactionByAditionalInfo(eot, param);
+            ValidateTransactionByAdditionalInfo(eot, param);
         }
 
         protected void ValidateTransactionByCurrencyAmmount(ExchangeOfficeTransaction eot, CurrencyExchangeControllerParam param)
@@ -509,7 +509,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.BLL
         }
             
 
-        protected void ValidateTransactionByAditionalInfo(ExchangeOfficeTransaction eot, CurrencyExchangeControllerParam param)
+        protected void ValidateTransactionByAdditionalInfo(ExchangeOfficeTransaction eot, CurrencyExchangeControllerParam param)
         {
             if (param.ExchangeOfficeService.TypeID == 30 || param.ExchangeOfficeService.TypeID == 40)
             {
@@ -599,7 +599,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.BLL
                         x.ExchangeOfficeCashDeskStateTypeID == (int)ExchangeOfficeCashDeskStateTypeEnum.After &&
                         x.ExchangeOfficeCashDeskTypeID == (int)ExchangeOfficeCashDeskTypeEnum.Indoor);
 
-            ExchangeOfficeCashDeskItem eocdiBase1 = dinarCashDesk.ExchangeOfficeCashDeskItem.SingleOrDefault(x => x.CurrencyID == foreignCurrency.ID);
+            ExchangeOfficeCashDeskItem eocdiDinarDeskCurrency = dinarCashDesk.ExchangeOfficeCashDeskItem.SingleOrDefault(x => x.CurrencyID == foreignCurrency.ID);
 
             ExchangeOfficeCashDeskItem eocdiBase = dinarCashDesk.ExchangeOfficeCashDeskItem.SingleOrDefault(x => x.CurrencyID == param.BaseCurrency.ID);
          
@@ -694,11 +694,11 @@ namespace QUAVOVEX.Mepo.DesktopManager.BLL
                     eocdi = CreateExchangeOfficeCashDeskItem(foreignCurrency.ID, eocd, currentTime, db);
                 }
 
-                // eocdiBase1 is the foreign currency held in cash desk type 1. For type 50 it is
+                // eocdiDinarDeskCurrency is the foreign currency held in cash desk type 1. For type 50 it is
                 // the source of the moved amount.
-                if (eocdiBase1 == null)
+                if (eocdiDinarDeskCurrency == null)
                 {
-                    eocdiBase1 = CreateExchangeOfficeCashDeskItem(foreignCurrency.ID, dinarCashDesk, currentTime, db);
+                    eocdiDinarDeskCurrency = CreateExchangeOfficeCashDeskItem(foreignCurrency.ID, dinarCashDesk, currentTime, db);
                 }
 
                 if (eocdiBase == null)
@@ -708,14 +708,14 @@ namespace QUAVOVEX.Mepo.DesktopManager.BLL
 
                 eocdi.Ammount = eocdi.Ammount + transaction.CurrencyAmmount;
                 //umanjuje se porez
-                eocdiBase1.Ammount = eocdiBase1.Ammount - transaction.CurrencyAmmount;
+                eocdiDinarDeskCurrency.Ammount = eocdiDinarDeskCurrency.Ammount - transaction.CurrencyAmmount;
                 //dodaje se dinarski deo provizije
                 eocdiBase.Ammount = eocdiBase.Ammount + transaction.ProvisionAmmount;
 
              
                 // All three balances are checked after the change. A negative result throws before
                 // the Add, so no code is assigned and nothing is saved.
-                if (eocdi.Ammount < decimal.Zero || eocdiBase1.Ammount < decimal.Zero || eocdiBase.Ammount < decimal.Zero)
+                if (eocdi.Ammount < decimal.Zero || eocdiDinarDeskCurrency.Ammount < decimal.Zero || eocdiBase.Ammount < decimal.Zero)
                 {
                     throw new Exception("Немате довољно новца у благајни да би сте извршили ову трансакцију!");
                 }
@@ -808,7 +808,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.BLL
                         x.ExchangeOfficeCashDeskStateTypeID == (int)ExchangeOfficeCashDeskStateTypeEnum.After &&
                         x.ExchangeOfficeCashDeskTypeID == (int)ExchangeOfficeCashDeskTypeEnum.Indoor);
 
-            ExchangeOfficeCashDeskItem eocdiBase1 = dinarCashDesk.ExchangeOfficeCashDeskItem.SingleOrDefault(x => x.CurrencyID == param.Currency.ID);
+            ExchangeOfficeCashDeskItem eocdiDinarDeskCurrency = dinarCashDesk.ExchangeOfficeCashDeskItem.SingleOrDefault(x => x.CurrencyID == param.Currency.ID);
             ExchangeOfficeCashDeskItem eocdiBase = dinarCashDesk.ExchangeOfficeCashDeskItem.SingleOrDefault(x => x.CurrencyID == param.BaseCurrency.ID);
 
 
@@ -841,7 +841,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.BLL
             {
                 eocdi.Ammount = eocdi.Ammount - transaction.CurrencyAmmount;
                 //umanjuje se porez
-                eocdiBase1.Ammount = eocdiBase1.Ammount + transaction.CurrencyAmmount;
+                eocdiDinarDeskCurrency.Ammount = eocdiDinarDeskCurrency.Ammount + transaction.CurrencyAmmount;
                 //dodaje se dinarski deo provizije
                 eocdiBase.Ammount = eocdiBase.Ammount - transaction.ProvisionAmmount;
             }
@@ -849,9 +849,9 @@ namespace QUAVOVEX.Mepo.DesktopManager.BLL
             eocdi.ClientLastChangeDate = currentTime;
             
 
-            // eocdiBase1 is only used for type 50 and may be null otherwise. The other two items
+            // eocdiDinarDeskCurrency is only used for type 50 and may be null otherwise. The other two items
             // are required.
-            if ((eocdi.Ammount < decimal.Zero || eocdiBase1 != null && eocdiBase1.Ammount < decimal.Zero || eocdiBase.Ammount < decimal.Zero))
+            if ((eocdi.Ammount < decimal.Zero || eocdiDinarDeskCurrency != null && eocdiDinarDeskCurrency.Ammount < decimal.Zero || eocdiBase.Ammount < decimal.Zero))
             {
                 throw new Exception("Догодила се грешка. Благајна не сме да буде у минусу, а уколико би се ова трансакција извршила благајна би отишла у минус!");
             }
