@@ -122,13 +122,13 @@ namespace QUAVOVEX.Mepo.DesktopManager
         public static void ExecuteDbUpdate()
         {
             // Gets the script that brings the database up to AppDbVersion.
-            var x = DbUpdateContentController.GetDbUpdateSql(AppDbVersion);
+            var updateSql = DbUpdateContentController.GetDbUpdateSql(AppDbVersion);
 
             // GO is a batch separator for client tools, not a T-SQL statement, so the script is
             // split on it. The separator only matches GO followed by CRLF. Empty parts between
             // consecutive separators are dropped.
             string goKeyword = "GO" + Environment.NewLine;
-            var scriptParts = x.Split(new string[] { goKeyword }, StringSplitOptions.RemoveEmptyEntries);
+            var scriptParts = updateSql.Split(new string[] { goKeyword }, StringSplitOptions.RemoveEmptyEntries);
 
             using CurrencyExchangeClientDbContext db = ModelController.CreateDbContext();
 

@@ -80,13 +80,13 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
                 return;
             }
 
-            ExchangeOfficeTransaction exchangeOfficTransaction = AppDialogController.ShowExchangeOfficeWorkDayCreateWindow(workDay, exchangeOfficeServiceID, currencyCode);
+            ExchangeOfficeTransaction exchangeOfficeTransaction = AppDialogController.ShowExchangeOfficeTransactionCreateWindow(workDay, exchangeOfficeServiceID, currencyCode);
 
             // A null result means no transaction was saved, so there is nothing to print.
-            if (exchangeOfficTransaction == null)
+            if (exchangeOfficeTransaction == null)
                 return;
 
-            PrintTransaction(exchangeOfficTransaction.ID);
+            PrintTransaction(exchangeOfficeTransaction.ID);
         }
 
         /// <summary>
@@ -143,8 +143,8 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
                     ExchangeOfficeEmployee = AppSpace.ExchangeOfficeEmployee,
                     IsGenerateExchangeRateFromCurrentCentralBankList = false //службеник мењачица сам поставља курсну листу
                 };
-                ExchangeOfficeWorkDayFirstDayController exchangeOfficeWorkDayByFirstDayController = new ExchangeOfficeWorkDayFirstDayController(exchangeOfficeWorkDayFirstDayControllerSetting);
-                exchangeOfficeWorkDayByFirstDayController.CreateExchangeOfficeWorkDay();
+                ExchangeOfficeWorkDayFirstDayController exchangeOfficeWorkDayFirstDayController = new ExchangeOfficeWorkDayFirstDayController(exchangeOfficeWorkDayFirstDayControllerSetting);
+                exchangeOfficeWorkDayFirstDayController.CreateExchangeOfficeWorkDay();
             }
             else
             {
@@ -398,15 +398,15 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             if (workDay == null)
                 return;
 
-            var transaction = ModelController.CreateDbContext().ExchangeOfficeTransaction.Where(x => x.ExchangeOfficeWorkDayID == workDay.ID && x.ExchangeOfficeEmployeeID == AppSpace.ExchangeOfficeEmployee.ID).OrderByDescending(x => x.TransactionDate).Take(1).ToList();
+            var transactions = ModelController.CreateDbContext().ExchangeOfficeTransaction.Where(x => x.ExchangeOfficeWorkDayID == workDay.ID && x.ExchangeOfficeEmployeeID == AppSpace.ExchangeOfficeEmployee.ID).OrderByDescending(x => x.TransactionDate).Take(1).ToList();
 
-            if (transaction.Count() == 0)
+            if (transactions.Count() == 0)
             {
                 MessageBox.Show("У текућем радном дану није пронађена ни једна трансакција!");
                 return;
             }
 
-            DoPreviewExchangeOfficeTransactionDetail(transaction[0]);
+            DoPreviewExchangeOfficeTransactionDetail(transactions[0]);
         }
 
         internal static void DoPreviewExchangeOfficeTransactionDetail(ExchangeOfficeTransaction transaction)

@@ -68,7 +68,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
         /// Opens the create dialog for one service. Returns the created transaction, or null if the
         /// service is unknown, no currency is chosen, or the dialog is not confirmed.
         /// </summary>
-        internal static ExchangeOfficeTransaction ShowExchangeOfficeWorkDayCreateWindow(
+        internal static ExchangeOfficeTransaction ShowExchangeOfficeTransactionCreateWindow(
                                                                                             ExchangeOfficeWorkDay workDay, 
                                                                                             int exchangeOfficeServiceID, 
                                                                                             int? currencyCode)
@@ -319,22 +319,22 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
 
         internal static void ShowExchangeOfficeEmployeeWindow(ExchangeOfficeEmployee employee)
         {
-            ExchangeOfficeEmployeeWindow screener = new ExchangeOfficeEmployeeWindow()
+            ExchangeOfficeEmployeeWindow window = new ExchangeOfficeEmployeeWindow()
             {
                 DataContext = employee
             };
 
-            screener.ShowDialog();
+            window.ShowDialog();
         }
 
         internal static void ShowExchangeOfficeSoftwareLicenceWindow(ExchangeOfficeSoftwareLicence exchangeOfficeSoftwareLicence)
         {
-            ExchangeOfficeSoftwareLicenceWindow screener = new ExchangeOfficeSoftwareLicenceWindow()
+            ExchangeOfficeSoftwareLicenceWindow window = new ExchangeOfficeSoftwareLicenceWindow()
             {
                 DataContext = exchangeOfficeSoftwareLicence
             };
 
-            screener.ShowDialog();
+            window.ShowDialog();
         }
 
         internal static void ShowHelpWebContent()

@@ -84,8 +84,8 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
         {
             try
             {
-                MainWindow ManagerMainView = new MainWindow(exchangeOfficeEmployeeID);
-                ManagerMainView.Show();
+                MainWindow mainWindow = new MainWindow(exchangeOfficeEmployeeID);
+                mainWindow.Show();
             }
             catch (Exception exception)
             {
