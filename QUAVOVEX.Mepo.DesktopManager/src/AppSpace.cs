@@ -195,7 +195,7 @@ namespace QUAVOVEX.Mepo.DesktopManager
                 CurrencyList = db.Currency.ToList();
                 // BaseCurrency is null when no currency has TypeID 1. More than one match throws
                 // and is wrapped below.
-                BaseCurrency = CurrencyList.SingleOrDefault(x => x.TypeID == 1);
+                BaseCurrency = CurrencyList.SingleOrDefault(x => x.TypeID == (int)CurrencyType.CurrencyCentralBankExchangeRate);
             }
             catch (Exception ex)
             {
