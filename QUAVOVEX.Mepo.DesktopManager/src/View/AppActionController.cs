@@ -540,9 +540,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             if (saveFileDialog.ShowDialog() != true)
                 return;
 
-            string fileName = saveFileDialog.FileName;
-
-            ExportWorkDayExchangeRateProvisionToFileSystem(workDay, fileName);
+            ExportWorkDayExchangeRateProvisionToFileSystem(workDay, saveFileDialog.FileName);
         }
 
         internal static void ExportWorkDayExchangeRateProvisionToFileSystemDefaultLocation(ExchangeOfficeWorkDay workDay)
@@ -592,8 +590,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
         {
             // The file name is the day in yyyyMMdd form, an underscore, the office code, and the
             // suffix. Sorting by name then keeps a single office's files in date order.
-            string defaultFileName = workDay.Date.ToString("yyyyMMdd") + "_" + AppSpace.ExchangeOffice.Code.ToString() + "_ExchangeRateProvision.xml";
-            return defaultFileName;
+            return workDay.Date.ToString("yyyyMMdd") + "_" + AppSpace.ExchangeOffice.Code.ToString() + "_ExchangeRateProvision.xml";
         }
 
         internal static void ExportWorkDayToFileSystemChooseLocation(ExchangeOfficeWorkDay workDay)
@@ -608,8 +605,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             if (saveFileDialog.ShowDialog() != true)
                 return;
 
-            string fileName = saveFileDialog.FileName;
-            ExportWorkDayToFileSystem(workDay, fileName);
+            ExportWorkDayToFileSystem(workDay, saveFileDialog.FileName);
         }
 
         internal static void ExportWorkDayToFileSystemDefaultLocation(ExchangeOfficeWorkDay workDay)
@@ -656,8 +652,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
         {
             // This name has no suffix, unlike the rate/commission export and the data package. The
             // three kinds of export therefore never overwrite each other in one folder.
-            string defaultFileName = workDay.Date.ToString("yyyyMMdd") + "_" + AppSpace.ExchangeOffice.Code.ToString() + ".xml";
-            return defaultFileName;
+            return workDay.Date.ToString("yyyyMMdd") + "_" + AppSpace.ExchangeOffice.Code.ToString() + ".xml";
         }
 
         internal static void ExportDataPackageToFileSystemChooseLocation(ExchangeOfficeWorkDay workDay)
@@ -672,8 +667,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             if (saveFileDialog.ShowDialog() != true)
                 return;
 
-            string fileName = saveFileDialog.FileName;
-            ExportDataPackageToFileSystem(workDay, fileName);
+            ExportDataPackageToFileSystem(workDay, saveFileDialog.FileName);
         }
 
         internal static void ExportDataPackageToFileSystemDefaultLocation(ExchangeOfficeWorkDay workDay)
@@ -727,8 +721,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
 
         private static string CreateDefaultFileNameForExportDataPackage(ExchangeOfficeWorkDay workDay)
         {
-            string defaultFileName = workDay.Date.ToString("yyyyMMdd") + "_" + AppSpace.ExchangeOffice.Code.ToString() + "_DataPackage.xml";
-            return defaultFileName;
+            return workDay.Date.ToString("yyyyMMdd") + "_" + AppSpace.ExchangeOffice.Code.ToString() + "_DataPackage.xml";
         }
 
         public static void ImportWorkDayExchangeRateProvisionToDbFromFileSystemChooseLocation(ExchangeOfficeWorkDay workDay)
@@ -742,8 +735,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             if (openFileDialog.ShowDialog() != true)
                 return;
 
-            string fileName = openFileDialog.FileName;
-            ImportWorkDayExchangeRateProvisionToDbFromFileSystem(workDay, fileName);
+            ImportWorkDayExchangeRateProvisionToDbFromFileSystem(workDay, openFileDialog.FileName);
         }
 
         private static void ImportWorkDayExchangeRateProvisionToDbFromFileSystem(ExchangeOfficeWorkDay exchangeOfficeWorkDay, string fileName)
@@ -784,10 +776,9 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
         internal static DateTime? SelectDate()
         {
             SelectDateWindow selectDateWindow = new SelectDateWindow();
-            bool? diagRes = selectDateWindow.ShowDialog();
 
             // Null means the user cancelled. Callers must check before using the date.
-            if (diagRes == true)
+            if (selectDateWindow.ShowDialog() == true)
                 return selectDateWindow.SelectedDate;
 
             return null;

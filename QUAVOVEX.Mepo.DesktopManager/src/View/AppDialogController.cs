@@ -55,8 +55,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
 
 
             KonverzijaCreateWindow window = new KonverzijaCreateWindow(createViewModel);
-            bool? retVal = window.ShowDialog();
-            if (retVal != true)
+            if (window.ShowDialog() != true)
             {
                 return null;
             }
@@ -111,8 +110,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
 
 
             ExchangeOfficeTransactionCreateWindow window = new ExchangeOfficeTransactionCreateWindow(createViewModel);
-            bool? retVal = window.ShowDialog();
-            if (retVal != true)
+            if (window.ShowDialog() != true)
             {
                 return null;
             }
@@ -208,8 +206,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             else
             {
                 CurrencySelectWindow csw = new CurrencySelectWindow(currencyTypeID, exchangeOfficeServiceTypeID, exchangeOfficeCashDeskTypeID, isInCurrency);
-                bool? ret = csw.ShowDialog();
-                if (ret == true)
+                if (csw.ShowDialog() == true)
                 {
                     return csw.SelectedItem;
                 }
@@ -223,8 +220,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
         internal static CurrencyPairSelectViewModel SelectCurrencyPair(ExchangeOfficeService exchangeOfficeService1, ExchangeOfficeService exchangeOfficeService2)
         {
             CurrencyPairSelectWindow window = new CurrencyPairSelectWindow(exchangeOfficeService1, exchangeOfficeService2);
-            bool? retVal = window.ShowDialog();
-            if (retVal == true)
+            if (window.ShowDialog() == true)
             {
                 return window.CurrencyPair;
             }
@@ -235,8 +231,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
         internal static Currency SelectCurrency(ExchangeOfficeService exchangeOfficeService)
         {
             CurrencySelectWindow window = new CurrencySelectWindow(exchangeOfficeService);
-            bool? retVal = window.ShowDialog();
-            if (retVal == true)
+            if (window.ShowDialog() == true)
             {
                 return window.SelectedItem;
             }
