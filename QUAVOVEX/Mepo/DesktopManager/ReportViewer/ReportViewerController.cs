@@ -21,7 +21,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.ReportViewer
         {
             // Reports are always loaded from embedded resources here; the local-path variant is
             // only reachable from a derived class.
-            ShowReportFromEmbededResource(reportParameters);
+            ShowReportFromEmbeddedResource(reportParameters);
         }
         /// <summary>
         /// Prikazuje izvestaj na zadatoj (absolutnoj) lokaciji
@@ -45,7 +45,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.ReportViewer
         /// <summary>
         /// Prikazuje izvestaj ako se nalazi u okviru aplikacije (u Embeded Resource)
         /// </summary>
-        protected void ShowReportFromEmbededResource(ReportParameters reportParameters)
+        protected void ShowReportFromEmbeddedResource(ReportParameters reportParameters)
         {
             // The layout name passed on is a manifest resource name, not a file path.
             string reportPath = GetReportEmbeddedResourcePath(reportParameters.ReportType);
