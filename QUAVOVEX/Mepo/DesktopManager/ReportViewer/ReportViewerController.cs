@@ -390,7 +390,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.ReportViewer
                     // Passes the office code through, or null when none is set, so the query can
                     // run without an office filter; employee code and date are passed unchecked
                     // and may be null.
-                    DataTable dataTable5 = exchangeOfficeClientReportControler5.BlagajnickiDnevnikDinari(reportParameters.ExchangeOfficeCode == null ? (long?)null : (long?)reportParameters.ExchangeOfficeCode, reportParameters.ExchangeOfficeEmployeeCode, reportParameters.Date);
+                    DataTable dataTable5 = exchangeOfficeClientReportControler5.BlagajnickiDnevnikDinari(reportParameters.ExchangeOfficeCode, reportParameters.ExchangeOfficeEmployeeCode, reportParameters.Date);
 
                     reportDataSource.Value = dataTable5;
                     break;
@@ -399,13 +399,13 @@ namespace QUAVOVEX.Mepo.DesktopManager.ReportViewer
                     // the same dataset.
                     reportDataSource.Name = "ExchangeOfficeClientReportDataSet_BlagajnickiDnevnikDinari";
                     ExchangeOfficeClientReportControler exchangeOfficeClientReportControler6 = new ExchangeOfficeClientReportControler();
-                    DataTable dataTable6 = exchangeOfficeClientReportControler6.BlagajnickiDnevnikDinari(reportParameters.ExchangeOfficeCode == null ? (long?)null : (long?)reportParameters.ExchangeOfficeCode, reportParameters.ExchangeOfficeEmployeeCode, reportParameters.Date);
+                    DataTable dataTable6 = exchangeOfficeClientReportControler6.BlagajnickiDnevnikDinari(reportParameters.ExchangeOfficeCode, reportParameters.ExchangeOfficeEmployeeCode, reportParameters.Date);
                     reportDataSource.Value = dataTable6;
                     break;
                 case ReportType.ExchangeOfficeClient_KnjigovodstveniIzvestajReport:
                     reportDataSource.Name = "ExchangeOfficeClientReportDataSet_KnjigovodstveniIzvestaj";
                     ExchangeOfficeClientReportControler exchangeOfficeClientReportControler7 = new ExchangeOfficeClientReportControler();
-                    DataTable dataTable7 = exchangeOfficeClientReportControler7.KnjigovodstveniIzvestaj(reportParameters.ExchangeOfficeCode == null ? (long?)null : (long?)reportParameters.ExchangeOfficeCode, reportParameters.ExchangeOfficeEmployeeCode, reportParameters.Date);
+                    DataTable dataTable7 = exchangeOfficeClientReportControler7.KnjigovodstveniIzvestaj(reportParameters.ExchangeOfficeCode, reportParameters.ExchangeOfficeEmployeeCode, reportParameters.Date);
                     reportDataSource.Value = dataTable7;
                     break;
                 case ReportType.ExchangeOfficeClient_KnjigovodstveniIzvestajInterniReport:
@@ -414,14 +414,14 @@ namespace QUAVOVEX.Mepo.DesktopManager.ReportViewer
                     // definition.
                     reportDataSource.Name = "ExchangeOfficeClientReportDataSet_KnjigovodstveniIzvestaj";
                     ExchangeOfficeClientReportControler exchangeOfficeClientReportControler8 = new ExchangeOfficeClientReportControler();
-                    DataTable dataTable8 = exchangeOfficeClientReportControler8.KnjigovodstveniIzvestajInterni(reportParameters.ExchangeOfficeCode == null ? (long?)null : (long?)reportParameters.ExchangeOfficeCode, reportParameters.ExchangeOfficeEmployeeCode, reportParameters.Date);
+                    DataTable dataTable8 = exchangeOfficeClientReportControler8.KnjigovodstveniIzvestajInterni(reportParameters.ExchangeOfficeCode, reportParameters.ExchangeOfficeEmployeeCode, reportParameters.Date);
                     reportDataSource.Value = dataTable8;
                     break;
                 case ReportType.ExchangeOfficeClient_MinMaxDinariReport:
                     reportDataSource.Name = "ExchangeOfficeClientReportDataSet_MinMax";
                     ExchangeOfficeClientReportControler exchangeOfficeClientReportControler9 = new ExchangeOfficeClientReportControler();
                     // Unlike the other per-day reports, no employee code is passed.
-                    DataTable dataTable9 = exchangeOfficeClientReportControler9.ExchangeOfficeMinMax(reportParameters.ExchangeOfficeCode == null ? (long?)null : (long?)reportParameters.ExchangeOfficeCode, reportParameters.Date);
+                    DataTable dataTable9 = exchangeOfficeClientReportControler9.ExchangeOfficeMinMax(reportParameters.ExchangeOfficeCode, reportParameters.Date);
                     reportDataSource.Value = dataTable9;
                     break;
                 case ReportType.ExchangeOfficeClient_PregledProdajaBanciPoObaveziReport:
@@ -429,7 +429,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.ReportViewer
                     ExchangeOfficeClientReportControler exchangeOfficeClientReportControler10 = new ExchangeOfficeClientReportControler();
                     // Period reports take StartDate and EndDate instead of Date; neither is
                     // checked for null or for order here.
-                    DataTable dataTable10 = exchangeOfficeClientReportControler10.PregledProdajaBanciPoObavezi(reportParameters.ExchangeOfficeCode == null ? (long?)null : (long?)reportParameters.ExchangeOfficeCode, reportParameters.StartDate, reportParameters.EndDate);
+                    DataTable dataTable10 = exchangeOfficeClientReportControler10.PregledProdajaBanciPoObavezi(reportParameters.ExchangeOfficeCode, reportParameters.StartDate, reportParameters.EndDate);
                     reportDataSource.Value = dataTable10;
                     break;
                 case ReportType.ExchangeOfficeClient_PregledProdajaBanciProcenatReport:
@@ -437,13 +437,13 @@ namespace QUAVOVEX.Mepo.DesktopManager.ReportViewer
                     ExchangeOfficeClientReportControler exchangeOfficeClientReportControler11 = new ExchangeOfficeClientReportControler();
                     // Both the office code and the market code may be null and are passed on as
                     // null.
-                    DataTable dataTable11 = exchangeOfficeClientReportControler11.PregledProdajaBanciProcenat(reportParameters.ExchangeOfficeCode == null ? (long?)null : (long?)reportParameters.ExchangeOfficeCode, reportParameters.LegalEntityExchangeMarketCode == null ? (long?)null : (long?)reportParameters.LegalEntityExchangeMarketCode, reportParameters.StartDate, reportParameters.EndDate);
+                    DataTable dataTable11 = exchangeOfficeClientReportControler11.PregledProdajaBanciProcenat(reportParameters.ExchangeOfficeCode, reportParameters.LegalEntityExchangeMarketCode, reportParameters.StartDate, reportParameters.EndDate);
                     reportDataSource.Value = dataTable11;
                     break;
                 case ReportType.ExchangeOfficeClient_ZbirniDnevnikBlagajneReport1:
                     reportDataSource.Name = "ExchangeOfficeClientReportDataSet_ZbirniDnevnikBlagajne";
                     ExchangeOfficeClientReportControler exchangeOfficeClientReportControler12 = new ExchangeOfficeClientReportControler();
-                    DataTable dataTable12 = exchangeOfficeClientReportControler12.ZbirniDnevnikBlagajne(reportParameters.ExchangeOfficeCode == null ? (long?)null : (long?)reportParameters.ExchangeOfficeCode, reportParameters.ExchangeOfficeEmployeeCode, reportParameters.Date);
+                    DataTable dataTable12 = exchangeOfficeClientReportControler12.ZbirniDnevnikBlagajne(reportParameters.ExchangeOfficeCode, reportParameters.ExchangeOfficeEmployeeCode, reportParameters.Date);
 
                     reportDataSource.Value = dataTable12;
                     break;
@@ -452,19 +452,19 @@ namespace QUAVOVEX.Mepo.DesktopManager.ReportViewer
                     // differs.
                     reportDataSource.Name = "ExchangeOfficeClientReportDataSet_ZbirniDnevnikBlagajne";
                     ExchangeOfficeClientReportControler exchangeOfficeClientReportControler13 = new ExchangeOfficeClientReportControler();
-                    DataTable dataTable13 = exchangeOfficeClientReportControler13.ZbirniDnevnikBlagajne(reportParameters.ExchangeOfficeCode == null ? (long?)null : (long?)reportParameters.ExchangeOfficeCode, reportParameters.ExchangeOfficeEmployeeCode, reportParameters.Date);
+                    DataTable dataTable13 = exchangeOfficeClientReportControler13.ZbirniDnevnikBlagajne(reportParameters.ExchangeOfficeCode, reportParameters.ExchangeOfficeEmployeeCode, reportParameters.Date);
                     reportDataSource.Value = dataTable13;
                     break;
                 case ReportType.ExchangeOfficeClient_ZbirniDnevnikBlagajneVanOpticajneOsteceneReport:
                     reportDataSource.Name = "ExchangeOfficeClientReportDataSet_ZbirniDnevnikBlagajneVanOpticajneOstecene";
                     ExchangeOfficeClientReportControler exchangeOfficeClientReportControler14 = new ExchangeOfficeClientReportControler();
-                    DataTable dataTable14 = exchangeOfficeClientReportControler14.ZbirniDnevnikBlagajneVanOpticajneOstecene(reportParameters.ExchangeOfficeCode == null ? (long?)null : (long?)reportParameters.ExchangeOfficeCode, reportParameters.ExchangeOfficeEmployeeCode, reportParameters.Date);
+                    DataTable dataTable14 = exchangeOfficeClientReportControler14.ZbirniDnevnikBlagajneVanOpticajneOstecene(reportParameters.ExchangeOfficeCode, reportParameters.ExchangeOfficeEmployeeCode, reportParameters.Date);
                     reportDataSource.Value = dataTable14;
                     break;
                 case ReportType.ExchangeOfficeClient_DnevnikTransakcijaReport:
                     reportDataSource.Name = "ExchangeOfficeClientReportDataSet_DnevnikTransakcija";
                     ExchangeOfficeClientReportControler exchangeOfficeClientReportControler15 = new ExchangeOfficeClientReportControler();
-                    DataTable dataTable15 = exchangeOfficeClientReportControler15.DnevnikTransakcija(reportParameters.ExchangeOfficeCode == null ? (long?)null : (long?)reportParameters.ExchangeOfficeCode, reportParameters.ExchangeOfficeEmployeeCode, reportParameters.Date);
+                    DataTable dataTable15 = exchangeOfficeClientReportControler15.DnevnikTransakcija(reportParameters.ExchangeOfficeCode, reportParameters.ExchangeOfficeEmployeeCode, reportParameters.Date);
                     reportDataSource.Value = dataTable15;
                     break;
                 // Unknown types leave the data source unnamed and empty.
