@@ -2,7 +2,6 @@ using Microsoft.Reporting.WinForms;
 using QUAVOVEX.CurrencyExchange.WebSite.Report.BLL;
 using QUAVOVEX.Mepo.DesktopManager.ReportViewer.Data;
 using System.Collections.Generic;
-using System.Data;
 
 namespace QUAVOVEX.Mepo.DesktopManager.ReportViewer
 {
@@ -351,121 +350,88 @@ namespace QUAVOVEX.Mepo.DesktopManager.ReportViewer
             {
                 case ReportType.ExchangeOfficeClient_ExchangeRateListReport:
                     reportDataSource.Name = "ExchangeOfficeClientReportDataSet_ExchangeRateList";
-                    ExchangeOfficeClientReportControler exchangeOfficeClientReportControler1 = new ExchangeOfficeClientReportControler();
                     // Date.Value throws InvalidOperationException if no date was set, so this
                     // report requires a date.
-                    DataTable dataTable1 = exchangeOfficeClientReportControler1.ExchangeRateList(reportParameters.Date.Value);
-                    reportDataSource.Value = dataTable1;
+                    reportDataSource.Value = new ExchangeOfficeClientReportControler().ExchangeRateList(reportParameters.Date.Value);
                     break;
                 case ReportType.ExchangeOfficeClient_ExchangeOfficeExchangeRateListReport:
                     reportDataSource.Name = "ExchangeOfficeClientReportDataSet_ExchangeOfficeExchangeRateList";
-                    ExchangeOfficeClientReportControler exchangeOfficeClientReportControler2 = new ExchangeOfficeClientReportControler();
                     // Both ExchangeOfficeCode and Date are required here; either being null throws
                     // at .Value before any query runs.
-                    DataTable dataTable2 = exchangeOfficeClientReportControler2.ExchangeOfficeExchangeRateList(reportParameters.ExchangeOfficeCode.Value, reportParameters.Date.Value);
-                    reportDataSource.Value = dataTable2;
+                    reportDataSource.Value = new ExchangeOfficeClientReportControler().ExchangeOfficeExchangeRateList(reportParameters.ExchangeOfficeCode.Value, reportParameters.Date.Value);
                     break;
                 case ReportType.ExchangeOfficeClient_ExchangeOfficeProvisionReport:
                     reportDataSource.Name = "ExchangeOfficeClientReportDataSet_ExchangeOfficeProvision";
-                    ExchangeOfficeClientReportControler exchangeOfficeClientReportControler3 = new ExchangeOfficeClientReportControler();
-                    DataTable dataTable3 = exchangeOfficeClientReportControler3.ExchangeOfficeProvision(reportParameters.ExchangeOfficeCode.Value, reportParameters.Date.Value);
-                    reportDataSource.Value = dataTable3;
+                    reportDataSource.Value = new ExchangeOfficeClientReportControler().ExchangeOfficeProvision(reportParameters.ExchangeOfficeCode.Value, reportParameters.Date.Value);
                     break;
                 case ReportType.ExchangeOfficeClient_CashDeskStateReport:
                     // This dataset name does not follow the "ExchangeOfficeClientReportDataSet_"
                     // pattern of the others; it must still match the name inside
                     // CashDeskStateReport.rdlc.
                     reportDataSource.Name = "ExchangeOfficeClient_CashDeskStateReport";
-                    ExchangeOfficeClientReportControler exchangeOfficeClientReportControler4 = new ExchangeOfficeClientReportControler();
                     // Office code and date are required; the employee code and state type ID are
                     // passed as they are, possibly null, and the fourth argument is always null
                     // here.
-                    DataTable dataTable4 = exchangeOfficeClientReportControler4.CashDeskState(reportParameters.ExchangeOfficeCode.Value, reportParameters.ExchangeOfficeEmployeeCode, reportParameters.Date.Value, null, reportParameters.ExchangeOfficeCashDeskStateTypeID);
-
-                    reportDataSource.Value = dataTable4;
+                    reportDataSource.Value = new ExchangeOfficeClientReportControler().CashDeskState(reportParameters.ExchangeOfficeCode.Value, reportParameters.ExchangeOfficeEmployeeCode, reportParameters.Date.Value, null, reportParameters.ExchangeOfficeCashDeskStateTypeID);
                     break;
                 case ReportType.ExchangeOfficeClient_BlagajnickiDnevnikDinariReport1:
                     reportDataSource.Name = "ExchangeOfficeClientReportDataSet_BlagajnickiDnevnikDinari";
-                    ExchangeOfficeClientReportControler exchangeOfficeClientReportControler5 = new ExchangeOfficeClientReportControler();
                     // Passes the office code through, or null when none is set, so the query can
                     // run without an office filter; employee code and date are passed unchecked
                     // and may be null.
-                    DataTable dataTable5 = exchangeOfficeClientReportControler5.BlagajnickiDnevnikDinari(reportParameters.ExchangeOfficeCode, reportParameters.ExchangeOfficeEmployeeCode, reportParameters.Date);
-
-                    reportDataSource.Value = dataTable5;
+                    reportDataSource.Value = new ExchangeOfficeClientReportControler().BlagajnickiDnevnikDinari(reportParameters.ExchangeOfficeCode, reportParameters.ExchangeOfficeEmployeeCode, reportParameters.Date);
                     break;
                 case ReportType.ExchangeOfficeClient_BlagajnickiDnevnikDinariReport2:
                     // Shares the dataset name and query with Report1, so both layouts must declare
                     // the same dataset.
                     reportDataSource.Name = "ExchangeOfficeClientReportDataSet_BlagajnickiDnevnikDinari";
-                    ExchangeOfficeClientReportControler exchangeOfficeClientReportControler6 = new ExchangeOfficeClientReportControler();
-                    DataTable dataTable6 = exchangeOfficeClientReportControler6.BlagajnickiDnevnikDinari(reportParameters.ExchangeOfficeCode, reportParameters.ExchangeOfficeEmployeeCode, reportParameters.Date);
-                    reportDataSource.Value = dataTable6;
+                    reportDataSource.Value = new ExchangeOfficeClientReportControler().BlagajnickiDnevnikDinari(reportParameters.ExchangeOfficeCode, reportParameters.ExchangeOfficeEmployeeCode, reportParameters.Date);
                     break;
                 case ReportType.ExchangeOfficeClient_KnjigovodstveniIzvestajReport:
                     reportDataSource.Name = "ExchangeOfficeClientReportDataSet_KnjigovodstveniIzvestaj";
-                    ExchangeOfficeClientReportControler exchangeOfficeClientReportControler7 = new ExchangeOfficeClientReportControler();
-                    DataTable dataTable7 = exchangeOfficeClientReportControler7.KnjigovodstveniIzvestaj(reportParameters.ExchangeOfficeCode, reportParameters.ExchangeOfficeEmployeeCode, reportParameters.Date);
-                    reportDataSource.Value = dataTable7;
+                    reportDataSource.Value = new ExchangeOfficeClientReportControler().KnjigovodstveniIzvestaj(reportParameters.ExchangeOfficeCode, reportParameters.ExchangeOfficeEmployeeCode, reportParameters.Date);
                     break;
                 case ReportType.ExchangeOfficeClient_KnjigovodstveniIzvestajInterniReport:
                     // The internal accounting report reuses the dataset name of the regular one
                     // but calls a different query, so both result tables must fit the same dataset
                     // definition.
                     reportDataSource.Name = "ExchangeOfficeClientReportDataSet_KnjigovodstveniIzvestaj";
-                    ExchangeOfficeClientReportControler exchangeOfficeClientReportControler8 = new ExchangeOfficeClientReportControler();
-                    DataTable dataTable8 = exchangeOfficeClientReportControler8.KnjigovodstveniIzvestajInterni(reportParameters.ExchangeOfficeCode, reportParameters.ExchangeOfficeEmployeeCode, reportParameters.Date);
-                    reportDataSource.Value = dataTable8;
+                    reportDataSource.Value = new ExchangeOfficeClientReportControler().KnjigovodstveniIzvestajInterni(reportParameters.ExchangeOfficeCode, reportParameters.ExchangeOfficeEmployeeCode, reportParameters.Date);
                     break;
                 case ReportType.ExchangeOfficeClient_MinMaxDinariReport:
                     reportDataSource.Name = "ExchangeOfficeClientReportDataSet_MinMax";
-                    ExchangeOfficeClientReportControler exchangeOfficeClientReportControler9 = new ExchangeOfficeClientReportControler();
                     // Unlike the other per-day reports, no employee code is passed.
-                    DataTable dataTable9 = exchangeOfficeClientReportControler9.ExchangeOfficeMinMax(reportParameters.ExchangeOfficeCode, reportParameters.Date);
-                    reportDataSource.Value = dataTable9;
+                    reportDataSource.Value = new ExchangeOfficeClientReportControler().ExchangeOfficeMinMax(reportParameters.ExchangeOfficeCode, reportParameters.Date);
                     break;
                 case ReportType.ExchangeOfficeClient_PregledProdajaBanciPoObaveziReport:
                     reportDataSource.Name = "ExchangeOfficeClientReportDataSet_PregledProdajaBanciPoObavezi";
-                    ExchangeOfficeClientReportControler exchangeOfficeClientReportControler10 = new ExchangeOfficeClientReportControler();
                     // Period reports take StartDate and EndDate instead of Date; neither is
                     // checked for null or for order here.
-                    DataTable dataTable10 = exchangeOfficeClientReportControler10.PregledProdajaBanciPoObavezi(reportParameters.ExchangeOfficeCode, reportParameters.StartDate, reportParameters.EndDate);
-                    reportDataSource.Value = dataTable10;
+                    reportDataSource.Value = new ExchangeOfficeClientReportControler().PregledProdajaBanciPoObavezi(reportParameters.ExchangeOfficeCode, reportParameters.StartDate, reportParameters.EndDate);
                     break;
                 case ReportType.ExchangeOfficeClient_PregledProdajaBanciProcenatReport:
                     reportDataSource.Name = "ExchangeOfficeClientReportDataSet_PregledProdajaBanciProcenat";
-                    ExchangeOfficeClientReportControler exchangeOfficeClientReportControler11 = new ExchangeOfficeClientReportControler();
                     // Both the office code and the market code may be null and are passed on as
                     // null.
-                    DataTable dataTable11 = exchangeOfficeClientReportControler11.PregledProdajaBanciProcenat(reportParameters.ExchangeOfficeCode, reportParameters.LegalEntityExchangeMarketCode, reportParameters.StartDate, reportParameters.EndDate);
-                    reportDataSource.Value = dataTable11;
+                    reportDataSource.Value = new ExchangeOfficeClientReportControler().PregledProdajaBanciProcenat(reportParameters.ExchangeOfficeCode, reportParameters.LegalEntityExchangeMarketCode, reportParameters.StartDate, reportParameters.EndDate);
                     break;
                 case ReportType.ExchangeOfficeClient_ZbirniDnevnikBlagajneReport1:
                     reportDataSource.Name = "ExchangeOfficeClientReportDataSet_ZbirniDnevnikBlagajne";
-                    ExchangeOfficeClientReportControler exchangeOfficeClientReportControler12 = new ExchangeOfficeClientReportControler();
-                    DataTable dataTable12 = exchangeOfficeClientReportControler12.ZbirniDnevnikBlagajne(reportParameters.ExchangeOfficeCode, reportParameters.ExchangeOfficeEmployeeCode, reportParameters.Date);
-
-                    reportDataSource.Value = dataTable12;
+                    reportDataSource.Value = new ExchangeOfficeClientReportControler().ZbirniDnevnikBlagajne(reportParameters.ExchangeOfficeCode, reportParameters.ExchangeOfficeEmployeeCode, reportParameters.Date);
                     break;
                 case ReportType.ExchangeOfficeClient_ZbirniDnevnikBlagajneReport2:
                     // Same dataset and query as ZbirniDnevnikBlagajneReport1; only the layout
                     // differs.
                     reportDataSource.Name = "ExchangeOfficeClientReportDataSet_ZbirniDnevnikBlagajne";
-                    ExchangeOfficeClientReportControler exchangeOfficeClientReportControler13 = new ExchangeOfficeClientReportControler();
-                    DataTable dataTable13 = exchangeOfficeClientReportControler13.ZbirniDnevnikBlagajne(reportParameters.ExchangeOfficeCode, reportParameters.ExchangeOfficeEmployeeCode, reportParameters.Date);
-                    reportDataSource.Value = dataTable13;
+                    reportDataSource.Value = new ExchangeOfficeClientReportControler().ZbirniDnevnikBlagajne(reportParameters.ExchangeOfficeCode, reportParameters.ExchangeOfficeEmployeeCode, reportParameters.Date);
                     break;
                 case ReportType.ExchangeOfficeClient_ZbirniDnevnikBlagajneVanOpticajneOsteceneReport:
                     reportDataSource.Name = "ExchangeOfficeClientReportDataSet_ZbirniDnevnikBlagajneVanOpticajneOstecene";
-                    ExchangeOfficeClientReportControler exchangeOfficeClientReportControler14 = new ExchangeOfficeClientReportControler();
-                    DataTable dataTable14 = exchangeOfficeClientReportControler14.ZbirniDnevnikBlagajneVanOpticajneOstecene(reportParameters.ExchangeOfficeCode, reportParameters.ExchangeOfficeEmployeeCode, reportParameters.Date);
-                    reportDataSource.Value = dataTable14;
+                    reportDataSource.Value = new ExchangeOfficeClientReportControler().ZbirniDnevnikBlagajneVanOpticajneOstecene(reportParameters.ExchangeOfficeCode, reportParameters.ExchangeOfficeEmployeeCode, reportParameters.Date);
                     break;
                 case ReportType.ExchangeOfficeClient_DnevnikTransakcijaReport:
                     reportDataSource.Name = "ExchangeOfficeClientReportDataSet_DnevnikTransakcija";
-                    ExchangeOfficeClientReportControler exchangeOfficeClientReportControler15 = new ExchangeOfficeClientReportControler();
-                    DataTable dataTable15 = exchangeOfficeClientReportControler15.DnevnikTransakcija(reportParameters.ExchangeOfficeCode, reportParameters.ExchangeOfficeEmployeeCode, reportParameters.Date);
-                    reportDataSource.Value = dataTable15;
+                    reportDataSource.Value = new ExchangeOfficeClientReportControler().DnevnikTransakcija(reportParameters.ExchangeOfficeCode, reportParameters.ExchangeOfficeEmployeeCode, reportParameters.Date);
                     break;
                 // Unknown types leave the data source unnamed and empty.
                 default:
