@@ -45,7 +45,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
 
             // Puts keyboard focus on the summary cash journal button, so Enter runs that report
             // first.
-            this.button1.Focus();
+            this.zbirniDnevnikBlagajneEfektivaButton.Focus();
         }
 
 
@@ -126,7 +126,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             AppActionController.DoPreviewReportExchangeOfficeProvision(workDay);
         }
 
-        private void еxchangeOfficeMinMaxReportButton_Click(object sender, RoutedEventArgs e)
+        private void exchangeOfficeMinMaxReportButton_Click(object sender, RoutedEventArgs e)
         {
             ExchangeOfficeWorkDay workDay = SelectExchangeOfficeWorkDay();
             if (workDay == null)
