@@ -12,7 +12,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
     /// </summary>
     public partial class ExchangeOfficeWorkDayWindow : Window
     {
-        private string NotSelectedItemMesage = "Нисте селектовали ни један радни дан. Морате селектовати радни дан за који желите да одрадите ову акцију.";
+        private string NotSelectedItemMessage = "Нисте селектовали ни један радни дан. Морате селектовати радни дан за који желите да одрадите ову акцију.";
 
         /// <summary>
         /// The listed days load their exchange office and lists through this context when
@@ -64,7 +64,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             AppActionController.DoPreviewReport(item.Date);
         }
 
-        private void exportExchangeRateProvisionТоToFileSystemDefaultLocationMenuItem_Click(object sender, RoutedEventArgs e)
+        private void exportExchangeRateProvisionToFileSystemDefaultLocationMenuItem_Click(object sender, RoutedEventArgs e)
         {
             var item = SelectExchangeOfficeWorkDay();
             if (item == null)
@@ -86,7 +86,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             AppActionController.ExportWorkDayExchangeRateProvisionToFileSystemChooseLocation(item);
         }
 
-        private void exportWorkDayТоToFileSystemDefaultLocationMenuItem_Click(object sender, RoutedEventArgs e)
+        private void exportWorkDayToFileSystemDefaultLocationMenuItem_Click(object sender, RoutedEventArgs e)
         {
             var item = SelectExchangeOfficeWorkDay();
             if (item == null)
@@ -108,7 +108,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             AppActionController.ExportWorkDayToFileSystemChooseLocation(item);
         }
 
-        private void exportDataPackageТоToFileSystemDefaultLocationMenuItem_Click(object sender, RoutedEventArgs e)
+        private void exportDataPackageToFileSystemDefaultLocationMenuItem_Click(object sender, RoutedEventArgs e)
         {
             var item = SelectExchangeOfficeWorkDay();
             if (item == null)
@@ -119,7 +119,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             AppActionController.ExportDataPackageToFileSystemDefaultLocation(item);
         }
 
-        private void exportDataPackageТоToFileSystemChooseLocationMenuItem_Click(object sender, RoutedEventArgs e)
+        private void exportDataPackageToFileSystemChooseLocationMenuItem_Click(object sender, RoutedEventArgs e)
         {
             var item = SelectExchangeOfficeWorkDay();
             if (item == null)
@@ -130,7 +130,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             AppActionController.ExportDataPackageToFileSystemChooseLocation(item);
         }
 
-        private void importExchangeRateProvisionТоDbFromFileSystemChooseLocationMenuItem_Click(object sender, RoutedEventArgs e)
+        private void importExchangeRateProvisionToDbFromFileSystemChooseLocationMenuItem_Click(object sender, RoutedEventArgs e)
         {
             var item = SelectExchangeOfficeWorkDay();
             if (item == null)
@@ -228,7 +228,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             var item = GetExchangeOfficeWorkDay();
             if (item == null)
             {
-                MessageBox.Show(NotSelectedItemMesage);
+                MessageBox.Show(NotSelectedItemMessage);
                 return null;
             }
 
