@@ -35,7 +35,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
 
             // Saving and copying from the central bank list are offered only while the work day is
             // Opened; otherwise the window is view only.
-            if (this.WorkDay.StatusID == (long)ExchangeOfficeWorkDayStatusTypeEnum.Otvoren)
+            if (this.WorkDay.StatusID == (int)ExchangeOfficeWorkDayStatusTypeEnum.Otvoren)
             {
                 this.okButton.Visibility = System.Windows.Visibility.Visible;
                 this.setExchangeRateFromCentralBankExchangeRateButton.IsEnabled = true;
@@ -85,7 +85,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
 
             // Adds a zero rate row, tracked for insert, for every open currency whose TypeID is
             // not 1 and that has no row yet, so the grid always lists every such currency.
-            CurrencyList = db.Currency.Where(x => x.TypeID != 1 && x.StatusID == (long)StatusEnum.Active).ToList();
+            CurrencyList = db.Currency.Where(x => x.TypeID != (int)CurrencyType.CurrencyCentralBankExchangeRate && x.StatusID == (int)StatusEnum.Active).ToList();
             foreach (var c in CurrencyList)
             {
                 if (dataSource.SingleOrDefault(x => x.CurrencyID == c.ID) == null)

@@ -29,7 +29,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             this.ExchangeOfficeEmployee = exchangeOfficeEmployee;
             // Reversal is offered only when the workday status is 20; any other status hides the
             // button.
-            if (this.WorkDay.StatusID == 20)
+            if (this.WorkDay.StatusID == (int)ExchangeOfficeWorkDayStatusTypeEnum.Otvoren)
             {
                 this.stornoTransactionButton.Visibility = Visibility.Visible;
             }

@@ -160,7 +160,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
 
             // Closing a day is allowed only for status 20, which this code treats as the active
             // day; after closing, the list is reloaded to show the new status.
-            if (item.StatusID != 20)
+            if (item.StatusID != (int)ExchangeOfficeWorkDayStatusTypeEnum.Otvoren)
             {
                 MessageBox.Show("Ова операција се може извршити само за радне дане који су активни!");
                 return;
@@ -180,13 +180,13 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
 
             // Checking is refused for an active day (status 20); of the other statuses only 30 and
             // 40 open the check dialog, and any other value does nothing without a message.
-            if (item.StatusID == 20)
+            if (item.StatusID == (int)ExchangeOfficeWorkDayStatusTypeEnum.Otvoren)
             {
                 MessageBox.Show("Ова операција се може извршити само за радне дане који су затворени!");
                 return;
             }
 
-            if (item.StatusID == 30 || item.StatusID == 40)
+            if (item.StatusID == (int)ExchangeOfficeWorkDayStatusTypeEnum.Zatvoren || item.StatusID == 40)
             {
                 var w = new DataExchangeActionWindow("ExchangeOfficeWorkDayValidateDataPackage", item);
                 w.ShowDialog();
