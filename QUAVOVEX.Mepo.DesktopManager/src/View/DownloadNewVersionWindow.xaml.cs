@@ -91,7 +91,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             await WriteMessage("Започет процес провере доступности нових верзија апликације.");
 
             // Провера информација мрежном сервису.
-            var updateInfo = await ChechUpdateInfo();
+            var updateInfo = await CheckUpdateInfo();
             if (updateInfo == null)
             {
                 await WriteMessage("Завршен процес провере доступности нових верзија апликације.");
@@ -151,9 +151,9 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
         }
         #endregion
 
-        #region ChechUpdateInfo
+        #region CheckUpdateInfo
 
-        private async System.Threading.Tasks.Task<QUAVOVEX.Mepo.DesktopManager.AppSupportInfoService.UpdateInfo> ChechUpdateInfo()
+        private async System.Threading.Tasks.Task<QUAVOVEX.Mepo.DesktopManager.AppSupportInfoService.UpdateInfo> CheckUpdateInfo()
         {
             QUAVOVEX.Mepo.DesktopManager.AppSupportInfoService.UpdateInfo[] result = null;
             try
@@ -237,7 +237,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
         {
             await Task.Delay(100);
             logString = string.Empty;
-            logTextBlock.Text = logString;
+            logTextBox.Text = logString;
         }
       
         #endregion
@@ -248,7 +248,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
         {
             await Task.Delay(100);
             logString = logString + message + Environment.NewLine;
-            logTextBlock.Text = logString;
+            logTextBox.Text = logString;
         }
         #endregion
 

@@ -185,11 +185,11 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
         /// </summary>
         private void DoInsertTransaction()
         {
-            var currExchContrler = new QUAVOVEX.Mepo.DesktopManager.BLL.CurrencyExchangeController();
-            var controllParam = this.CreateCurrencyExchangeControllerParamByViewModel();
+            var currencyExchangeController = new QUAVOVEX.Mepo.DesktopManager.BLL.CurrencyExchangeController();
+            var param = this.CreateCurrencyExchangeControllerParamByViewModel();
             try
             {
-                currExchContrler.PrepareTransactionParams(this.ViewModel.Transaction, controllParam);
+                currencyExchangeController.PrepareTransactionParams(this.ViewModel.Transaction, param);
             }
             catch (Exception ex)
             {
@@ -198,9 +198,9 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             }
             try
             {
-                ValidationWarning validation = currExchContrler.ValidationTransactionWarning(
+                ValidationWarning validation = currencyExchangeController.ValidationTransactionWarning(
                     this.ViewModel.Transaction, 
-                    controllParam);
+                    param);
                 // An AML warning does not block the transaction; the cashier can continue with OK
                 // or stop with Cancel.
                 if (!validation.IsValid)
@@ -220,7 +220,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
                 // The timestamp is set right before validation and save, so it reflects the moment
                 // of the insert rather than when the window opened.
                 this.ViewModel.Transaction.TransactionDate = TimeController.GetCurrentTimeInRequiredTimeZone();                
-                currExchContrler.ValidateTransaction(this.ViewModel.Transaction, controllParam);
+                currencyExchangeController.ValidateTransaction(this.ViewModel.Transaction, param);
             }
             catch (Exception ex)
             {
@@ -229,7 +229,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             }
             try
             {
-                currExchContrler.SaveTransaction(this.ViewModel.Transaction, controllParam);
+                currencyExchangeController.SaveTransaction(this.ViewModel.Transaction, param);
             }
             catch (Exception ex)
             {

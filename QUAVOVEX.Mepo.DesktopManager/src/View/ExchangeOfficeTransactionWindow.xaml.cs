@@ -172,7 +172,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             ExchangeOfficeEmployee exchangeOfficeEmployee;
             try
             {
-                exchangeOfficeEmployee = this.GetExchangeOfficeEmpolyee(transaction);
+                exchangeOfficeEmployee = this.GetExchangeOfficeEmployee(transaction);
                 // A missing desk only shows a message; the receipt is still built with a null
                 // employee.
                 if(exchangeOfficeEmployee == null)
@@ -213,7 +213,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             }
             return (ExchangeOfficeTransaction)this.exchangeOfficeTransactionDataGrid.SelectedItem;
         }
-        private ExchangeOfficeEmployee GetExchangeOfficeEmpolyee(ExchangeOfficeTransaction trans)
+        private ExchangeOfficeEmployee GetExchangeOfficeEmployee(ExchangeOfficeTransaction trans)
         {
             using CurrencyExchangeClientDbContext employeeDb = ModelController.CreateDbContext();
             return employeeDb.ExchangeOfficeEmployee.SingleOrDefault(x => x.ID == trans.ExchangeOfficeEmployeeID);
