@@ -237,16 +237,16 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
                     // employee and cash-desk type is deleted together with this one.
                     // SingleOrDefault throws if more than one such item matches, and the catch
                     // below reports it.
-                    var entity2 = dc.ExchangeOfficeCashDeskItem.SingleOrDefault(x => x.ExchangeOfficeCashDesk.ExchangeOfficeWorkDayID == item.ExchangeOfficeCashDesk.ExchangeOfficeWorkDayID && x.ExchangeOfficeCashDesk.ExchangeOfficeEmployeeID == item.ExchangeOfficeCashDesk.ExchangeOfficeEmployeeID && x.ExchangeOfficeCashDesk.ExchangeOfficeCashDeskStateTypeID == (int)ExchangeOfficeCashDeskStateTypeEnum.After && x.ExchangeOfficeCashDesk.ExchangeOfficeCashDeskTypeID == item.ExchangeOfficeCashDesk.ExchangeOfficeCashDeskTypeID && x.CurrencyID == item.CurrencyID);
-                    dc.ExchangeOfficeCashDeskItem.Remove(entity2);
+                    var afterEntity = dc.ExchangeOfficeCashDeskItem.SingleOrDefault(x => x.ExchangeOfficeCashDesk.ExchangeOfficeWorkDayID == item.ExchangeOfficeCashDesk.ExchangeOfficeWorkDayID && x.ExchangeOfficeCashDesk.ExchangeOfficeEmployeeID == item.ExchangeOfficeCashDesk.ExchangeOfficeEmployeeID && x.ExchangeOfficeCashDesk.ExchangeOfficeCashDeskStateTypeID == (int)ExchangeOfficeCashDeskStateTypeEnum.After && x.ExchangeOfficeCashDesk.ExchangeOfficeCashDeskTypeID == item.ExchangeOfficeCashDesk.ExchangeOfficeCashDeskTypeID && x.CurrencyID == item.CurrencyID);
+                    dc.ExchangeOfficeCashDeskItem.Remove(afterEntity);
                     // Both removals are committed in one SaveChanges, so either both rows are
                     // deleted or neither is.
                     dc.SaveChanges();
                 }
             }
-            catch (Exception d)
+            catch (Exception ex)
             {
-                MessageBox.Show("Догодила се неочекивана грешка приликом покушаја снимања података.\r\n" + d.Message);
+                MessageBox.Show("Догодила се неочекивана грешка приликом покушаја снимања података.\r\n" + ex.Message);
             }
             // The grid reloads even after a failed delete, so it shows what the database holds.
             LoadData();
