@@ -112,8 +112,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             }
 
             var fileName = GetFileName(Url);
-            var desiredPath = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "\\" + fileName;
-            DownloadedFilePath = desiredPath;
+            DownloadedFilePath = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "\\" + fileName;
 
             if (System.IO.File.Exists(DownloadedFilePath))
             {
@@ -191,8 +190,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             param.AppCode = AppSpace.AppCode;
             param.AppType = Enum.GetName(typeof(AppTypeEnum), AppSpace.AppType);
             param.AppVersion = AppSpace.AppVersion;
-            var result = await Controller.ServiceController.CreateAppSupportInfoServiceClient().GetUpdateInfoAsync(param);
-            return result;
+            return await Controller.ServiceController.CreateAppSupportInfoServiceClient().GetUpdateInfoAsync(param);
         }
 
         protected string Url { get; set; }

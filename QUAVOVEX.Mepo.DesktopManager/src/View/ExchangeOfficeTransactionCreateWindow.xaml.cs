@@ -24,8 +24,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             this.ViewModel = viewModel;
             this.Title = this.ViewModel.ExchangeOfficeService.Name1;
 
-            UserControl transactionUserControl = this.GetTransactionUserControl();
-            this.TransactionContentControl.Content = transactionUserControl;
+            this.TransactionContentControl.Content = this.GetTransactionUserControl();
             var transContFinal = new ExchangeOfficeTransactionFinalParamView();
             this.TransactionContentFinalControl.Content = transContFinal;
 

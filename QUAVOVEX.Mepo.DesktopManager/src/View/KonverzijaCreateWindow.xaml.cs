@@ -28,16 +28,15 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             ViewModel = viewModel;
             ViewModel.PropertyChanged += new PropertyChangedEventHandler(ViewModel_PropertyChanged);
 
-            ExchangeOfficeTransactionOtkupView exchangeOfficeTransactionView = new ExchangeOfficeTransactionOtkupView();
-            this.TransactionContentControl.Content = exchangeOfficeTransactionView;
+            this.TransactionContentControl.Content = new ExchangeOfficeTransactionOtkupView();
 
             this.TransactionContentFinalControl.Content = new ExchangeOfficeTransactionFinalParamView();
 
-            ExchangeOfficeTransactionProdajaView exchangeOfficeTransactionView1 = new ExchangeOfficeTransactionProdajaView();
+            ExchangeOfficeTransactionProdajaView exchangeOfficeTransactionProdajaView = new ExchangeOfficeTransactionProdajaView();
             // Focus is requested when the sale view loads, but it goes to the buy view's currency
             // amount, which is where entry starts.
-            exchangeOfficeTransactionView1.Loaded += new RoutedEventHandler(Transaction1UserControl_Loaded);
-            this.TransactionContentControl1.Content = exchangeOfficeTransactionView1;
+            exchangeOfficeTransactionProdajaView.Loaded += new RoutedEventHandler(Transaction1UserControl_Loaded);
+            this.TransactionContentControl1.Content = exchangeOfficeTransactionProdajaView;
 
             this.TransactionContentFinalControl1.Content = new ExchangeOfficeTransactionFinalParamView();
 
