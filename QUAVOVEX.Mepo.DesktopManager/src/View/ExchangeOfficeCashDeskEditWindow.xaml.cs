@@ -71,8 +71,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
         {
             // The base currency is added without the currency dialog, but it still passes the
             // duplicate check in AddExchangeOfficeCashDeskItem.
-            Currency selectedItem = AppSpace.BaseCurrency;
-            AddExchangeOfficeCashDeskItem(VM.Opticajne, selectedItem);
+            AddExchangeOfficeCashDeskItem(VM.Opticajne, AppSpace.BaseCurrency);
         }
 
         private void opticajneAdd_Click(object sender, RoutedEventArgs e)
@@ -197,8 +196,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             ExchangeOfficeCashDeskItemEditWindow wnd = new ExchangeOfficeCashDeskItemEditWindow(cashDesk, currency, null);
             // The grid reloads only on a true dialog result; cancelling leaves the loaded data as
             // it was.
-            bool? dr = wnd.ShowDialog();
-            if (dr != true)
+            if (wnd.ShowDialog() != true)
             {
                 return;
             }
@@ -210,8 +208,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             // Passing a null currency together with the item makes the item window edit that item
             // rather than create a new one.
             ExchangeOfficeCashDeskItemEditWindow wnd = new ExchangeOfficeCashDeskItemEditWindow(item.ExchangeOfficeCashDesk, null, item);
-            bool? dr = wnd.ShowDialog();
-            if (dr != true)
+            if (wnd.ShowDialog() != true)
             {
                 return;
             }

@@ -267,9 +267,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
         private List<ExchangeOfficeExchangeRate> GetExchangeOfficeExchangeRateList()
         {
             using var db = ModelController.CreateDbContext();
-            var previousExchangeOfficeExchangeRateList = db.ExchangeOfficeExchangeRateList.SingleOrDefault(x => x.ExchangeOfficeWorkDayID == WorkDay.ID).ExchangeOfficeExchangeRate.ToList();
-
-            return previousExchangeOfficeExchangeRateList;
+            return db.ExchangeOfficeExchangeRateList.SingleOrDefault(x => x.ExchangeOfficeWorkDayID == WorkDay.ID).ExchangeOfficeExchangeRate.ToList();
 
         }
     }

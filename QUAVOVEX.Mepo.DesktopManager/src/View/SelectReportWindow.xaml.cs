@@ -280,11 +280,9 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             DateTime? dateFrom = this.dateFromDatePicker.SelectedDate;
 
             using CurrencyExchangeClientDbContext db = ModelController.CreateDbContext();
-            ExchangeOfficeWorkDay retWorkDay = db
+            return db
                                         .ExchangeOfficeWorkDay
                                         .SingleOrDefault(x => x.Date == dateFrom);
-
-            return retWorkDay;
         }
 
         /// <summary>
