@@ -64,13 +64,13 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
                 cashDeskItem.Ammount = CashDeskItem.Ammount;
                 cashDeskItem.ClientLastChangeDate = DateTime.Now;
 
-                // The shift cash desk is the one with state type 2 for the same work day, employee
+                // The shift cash desk is the one with state type After for the same work day, employee
                 // and desk type; the amount is mirrored there. If no such item exists the result
                 // is null and the next line throws before anything is saved.
                 ExchangeOfficeCashDeskItem cashDeskItemFromShiftCashDesk = db.ExchangeOfficeCashDeskItem.SingleOrDefault(x =>
                     x.ExchangeOfficeCashDesk.ExchangeOfficeWorkDayID == cashDeskItem.ExchangeOfficeCashDesk.ExchangeOfficeWorkDayID &&
                     x.ExchangeOfficeCashDesk.ExchangeOfficeEmployeeID == cashDeskItem.ExchangeOfficeCashDesk.ExchangeOfficeEmployeeID &&
-                    x.ExchangeOfficeCashDesk.ExchangeOfficeCashDeskStateTypeID == 2 &&
+                    x.ExchangeOfficeCashDesk.ExchangeOfficeCashDeskStateTypeID == (int)ExchangeOfficeCashDeskStateTypeEnum.After &&
                     x.ExchangeOfficeCashDesk.ExchangeOfficeCashDeskTypeID == cashDeskItem.ExchangeOfficeCashDesk.ExchangeOfficeCashDeskTypeID &&
                     x.CurrencyID == cashDeskItem.CurrencyID);
                 cashDeskItemFromShiftCashDesk.Ammount = CashDeskItem.Ammount;
@@ -100,7 +100,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
                 ExchangeOfficeCashDesk shiftCashDesk = db.ExchangeOfficeCashDesk.SingleOrDefault(x =>
                     x.ExchangeOfficeWorkDayID == CashDesk.ExchangeOfficeWorkDayID &&
                     x.ExchangeOfficeEmployeeID == CashDesk.ExchangeOfficeEmployeeID &&
-                    x.ExchangeOfficeCashDeskStateTypeID == 2 &&
+                    x.ExchangeOfficeCashDeskStateTypeID == (int)ExchangeOfficeCashDeskStateTypeEnum.After &&
                     x.ExchangeOfficeCashDeskTypeID == CashDesk.ExchangeOfficeCashDeskTypeID);
 
                 // The helper sets the desk ID to the opening desk, so it is overwritten with the

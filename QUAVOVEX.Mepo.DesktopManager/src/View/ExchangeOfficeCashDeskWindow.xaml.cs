@@ -21,7 +21,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             ExchangeOfficeCashDeskStateTypeEnum = exchangeOfficeCashDeskStateTypeEnum;
            
 
-            if (ExchangeOfficeCashDeskStateTypeEnum == Db.Mepo.ExchangeOfficeCashDeskStateTypeEnum.Before) { Title = "Почетно стање благајне"; } else if (WorkDay.StatusID == 20) { Title = "Текуће стање благајне"; } else { Title = "Крајње стање благајне"; }
+            if (ExchangeOfficeCashDeskStateTypeEnum == Db.Mepo.ExchangeOfficeCashDeskStateTypeEnum.Before) { Title = "Почетно стање благајне"; } else if (WorkDay.StatusID == (int)Db.Mepo.ExchangeOfficeWorkDayStatusTypeEnum.Otvoren) { Title = "Текуће стање благајне"; } else { Title = "Крајње стање благајне"; }
 
             captionLabel.Content = this.Title + " на дан: " + WorkDay.Date.ToString("dd.MM.yyyy") + ", Благајничко место: " + exchangeOfficeEmployee.Name;
             LoadData();
@@ -51,9 +51,9 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             var cashDesks = QUAVOVEX.Db.Mepo.ModelController.CreateDbContext().ExchangeOfficeCashDesk.Where(x => x.ExchangeOfficeWorkDayID == WorkDay.ID && x.ExchangeOfficeCashDeskStateTypeID == (int)ExchangeOfficeCashDeskStateTypeEnum && x.ExchangeOfficeEmployeeID==ExchangeOfficeEmployee.ID).ToList();
       
             var viewModel = new ViewModel.ExchangeOfficeCashDeskStateViewModel();
-            viewModel.Opticajne = cashDesks.SingleOrDefault(x => x.ExchangeOfficeCashDeskTypeID == 1);
-            viewModel.Ostecene = cashDesks.SingleOrDefault(x => x.ExchangeOfficeCashDeskTypeID == 2);
-            viewModel.Vanopticajne = cashDesks.SingleOrDefault(x => x.ExchangeOfficeCashDeskTypeID == 3);
+            viewModel.Opticajne = cashDesks.SingleOrDefault(x => x.ExchangeOfficeCashDeskTypeID == (int)Db.Mepo.ExchangeOfficeCashDeskTypeEnum.Indoor);
+            viewModel.Ostecene = cashDesks.SingleOrDefault(x => x.ExchangeOfficeCashDeskTypeID == (int)Db.Mepo.ExchangeOfficeCashDeskTypeEnum.Outdoor);
+            viewModel.Vanopticajne = cashDesks.SingleOrDefault(x => x.ExchangeOfficeCashDeskTypeID == (int)Db.Mepo.ExchangeOfficeCashDeskTypeEnum.Transit);
             DataContext = viewModel;
         }
 

@@ -31,7 +31,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             Closed += (s, e) => db.Dispose();
             WorkDay = workDay;
 
-            if (WorkDay.StatusID == 20) //Active
+            if (WorkDay.StatusID == (int)ExchangeOfficeWorkDayStatusTypeEnum.Otvoren)
             {
                 okButton.Visibility = Visibility.Visible;
             }
@@ -55,7 +55,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
 
             // Any active currency of a type other than 1 that has no fee row gets a zero row, so
             // the grid shows every such currency.
-            this.CurrencyList = db.Currency.Where(x => x.TypeID != 1 && x.StatusID == 20).ToList();
+            this.CurrencyList = db.Currency.Where(x => x.TypeID != (int)CurrencyType.CurrencyCentralBankExchangeRate && x.StatusID == (int)StatusEnum.Active).ToList();
 
             foreach (Currency item in CurrencyList)
             {

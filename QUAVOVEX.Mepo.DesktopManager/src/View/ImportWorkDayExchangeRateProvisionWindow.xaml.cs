@@ -101,7 +101,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             using CurrencyExchangeClientDbContext db = ModelController.CreateDbContext();
             // Loaded before the work day lookup because provision validation checks the list
             // against every active non-dinar currency.
-            List<Db.Mepo.Currency> allCurrencyList = db.Currency.Where(x => x.TypeID != 1 && x.StatusID == 20).ToList(); //Sve u opticaju afirmisane valute, koje nisu tipa dinar.
+            List<Db.Mepo.Currency> allCurrencyList = db.Currency.Where(x => x.TypeID != (int)CurrencyType.CurrencyCentralBankExchangeRate && x.StatusID == (int)StatusEnum.Active).ToList(); //Sve u opticaju afirmisane valute, koje nisu tipa dinar.
 
             ExchangeOfficeWorkDay source = db.ExchangeOfficeWorkDay.Find(ExchangeOfficeWorkDay.ID);
 
