@@ -16,7 +16,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
             // The amount box gets focus on load so the cashier can type straight away.
-            baseCurrencuAmmountTextBox.Focus();
+            baseCurrencyAmmountTextBox.Focus();
         }
 
         /// <summary>

@@ -187,8 +187,8 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
 
         private List<ExchangeOfficeProvision> GetExchangeOfficeProvisionList()
         {            
-            using var db_x = ModelController.CreateDbContext();
-            var currentList = db_x.ExchangeOfficeProvisionList.Where(x => x.ExchangeOfficeWorkDayID == WorkDay.ID).SingleOrDefault();
+            using var dbContext = ModelController.CreateDbContext();
+            var currentList = dbContext.ExchangeOfficeProvisionList.Where(x => x.ExchangeOfficeWorkDayID == WorkDay.ID).SingleOrDefault();
             return currentList.ExchangeOfficeProvision.ToList();
         }
     }

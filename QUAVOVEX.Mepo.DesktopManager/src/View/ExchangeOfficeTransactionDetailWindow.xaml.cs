@@ -17,20 +17,20 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
         /// storno. A tab is hidden when its record is absent, so XAML order must match these
         /// indexes.
         /// </summary>
-        public ExchangeOfficeTransactionDetailWindow(ExchangeOfficeTransaction vm)
+        public ExchangeOfficeTransactionDetailWindow(ExchangeOfficeTransaction transaction)
         {
             InitializeComponent();
 
-            this.DataContext = vm;
+            this.DataContext = transaction;
             ((TabItem)this.tabControlDefault.Items[0]).Focus();
 
-            if (vm.ExchangeOfficeTransactionBanknote == null)
+            if (transaction.ExchangeOfficeTransactionBanknote == null)
                 ((TabItem)this.tabControlDefault.Items[1]).Visibility = Visibility.Collapsed;
 
-            if (vm.ExchangeOfficeTransactionClient == null)
+            if (transaction.ExchangeOfficeTransactionClient == null)
                 ((TabItem)this.tabControlDefault.Items[2]).Visibility = Visibility.Collapsed;
 
-            if (vm.ExchangeOfficeTransactionStorno == null)
+            if (transaction.ExchangeOfficeTransactionStorno == null)
                 ((TabItem)this.tabControlDefault.Items[3]).Visibility = Visibility.Collapsed;
 
         }

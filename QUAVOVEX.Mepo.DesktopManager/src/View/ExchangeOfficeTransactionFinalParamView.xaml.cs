@@ -23,12 +23,12 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             {
                 if (value)
                 {
-                    transactionFinalCurrencyPanel2.Visibility = Visibility.Visible;
+                    baseCurrencyAmmountFinalPanel.Visibility = Visibility.Visible;
                 }
                 else
                 {
                     // Collapsed, not Hidden, so the panel gives up its layout space.
-                    transactionFinalCurrencyPanel2.Visibility = Visibility.Collapsed;
+                    baseCurrencyAmmountFinalPanel.Visibility = Visibility.Collapsed;
                 }
             }
         }

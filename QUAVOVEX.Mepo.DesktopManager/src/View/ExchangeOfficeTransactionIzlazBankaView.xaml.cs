@@ -17,10 +17,10 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
         {
             // Selecting all text on focus means typing replaces the previous amount instead of
             // adding to it.
-            TextBox amountTextBoxField = sender as TextBox;
-            if (amountTextBoxField != null)
+            TextBox textBox = sender as TextBox;
+            if (textBox != null)
             {
-                amountTextBoxField.SelectAll();
+                textBox.SelectAll();
             }
         }
     }

@@ -127,13 +127,13 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
         /// </summary>
         private QUAVOVEX.Db.Mepo.ExchangeRateList SelectExchangeRateList()
         {
-            var xchRateList = this.GetExchangeRateList();
-            if (xchRateList == null)
+            var exchangeRateList = this.GetExchangeRateList();
+            if (exchangeRateList == null)
             {
-                MessageBox.Show(this.NotSelectedItemMesage);
+                MessageBox.Show(this.NotSelectedItemMessage);
                 return null;
             }
-            return xchRateList;
+            return exchangeRateList;
         }
 
         private QUAVOVEX.Db.Mepo.ExchangeRateList GetExchangeRateList()
@@ -143,7 +143,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             return item != null ? (QUAVOVEX.Db.Mepo.ExchangeRateList)item : null;
         }
 
-        private string NotSelectedItemMesage = "Нисте селектовали ни једну курсну листу. Морате селектовати курсну листу за коју желите да извршите ову акцију.";
+        private string NotSelectedItemMessage = "Нисте селектовали ни једну курсну листу. Морате селектовати курсну листу за коју желите да извршите ову акцију.";
 
     }
 }

@@ -69,7 +69,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
 
             // Compared only after the hours are added, so the same day with hour 8 to hour 6 is
             // refused, while the same day and hour passes as an empty range.
-            if (!this.IsParamsValid2(dateFrom, dateTo))
+            if (!this.IsDateOrderValid(dateFrom, dateTo))
             {
                 return;
             }
@@ -109,7 +109,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             int hourTo = (int)this.dateToHourComboBox.SelectedValue;
             dateTo = dateTo.Value.AddHours(hourTo);
 
-            if (!this.IsParamsValid2(dateFrom, dateTo))
+            if (!this.IsDateOrderValid(dateFrom, dateTo))
             {
                 return;
             }
@@ -139,7 +139,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
         #endregion
 
         /// <summary>
-        /// Only checks that both dates are picked; order is checked by IsParamsValid2 once the
+        /// Only checks that both dates are picked; order is checked by IsDateOrderValid once the
         /// hours are applied.
         /// </summary>
         private bool IsParamsValid(DateTime? dateFrom, DateTime? dateTo)
@@ -159,7 +159,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             return true;
         }
 
-        private bool IsParamsValid2(DateTime? dateFrom, DateTime? dateTo)
+        private bool IsDateOrderValid(DateTime? dateFrom, DateTime? dateTo)
         {
             // Lifted comparison on nullable values: it is false if either side is null, so a
             // missing date would pass here.

@@ -142,14 +142,14 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
         {
             // A null result means no work day row for the picked date; the user is told and the
             // caller stops.
-            var exchangeOfficeUserDay = this.GetExchangeOfficeWorkDay();
-            if (exchangeOfficeUserDay == null)
+            var exchangeOfficeWorkDay = this.GetExchangeOfficeWorkDay();
+            if (exchangeOfficeWorkDay == null)
             {
                 MessageBox.Show("Изабрани датум није регистрован као радни дан!");
                 return null;
             }
 
-            return exchangeOfficeUserDay;
+            return exchangeOfficeWorkDay;
         }
 
         private ExchangeOfficeWorkDay GetExchangeOfficeWorkDay()

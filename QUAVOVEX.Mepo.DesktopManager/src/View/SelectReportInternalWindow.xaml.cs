@@ -35,7 +35,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             }
 
             // Focus goes to the report button so Enter runs it straight away.
-            this.button1.Focus();
+            this.knjigovodstveniIzvestajInterniButton.Focus();
         }
 
         private List<ExchangeOfficeEmployee> GetExchangeOfficeEmployeeList()
@@ -86,14 +86,14 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
 
         private ExchangeOfficeWorkDay SelectExchangeOfficeWorkDay()
         {
-            var exchangeOfficeUserDay = this.GetExchangeOfficeWorkDay();
-            if (exchangeOfficeUserDay == null)
+            var exchangeOfficeWorkDay = this.GetExchangeOfficeWorkDay();
+            if (exchangeOfficeWorkDay == null)
             {
                 MessageBox.Show("Изабрани датум није регистрован као радни дан!");
                 return null;
             }
 
-            return exchangeOfficeUserDay;
+            return exchangeOfficeWorkDay;
         }
 
         private ExchangeOfficeWorkDay GetExchangeOfficeWorkDay()

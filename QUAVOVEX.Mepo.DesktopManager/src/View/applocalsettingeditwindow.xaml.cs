@@ -63,24 +63,24 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             }
         }
 
-        private void exportLocatonPathForWorkDayBrowse_Button(object sender, RoutedEventArgs e)
+        private void exportLocationPathForWorkDayBrowse_Button(object sender, RoutedEventArgs e)
         {
             System.Windows.Forms.FolderBrowserDialog dialog = new System.Windows.Forms.FolderBrowserDialog();
 
             if (dialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
-                PathForWorkDayTextBox.Text = dialog.SelectedPath;
-                PathForWorkDayTextBox.Focus();
+                pathForWorkDayTextBox.Text = dialog.SelectedPath;
+                pathForWorkDayTextBox.Focus();
             }
         }
-        private void exportLocatonPathForDataPackageBrowse_Button(object sender, RoutedEventArgs e)
+        private void exportLocationPathForDataPackageBrowse_Button(object sender, RoutedEventArgs e)
         {
             System.Windows.Forms.FolderBrowserDialog dialog = new System.Windows.Forms.FolderBrowserDialog();
 
             if (dialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
-                PathForDataPackageTextBox.Text = dialog.SelectedPath;
-                PathForDataPackageTextBox.Focus();
+                pathForDataPackageTextBox.Text = dialog.SelectedPath;
+                pathForDataPackageTextBox.Focus();
             }
         }
 
