@@ -40,10 +40,9 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             }
             // The config file is written only after the connection test succeeds, so a file is
             // never written for a server that cannot be reached.
-            var dbServerName = dbServerMachineName;
             try
             {
-                InstallNetworkDbController.InstallDbConfigFile(dbServerName);
+                InstallNetworkDbController.InstallDbConfigFile(dbServerMachineName);
             }
             catch(Exception ex)
             {

@@ -30,13 +30,13 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             this.dateFromHourComboBox.SelectedValuePath = "Key";
             this.dateFromHourComboBox.DisplayMemberPath = "Value";
             this.dateFromHourComboBox.ItemsSource = hours;
-            // The cast matters: SelectedValue is matched against boxed int keys, and the click
-            // handlers unbox it back to int.
-            this.dateFromHourComboBox.SelectedValue = (int)0;
+            // SelectedValue is matched against boxed int keys, and the click handlers unbox it
+            // back to int.
+            this.dateFromHourComboBox.SelectedValue = 0;
             this.dateToHourComboBox.SelectedValuePath = "Key";
             this.dateToHourComboBox.DisplayMemberPath = "Value";
             this.dateToHourComboBox.ItemsSource = hours;
-            this.dateToHourComboBox.SelectedValue = (int)0;
+            this.dateToHourComboBox.SelectedValue = 0;
         }
 
         #region Control events

@@ -68,7 +68,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
 
                     // The returned value is not used; only a thrown exception counts as a failed
                     // connection.
-                    int currencyID = await DbConnectionController.TestDbConnectionAsync();
+                    await DbConnectionController.TestDbConnectionAsync();
                 }
                 catch (Exception ex)
                 {
@@ -133,10 +133,9 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
         {
             try
             {
-                NetworkDbServerParamCreateWindow f = new NetworkDbServerParamCreateWindow();
-                bool? r = f.ShowDialog();
+                NetworkDbServerParamCreateWindow networkDbServerParamCreateWindow = new NetworkDbServerParamCreateWindow();
 
-                if(r != true)
+                if(networkDbServerParamCreateWindow.ShowDialog() != true)
                     return false;
             }
             catch (Exception ex)

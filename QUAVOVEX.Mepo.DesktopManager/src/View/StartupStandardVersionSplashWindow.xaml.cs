@@ -65,8 +65,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
                 }
             }
             Hide();
-            bool? doStart = AppStartupController.StartApp();
-            if (doStart != null && !(bool)doStart)
+            if (!AppStartupController.StartApp())
             {
                 Close();
             }
