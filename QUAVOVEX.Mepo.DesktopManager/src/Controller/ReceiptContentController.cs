@@ -54,7 +54,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.Controller
                 throw new Exception(validationResult);
             }
 
-            string receptFull = "---------------------------------" + Environment.NewLine;
+            string receiptFull = "---------------------------------" + Environment.NewLine;
 
             // Sections are appended in a fixed order: header, body, copy notice, storno, banknote,
             // client. Each is its own template run through the same substitution.
@@ -63,32 +63,32 @@ namespace QUAVOVEX.Mepo.DesktopManager.Controller
                 eoTrans.ExchangeOfficeService.TypeID == 50)
             {
                 string subTemplateHeader = GetReceiptTemplateByName("SubTemplate.Header.txt");
-                string receiptHeader = GetReceipeContentByTemplate(eo, eosl, employee, eoTrans, isCopy, subTemplateHeader);
-                receptFull += (receiptHeader + Environment.NewLine);
+                string receiptHeader = GetReceiptContentByTemplate(eo, eosl, employee, eoTrans, isCopy, subTemplateHeader);
+                receiptFull += (receiptHeader + Environment.NewLine);
 
                 string receiptBody = OtkupProdajaZamenaTemplate;
-                string recept = GetReceipeContentByTemplate(eo, eosl, employee, eoTrans, isCopy, receiptBody);
-                receptFull += (recept + Environment.NewLine);
+                string receipt = GetReceiptContentByTemplate(eo, eosl, employee, eoTrans, isCopy, receiptBody);
+                receiptFull += (receipt + Environment.NewLine);
 
                 if (isCopy)
                 {
                     string subTemplateCopy = GetReceiptTemplateByName("SubTemplate.KopijaPotvrde.txt");
-                    string reciptCopy = GetReceipeContentByTemplate(eo, eosl, employee, eoTrans, isCopy, subTemplateCopy);
-                    receptFull += (reciptCopy + Environment.NewLine);
+                    string receiptCopy = GetReceiptContentByTemplate(eo, eosl, employee, eoTrans, isCopy, subTemplateCopy);
+                    receiptFull += (receiptCopy + Environment.NewLine);
                 }
 
                 if (eoTrans.ExchangeOfficeTransactionStorno != null)
                 {
                     string subTemplateStorno = GetReceiptTemplateByName("SubTemplate.Storno.txt");
-                    string reciptStorno = GetReceipeContentByTemplate(eo, eosl, employee, eoTrans, isCopy, subTemplateStorno);
-                    receptFull += (reciptStorno + Environment.NewLine);
+                    string receiptStorno = GetReceiptContentByTemplate(eo, eosl, employee, eoTrans, isCopy, subTemplateStorno);
+                    receiptFull += (receiptStorno + Environment.NewLine);
                 }
 
                 if (eoTrans.ExchangeOfficeTransactionBanknote != null)
                 {
                     string subTemplateBanknote = GetReceiptTemplateByName("SubTemplate.Banknote.txt");
-                    string reciptBanknote = GetReceipeContentByTemplate(eo, eosl, employee, eoTrans, isCopy, subTemplateBanknote);
-                    receptFull += (reciptBanknote + Environment.NewLine);
+                    string receiptBanknote = GetReceiptContentByTemplate(eo, eosl, employee, eoTrans, isCopy, subTemplateBanknote);
+                    receiptFull += (receiptBanknote + Environment.NewLine);
                 }
 
                 // The client section exists only in this branch, so cash-movement receipts never
@@ -96,8 +96,8 @@ namespace QUAVOVEX.Mepo.DesktopManager.Controller
                 if (eoTrans.ExchangeOfficeTransactionClient != null)
                 {
                     string subTemplateClient = GetReceiptTemplateByName("SubTemplate.Client.txt");
-                    string reciptClient = GetReceipeContentByTemplate(eo, eosl, employee, eoTrans, isCopy, subTemplateClient);
-                    receptFull += (reciptClient + Environment.NewLine);
+                    string receiptClient = GetReceiptContentByTemplate(eo, eosl, employee, eoTrans, isCopy, subTemplateClient);
+                    receiptFull += (receiptClient + Environment.NewLine);
                 }
             }
 
@@ -107,38 +107,38 @@ namespace QUAVOVEX.Mepo.DesktopManager.Controller
                 eoTrans.ExchangeOfficeService.TypeID == 20)
             {
                 string subTemplateHeader = GetReceiptTemplateByName("SubTemplate.Header.txt");
-                string receiptHeader = GetReceipeContentByTemplate(eo, eosl, employee, eoTrans, isCopy, subTemplateHeader);
-                receptFull += (receiptHeader + Environment.NewLine);
+                string receiptHeader = GetReceiptContentByTemplate(eo, eosl, employee, eoTrans, isCopy, subTemplateHeader);
+                receiptFull += (receiptHeader + Environment.NewLine);
 
                 string receiptBody = UlazIzlazTemplate;
-                string recept = GetReceipeContentByTemplate(eo, eosl, employee, eoTrans, isCopy, receiptBody);
-                receptFull += (recept + Environment.NewLine);
+                string receipt = GetReceiptContentByTemplate(eo, eosl, employee, eoTrans, isCopy, receiptBody);
+                receiptFull += (receipt + Environment.NewLine);
 
                 if (isCopy)
                 {
                     string subTemplateCopy = GetReceiptTemplateByName("SubTemplate.KopijaPotvrde.txt");
-                    string reciptCopy = GetReceipeContentByTemplate(eo, eosl, employee, eoTrans, isCopy, subTemplateCopy);
-                    receptFull += (reciptCopy + Environment.NewLine);
+                    string receiptCopy = GetReceiptContentByTemplate(eo, eosl, employee, eoTrans, isCopy, subTemplateCopy);
+                    receiptFull += (receiptCopy + Environment.NewLine);
                 }
 
                 if (eoTrans.ExchangeOfficeTransactionStorno != null)
                 {
                     string subTemplateStorno = GetReceiptTemplateByName("SubTemplate.Storno.txt");
-                    string reciptStorno = GetReceipeContentByTemplate(eo, eosl, employee, eoTrans, isCopy, subTemplateStorno);
-                    receptFull += (reciptStorno + Environment.NewLine);
+                    string receiptStorno = GetReceiptContentByTemplate(eo, eosl, employee, eoTrans, isCopy, subTemplateStorno);
+                    receiptFull += (receiptStorno + Environment.NewLine);
                 }
 
                 if (eoTrans.ExchangeOfficeTransactionBanknote != null)
                 {
                     string subTemplateBanknote = GetReceiptTemplateByName("SubTemplate.Banknote.txt");
-                    string reciptBanknote = GetReceipeContentByTemplate(eo, eosl, employee, eoTrans, isCopy, subTemplateBanknote);
-                    receptFull += (reciptBanknote + Environment.NewLine);
+                    string receiptBanknote = GetReceiptContentByTemplate(eo, eosl, employee, eoTrans, isCopy, subTemplateBanknote);
+                    receiptFull += (receiptBanknote + Environment.NewLine);
                 }
             }
 
-            receptFull += "---------------------------------";
+            receiptFull += "---------------------------------";
 
-            return receptFull;
+            return receiptFull;
         }
 
         /// <summary>
@@ -149,7 +149,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.Controller
         {
             string retVal = string.Empty;
 
-            // These checks cover the fields that GetReceipeContentByTemplate calls ToString on
+            // These checks cover the fields that GetReceiptContentByTemplate calls ToString on
             // without a null guard. Only Code is nullable here, so the others are tested for null.
             if (!eo.LegalEntityExchangeMarket.Code.HasValue)
             {
@@ -201,11 +201,11 @@ namespace QUAVOVEX.Mepo.DesktopManager.Controller
         }
 
         /// <summary>
-        /// The isContent argument is not read. The placeholders are #NAME# tokens and each is
+        /// The isCopy argument is not read. The placeholders are #NAME# tokens and each is
         /// replaced everywhere it appears. A token with no matching value, such as the banknote
         /// token when there is no banknote, stays in the output as literal text.
         /// </summary>
-        static internal string GetReceipeContentByTemplate(ExchangeOffice eo, ExchangeOfficeSoftwareLicence eosl, ExchangeOfficeEmployee employee, ExchangeOfficeTransaction eoTrans, bool isContent, string template)
+        static internal string GetReceiptContentByTemplate(ExchangeOffice eo, ExchangeOfficeSoftwareLicence eosl, ExchangeOfficeEmployee employee, ExchangeOfficeTransaction eoTrans, bool isCopy, string template)
         {
             string content = template;
 
