@@ -15,7 +15,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.Controller
             return CreateWorkDay(exchangeOfficeWorkDay, true);
         }
 
-        public static WorkDay CreateWorkDay(ExchangeOfficeWorkDay exchangeOfficeWorkDay, bool IsContainTransactionData)
+        public static WorkDay CreateWorkDay(ExchangeOfficeWorkDay exchangeOfficeWorkDay, bool isContainTransactionData)
         {
             WorkDay workDay = new WorkDay();
 
@@ -51,7 +51,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.Controller
                 workDay.ProvisionList.Add(provision);
             }
 
-            if(!IsContainTransactionData)
+            if(!isContainTransactionData)
             {
                 return workDay;
             }
@@ -171,21 +171,21 @@ namespace QUAVOVEX.Mepo.DesktopManager.Controller
 
         public static QUAVOVEX.Mepo.DesktopManager.DataPackageService.DataPackage PrepareServiceDataPackage(QUAVOVEX.Mepo.DesktopManager.Model.DataPackage dataPackage)
         {
-            QUAVOVEX.Mepo.DesktopManager.DataPackageService.DataPackage dataPacakgeService = new QUAVOVEX.Mepo.DesktopManager.DataPackageService.DataPackage();
-            dataPacakgeService.Head = new QUAVOVEX.Mepo.DesktopManager.DataPackageService.DataPackageHead();
+            QUAVOVEX.Mepo.DesktopManager.DataPackageService.DataPackage serviceDataPackage = new QUAVOVEX.Mepo.DesktopManager.DataPackageService.DataPackage();
+            serviceDataPackage.Head = new QUAVOVEX.Mepo.DesktopManager.DataPackageService.DataPackageHead();
 
-            dataPacakgeService.Head.ExchangeOfficeCode = dataPackage.Head.ExchangeOfficeCode;
-            dataPacakgeService.Head.Date = dataPackage.Head.Date;
-            dataPacakgeService.Head.Type = dataPackage.Head.Type;
-            dataPacakgeService.Head.Version = dataPackage.Head.Version;
-            dataPacakgeService.Head.Hash = dataPackage.Head.Hash;
-            dataPacakgeService.Head.ClientCreateUserID = dataPackage.Head.ClientCreateUserID;
-            dataPacakgeService.Head.ClientCreateDate = dataPackage.Head.ClientCreateDate;
-            dataPacakgeService.Head.Type = dataPackage.Head.Type;
+            serviceDataPackage.Head.ExchangeOfficeCode = dataPackage.Head.ExchangeOfficeCode;
+            serviceDataPackage.Head.Date = dataPackage.Head.Date;
+            serviceDataPackage.Head.Type = dataPackage.Head.Type;
+            serviceDataPackage.Head.Version = dataPackage.Head.Version;
+            serviceDataPackage.Head.Hash = dataPackage.Head.Hash;
+            serviceDataPackage.Head.ClientCreateUserID = dataPackage.Head.ClientCreateUserID;
+            serviceDataPackage.Head.ClientCreateDate = dataPackage.Head.ClientCreateDate;
+            serviceDataPackage.Head.Type = dataPackage.Head.Type;
 
-            dataPacakgeService.Content = dataPackage.Content;
+            serviceDataPackage.Content = dataPackage.Content;
 
-            return dataPacakgeService;
+            return serviceDataPackage;
         }
     }
 }
