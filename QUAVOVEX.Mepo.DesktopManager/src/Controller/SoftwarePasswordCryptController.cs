@@ -21,13 +21,11 @@ namespace QUAVOVEX.Mepo.DesktopManager.Controller
         /// Encrypt password
         /// </summary>
         /// <param name="originalPassword">Original password</param>
-        /// <returns>Encrypted passsword</returns>
+        /// <returns>Encrypted password</returns>
         public string EncryptPassword(string originalPassword)
         {
-            string key = keyStr;
-            string iv = ivStr;
-            byte[] bKey = System.Text.Encoding.ASCII.GetBytes(key);
-            byte[] bIV = System.Text.Encoding.ASCII.GetBytes(iv);
+            byte[] bKey = System.Text.Encoding.ASCII.GetBytes(keyStr);
+            byte[] bIV = System.Text.Encoding.ASCII.GetBytes(ivStr);
 
             return AesEncryptionController.EncryptStringToString(originalPassword, bKey, bIV);
         }
@@ -35,16 +33,14 @@ namespace QUAVOVEX.Mepo.DesktopManager.Controller
         /// <summary>
         /// Decrypt password
         /// </summary>
-        /// <param name="encriptedPassword">Encrypted password</param>
+        /// <param name="encryptedPassword">Encrypted password</param>
         /// <returns>Original password</returns>
-        public string DecryptPassword(string encriptedPassword)
+        public string DecryptPassword(string encryptedPassword)
         {
-            string key = keyStr;
-            string iv = ivStr;
-            byte[] bKey = System.Text.Encoding.ASCII.GetBytes(key);
-            byte[] bIV = System.Text.Encoding.ASCII.GetBytes(iv);
+            byte[] bKey = System.Text.Encoding.ASCII.GetBytes(keyStr);
+            byte[] bIV = System.Text.Encoding.ASCII.GetBytes(ivStr);
 
-            return AesEncryptionController.DecryptStringFromString(encriptedPassword, bKey, bIV);
+            return AesEncryptionController.DecryptStringFromString(encryptedPassword, bKey, bIV);
         }
     }
 }
