@@ -31,7 +31,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.Controller
         {
             // write text
             IntPtr ptr = CreateFile(lptPort, GENERIC_WRITE, 0,IntPtr.Zero, OPEN_EXISTING, 0, IntPtr.Zero);
-            if (ptr.ToInt32() == -1)
+            if (ptr.ToInt32() == INVALID_HANDLE_VALUE)
             {
                 Marshal.ThrowExceptionForHR(Marshal.GetHRForLastWin32Error());
                 return;
@@ -40,9 +40,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.Controller
             var safehandle = new SafeFileHandle(ptr, true);
             using var fileStream = new FileStream(safehandle, FileAccess.ReadWrite);
 
-            byte[] bytes = new byte[4096];
-            
-            bytes = Encoding.ASCII.GetBytes(receiptText);
+            byte[] bytes = Encoding.ASCII.GetBytes(receiptText);
             fileStream.Write(bytes, 0, bytes.Length);
 
             fileStream.Close();
