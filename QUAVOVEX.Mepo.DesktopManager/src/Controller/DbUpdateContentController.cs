@@ -12,7 +12,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.Controller
 
         internal static String GetTextFromResource(String resourceName)
         {
-            using (Stream stream = typeof(ReceiptContentController).Assembly.GetManifestResourceStream(resourceName))
+            using (Stream stream = typeof(DbUpdateContentController).Assembly.GetManifestResourceStream(resourceName))
             {
                 using (StreamReader streamReader = new StreamReader(stream))
                 {
