@@ -14,11 +14,11 @@ namespace QUAVOVEX.Mepo.DesktopManager.Controller
 
             if (!File.Exists(dbMdfFileFullPath))
             {
-                byte[] dbMdfFile = ResourceDbFileController.GetDbMdfTemplate();
-                File.WriteAllBytes(dbMdfFileFullPath, dbMdfFile);
+                byte[] dbFile = ResourceDbFileController.GetDbMdfTemplate();
+                File.WriteAllBytes(dbMdfFileFullPath, dbFile);
 
-                dbMdfFile = ResourceDbFileController.GetDbLdfTemplate();
-                File.WriteAllBytes(dbLdfFileFullPath, dbMdfFile);
+                dbFile = ResourceDbFileController.GetDbLdfTemplate();
+                File.WriteAllBytes(dbLdfFileFullPath, dbFile);
             }
 
             //grant the machine's users read and write access on db folder

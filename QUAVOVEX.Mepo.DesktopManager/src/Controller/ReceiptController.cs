@@ -77,7 +77,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.Controller
             ReceiptPrinterController.PrintToPort(lptPort, content);
         }
 
-        private static string GetCytPaperSequence()
+        private static string GetCutPaperSequence()
         {
             return new string(new char[] { (char)29, 'V', 'B', (char)3 });
         }

@@ -13,12 +13,12 @@ namespace QUAVOVEX.Common.Util
         /// </summary>
         public static string GetMD5Hash(string value)
         {
-            byte[] dataToHash = MD5.Create().ComputeHash(System.Text.Encoding.Default.GetBytes(value));
+            byte[] hash = MD5.Create().ComputeHash(System.Text.Encoding.Default.GetBytes(value));
 
             System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
-            for (int i = 0; i < dataToHash.Length; i++)
+            for (int i = 0; i < hash.Length; i++)
             {
-                strBuilder.Append(dataToHash[i].ToString("x2"));
+                strBuilder.Append(hash[i].ToString("x2"));
             }
             return strBuilder.ToString();
         }
