@@ -37,8 +37,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.Controller
 
             try
             {
-                SerializationController serializationController = new SerializationController();
-                serializationController.SerializeToFile<WorkDay>(workDay, Setting.DestinationFilePath);
+                new SerializationController().SerializeToFile<WorkDay>(workDay, Setting.DestinationFilePath);
             }
             catch (Exception ex)
             {

@@ -14,9 +14,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.Controller
 
         public bool SaveExchangeOfficeWorkDay(WorkDay workDay, string fileName)
         {
-            SerializationController serializationController = new SerializationController();
-
-            return serializationController.SerializeToFile<WorkDay>(workDay, fileName);
+            return new SerializationController().SerializeToFile<WorkDay>(workDay, fileName);
         }
 
         public void SaveExchangeOfficeTransaction(string fileName, List<ExchangeOfficeTransaction> transactionList)

@@ -45,8 +45,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.Controller
             string content;
             try
             {
-                SerializationController serializationController = new SerializationController();
-                content = serializationController.SerializeToXml<WorkDay>(workDay);
+                content = new SerializationController().SerializeToXml<WorkDay>(workDay);
             }
             catch(Exception ex)
             {
@@ -91,8 +90,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.Controller
 
             try
             {
-                SerializationController serializationController = new SerializationController();
-                serializationController.SerializeToFile<DataPackage>(dataPackage, fileName);
+                new SerializationController().SerializeToFile<DataPackage>(dataPackage, fileName);
             }
             catch(Exception ex)
             {
@@ -106,8 +104,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.Controller
         {
             try
             {
-                SerializationController serializationController = new SerializationController();
-                return serializationController.DeserializeFromFile<DataPackage>(fileName);
+                return new SerializationController().DeserializeFromFile<DataPackage>(fileName);
             }
             catch(Exception ex)
             {
@@ -137,8 +134,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.Controller
 
             try
             {
-                SerializationController serializationController = new SerializationController();
-                return serializationController.DeserializeFromXml<WorkDay>(decompressedContent);
+                return new SerializationController().DeserializeFromXml<WorkDay>(decompressedContent);
             }
             catch(Exception ex)
             {

@@ -75,9 +75,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.Controller
 
         private static string DecryptPassword(string password)
         {
-            SoftwarePasswordCryptController controller = new SoftwarePasswordCryptController();
-
-            return controller.DecryptPassword(password);
+            return new SoftwarePasswordCryptController().DecryptPassword(password);
         }
     }
 }
