@@ -139,7 +139,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.Tests
 
             for (int exchange = 0; exchange < 2; exchange++)
             {
-                ImportDataFromServiceController.ImportAppBussinesSetting(await ServiceExchangeOfficeInfoController.GetAppBusinessSettingAsync(AppSpace.ExchangeOffice.Code));
+                ImportDataFromServiceController.ImportAppBusinessSetting(await ServiceExchangeOfficeInfoController.GetAppBusinessSettingAsync(AppSpace.ExchangeOffice.Code));
                 ImportDataFromServiceController.ImportAppTechSetting(await ServiceExchangeOfficeInfoController.GetAppTechSettingAsync(AppSpace.ExchangeOffice.Code));
                 ImportDataFromServiceController.ImportExchangeOfficeService(await ServiceExchangeOfficeInfoController.GetExchangeOfficeServiceAsync());
                 ImportDataFromServiceController.ImportCurrency(await ServiceExchangeOfficeInfoController.GetCurrencyAsync());

@@ -42,10 +42,10 @@ namespace QUAVOVEX.Mepo.DesktopManager.Tests
             viewModel.PropertyChanged += (s, e) => raised.Add(e.PropertyName);
 
             viewModel.Transaction.CurrencyAmmountPreview = 100m;
-            viewModel.Transaction2.CurrencyAmmountPreview = decimal.Round(viewModel.Transaction.BaseCurrencyAmmounFinalPreview / 110m, 0);
+            viewModel.Transaction2.CurrencyAmmountPreview = decimal.Round(viewModel.Transaction.BaseCurrencyAmmountFinalPreview / 110m, 0);
 
             Assert.Equal(new[] { "Transaction1.BaseCurrencyAmmount", "Transaction2.BaseCurrencyAmmount" }, raised);
-            Assert.Equal((11484m, 104m, 11440m), (viewModel.Transaction.BaseCurrencyAmmounFinalPreview, viewModel.Transaction2.CurrencyAmmount, viewModel.Transaction2.BaseCurrencyAmmounFinalPreview));
+            Assert.Equal((11484m, 104m, 11440m), (viewModel.Transaction.BaseCurrencyAmmountFinalPreview, viewModel.Transaction2.CurrencyAmmount, viewModel.Transaction2.BaseCurrencyAmmountFinalPreview));
 
             var tooMuch = controller.CreateDefaultTransaction(sell);
             tooMuch.CurrencyAmmountPreview = 600m;

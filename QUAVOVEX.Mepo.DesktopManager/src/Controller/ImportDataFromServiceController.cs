@@ -269,16 +269,16 @@ namespace QUAVOVEX.Mepo.DesktopManager.Controller
         }
         #endregion ExchangeRateList
 
-        #region AppBussinesSetting
+        #region AppBusinessSetting
         /// <summary>
         /// The business settings table is kept at exactly one row. An empty table gets a row with
         /// ID 1; a single row is overwritten; more than one row is treated as corrupt and throws
         /// before any change.
         /// </summary>
-        public static void ImportAppBussinesSetting(ExchangeOfficeInfoService.AppBusinessSetting serviceItem)
+        public static void ImportAppBusinessSetting(ExchangeOfficeInfoService.AppBusinessSetting serviceItem)
         {
             using CurrencyExchangeClientDbContext db = ModelController.CreateDbContext();
-            //we dont need to look for just one item in AppBussinesSetting because this table is (1) item
+            //we dont need to look for just one item in AppBusinessSetting because this table is (1) item
             List<QUAVOVEX.Db.Mepo.AppBusinessSetting> dbList = db.AppBusinessSetting.ToList();
 
             if (dbList.Count() > 1)
@@ -312,7 +312,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.Controller
             // Save changes
             db.SaveChanges();
         }
-        #endregion AppBussinesSetting
+        #endregion AppBusinessSetting
 
         #region AppTechSetting
         /// <summary>

@@ -1295,7 +1295,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
                 MessageBox.Show("Догодила се неочекивана грешка приликом приказивања извештаја.\r\n" + ex.Message, "Грешка при приказивању извештаја");
             }
         }
-        internal static void DoPreviewWebContentWeb()
+        internal static void DoPreviewWebContentHelp()
         {
             // Help and About stay reachable without the work check.
             AppDialogController.ShowHelpWebContent();

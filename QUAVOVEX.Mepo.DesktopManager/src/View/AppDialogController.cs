@@ -41,17 +41,17 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             createViewModel.Currency = currencyPair.SelectedItem1;
             // Each leg reads its balance from the cash desk type of its own service, so the two
             // legs can draw on different desks.
-            createViewModel.CashDeshCurrency = GetCashDeskItem(workDay, employee, createViewModel.Currency, exchangeOfficeService1.ExchangeOfficeCashDeskTypeID);
+            createViewModel.CashDeskCurrency = GetCashDeskItem(workDay, employee, createViewModel.Currency, exchangeOfficeService1.ExchangeOfficeCashDeskTypeID);
 
             createViewModel.ExchangeOfficeService2 = exchangeOfficeService2;
             createViewModel.Currency2 = currencyPair.SelectedItem2;
-            createViewModel.CashDeshCurrency2 = GetCashDeskItem(workDay, employee, createViewModel.Currency2, exchangeOfficeService2.ExchangeOfficeCashDeskTypeID);
+            createViewModel.CashDeskCurrency2 = GetCashDeskItem(workDay, employee, createViewModel.Currency2, exchangeOfficeService2.ExchangeOfficeCashDeskTypeID);
 
 
             // The base currency and its national-currency desk balance are kept as well, so plus
             // and minus amounts in base currency can be shown.
             createViewModel.BaseCurrency = AppSpace.BaseCurrency; //задржавамо из razloga plus i minus 
-            createViewModel.CashDeshBaseCurrency = GetCashDeskItem(workDay, employee, AppSpace.BaseCurrency, (int)ExchangeOfficeCashDeskTypeEnum.Indoor); //задржавамо из razloga plus i minus 
+            createViewModel.CashDeskBaseCurrency = GetCashDeskItem(workDay, employee, AppSpace.BaseCurrency, (int)ExchangeOfficeCashDeskTypeEnum.Indoor); //задржавамо из razloga plus i minus 
 
 
             KonverzijaCreateWindow window = new KonverzijaCreateWindow(createViewModel);
@@ -98,15 +98,15 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             // national-currency desk instead of the service's own desk type.
             if (exchangeOfficeService.TypeID == (int)DbConstantLibrary.ExchangeOfficeServiceTypeEnum.InternalExchangeRateUsageServiceNaplataNeispravneMenice)
             {
-                createViewModel.CashDeshCurrency = GetCashDeskItem(workDay, employee, currency, (int)ExchangeOfficeCashDeskTypeEnum.Indoor); 
+                createViewModel.CashDeskCurrency = GetCashDeskItem(workDay, employee, currency, (int)ExchangeOfficeCashDeskTypeEnum.Indoor); 
             }
             else
             {
-                createViewModel.CashDeshCurrency = GetCashDeskItem(workDay, employee, currency, exchangeOfficeService.ExchangeOfficeCashDeskTypeID); 
+                createViewModel.CashDeskCurrency = GetCashDeskItem(workDay, employee, currency, exchangeOfficeService.ExchangeOfficeCashDeskTypeID); 
             }
             
             createViewModel.BaseCurrency = AppSpace.BaseCurrency; //задржавамо из razloga plus i minus 
-            createViewModel.CashDeshBaseCurrency = GetCashDeskItem(workDay, employee, AppSpace.BaseCurrency, (int)ExchangeOfficeCashDeskTypeEnum.Indoor); //задржавамо из razloga plus i minus 
+            createViewModel.CashDeskBaseCurrency = GetCashDeskItem(workDay, employee, AppSpace.BaseCurrency, (int)ExchangeOfficeCashDeskTypeEnum.Indoor); //задржавамо из razloga plus i minus 
 
 
             ExchangeOfficeTransactionCreateWindow window = new ExchangeOfficeTransactionCreateWindow(createViewModel);

@@ -404,7 +404,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
         {
             await Task.Delay(100);
             logString = String.Empty;
-            logTextBlock.Text = logString;
+            logTextBox.Text = logString;
         }
 
         /// <summary>
@@ -417,7 +417,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             // The whole log string is rebuilt and reassigned on every write, which keeps earlier
             // lines in place.
             logString = logString + message + Environment.NewLine;
-            logTextBlock.Text = logString;
+            logTextBox.Text = logString;
         }
         #endregion
     }

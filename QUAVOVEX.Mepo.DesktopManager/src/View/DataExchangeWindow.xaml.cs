@@ -566,7 +566,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             {
                 await WriteMessage("Започето преузимање бизнис правила са централног сервера.");
                 var appBusinessSetting = await this.GetAppBusinessSettingAsync(AppSpace.ExchangeOffice.Code);
-                Controller.ImportDataFromServiceController.ImportAppBussinesSetting(appBusinessSetting);
+                Controller.ImportDataFromServiceController.ImportAppBusinessSetting(appBusinessSetting);
                 await WriteMessage("Успешно извршено преузимање бизнис правила са централног сервера.");
             }
             catch (Exception exceptionGetAppBusinessSetting)
@@ -1247,7 +1247,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
         {
             await Task.Delay(100);
             logString = String.Empty;
-            logTextBlock.Text = logString;
+            logTextBox.Text = logString;
         }
 
         /// <summary>
@@ -1259,7 +1259,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
         {
             await Task.Delay(100);
             logString += message + Environment.NewLine;
-            logTextBlock.Text = logString;
+            logTextBox.Text = logString;
         }
         #endregion
 

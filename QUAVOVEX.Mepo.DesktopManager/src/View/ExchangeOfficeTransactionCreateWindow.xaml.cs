@@ -32,7 +32,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             // change controls, because these are not used for them.
             if (this.ViewModel.ExchangeOfficeService.TypeID == 10 || this.ViewModel.ExchangeOfficeService.TypeID == 20)
             {
-                this.cashDeshBaseCurrencyPanel.Visibility = Visibility.Hidden;
+                this.cashDeskBaseCurrencyPanel.Visibility = Visibility.Hidden;
                 this.clientInfoButton.Visibility = Visibility.Hidden;
                 transContFinal.IsVisibleBaseCurrencyAmmountFinal = false;
                 this.changeInfoButton.Visibility = Visibility.Collapsed;
@@ -165,7 +165,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
                 var changeHelpViewModel = new ChangeHelperViewModel
                 {
                     CurrencyAmmountPreview = this.ViewModel.Transaction.CurrencyAmmountPreview,
-                    BaseCurrencyAmmountFinalPreview = this.ViewModel.Transaction.BaseCurrencyAmmounFinalPreview,
+                    BaseCurrencyAmmountFinalPreview = this.ViewModel.Transaction.BaseCurrencyAmmountFinalPreview,
                     BaseCurrencyAmmountFromClient = 0m
                 };
                 var changeHelpWindow = new ChangeHelperWindow(changeHelpViewModel);

@@ -75,7 +75,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
             {
                 // The difference is buy minus sale in local currency, for example 11700 - 11500 =
                 // 200. A negative value means the sale pays out more than the buy takes in.
-                decimal difference = this.ViewModel.Transaction.BaseCurrencyAmmounFinalPreview - this.ViewModel.Transaction2.BaseCurrencyAmmounFinalPreview;
+                decimal difference = this.ViewModel.Transaction.BaseCurrencyAmmountFinalPreview - this.ViewModel.Transaction2.BaseCurrencyAmmountFinalPreview;
                 this.baseCurrencyAmmountCalcLabel.Content = difference.ToString();
                 // Only a change on the buy side proposes a sale amount. Editing the sale side
                 // updates the difference but leaves the sale amount as typed.
@@ -88,7 +88,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
                     {
                         // Proposes how much sale currency the buy's local amount covers, rounded
                         // to whole units. For example, 11700 / 117.5 = 99.57, which rounds to 100.
-                        decimal howMuchCurrency = trans.BaseCurrencyAmmounFinalPreview / exchangeRate;
+                        decimal howMuchCurrency = trans.BaseCurrencyAmmountFinalPreview / exchangeRate;
                         howMuchCurrency = decimal.Round(howMuchCurrency, 0);
 
                         this.ViewModel.Transaction2.CurrencyAmmountPreview = howMuchCurrency;

@@ -786,7 +786,7 @@ namespace QUAVOVEX.Mepo.DesktopManager.View
     private void helpContentButton_Click(object sender, RoutedEventArgs e)
     {
         isProcessKeyEnabled = false;
-        AppActionController.DoPreviewWebContentWeb();
+        AppActionController.DoPreviewWebContentHelp();
         isProcessKeyEnabled = true;
     }
 

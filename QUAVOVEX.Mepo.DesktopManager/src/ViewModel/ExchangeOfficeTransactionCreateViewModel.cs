@@ -12,9 +12,9 @@ namespace QUAVOVEX.Mepo.DesktopManager.ViewModel
         public ExchangeOfficeEmployee ExchangeOfficeEmployee { get; set; }
         public ExchangeOfficeService ExchangeOfficeService { get; set; }
         public Currency Currency { get; set; }
-        public ExchangeOfficeCashDeskItem CashDeshCurrency { get; set; }
+        public ExchangeOfficeCashDeskItem CashDeskCurrency { get; set; }
         public Currency BaseCurrency { get; set; }
-        public ExchangeOfficeCashDeskItem CashDeshBaseCurrency { get; set; }
+        public ExchangeOfficeCashDeskItem CashDeskBaseCurrency { get; set; }
         public ExchangeOfficeTransaction Transaction { get; set; }
     }
 }

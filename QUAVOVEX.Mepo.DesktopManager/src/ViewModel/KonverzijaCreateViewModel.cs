@@ -20,14 +20,14 @@ namespace QUAVOVEX.Mepo.DesktopManager.ViewModel
 
         public ExchangeOfficeService ExchangeOfficeService { get; set; }
         public Currency Currency { get; set; }
-        public ExchangeOfficeCashDeskItem CashDeshCurrency { get; set; }
+        public ExchangeOfficeCashDeskItem CashDeskCurrency { get; set; }
 
         public ExchangeOfficeService ExchangeOfficeService2 { get; set; }
         public Currency Currency2 { get; set; }
-        public ExchangeOfficeCashDeskItem CashDeshCurrency2 { get; set; }
+        public ExchangeOfficeCashDeskItem CashDeskCurrency2 { get; set; }
 
         public Currency BaseCurrency { get; set; }
-        public ExchangeOfficeCashDeskItem CashDeshBaseCurrency { get; set; }
+        public ExchangeOfficeCashDeskItem CashDeskBaseCurrency { get; set; }
 
         public ExchangeOfficeTransaction Transaction
         {

@@ -52,7 +52,7 @@ namespace QUAVOVEX.Db.Mepo
         }
 
         [NotMapped]
-        public decimal BaseCurrencyAmmounFinalPreview
+        public decimal BaseCurrencyAmmountFinalPreview
         {
             get { return this.BaseCurrencyAmmountFinal; }
         }
@@ -66,7 +66,7 @@ namespace QUAVOVEX.Db.Mepo
             new QUAVOVEX.Mepo.DesktopManager.BLL.CurrencyExchangeController().PrepareTransactionParams(this,
                 new QUAVOVEX.Mepo.DesktopManager.BLL.CurrencyExchangeControllerParam() { ExchangeOfficeService = this.ExchangeOfficeService, Currency = this.Currency });
 
-            foreach (string propertyName in new[] { "CurrencyAmmountPreview", "ProvisionPercentPreview", "ProvisionAmmount", "BaseCurrencyAmmount", "BaseCurrencyAmmountFinal", "BaseCurrencyAmmounFinalPreview" })
+            foreach (string propertyName in new[] { "CurrencyAmmountPreview", "ProvisionPercentPreview", "ProvisionAmmount", "BaseCurrencyAmmount", "BaseCurrencyAmmountFinal", "BaseCurrencyAmmountFinalPreview" })
             {
                 this.PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
             }
