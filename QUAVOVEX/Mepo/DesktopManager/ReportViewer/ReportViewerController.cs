@@ -159,177 +159,106 @@ namespace QUAVOVEX.Mepo.DesktopManager.ReportViewer
             switch (reportType)
             {
                 case ReportType.ExchangeOfficeClient_ExchangeRateListReport:
-                    // parameter_Date is declared in this case but, as all cases share one switch
-                    // block scope, it is reassigned in the next case.
-                    ReportParameter parameter_Date = new ReportParameter("Date", reportParameters.Date.ToString());
-                    reportParameter.Add(parameter_Date);
+                    reportParameter.Add(new ReportParameter("Date", reportParameters.Date.ToString()));
                     break;
                 case ReportType.ExchangeOfficeClient_ExchangeOfficeExchangeRateListReport:
-                    ReportParameter parameter_ExchangeOfficeCode = new ReportParameter("ExchangeOfficeCode", reportParameters.ExchangeOfficeCode.ToString());
-                    reportParameter.Add(parameter_ExchangeOfficeCode);
-                    // The same variable is reused for each parameter; each Add keeps its own
-                    // instance, so reassigning the variable does not change entries already in the
-                    // list.
-                    parameter_ExchangeOfficeCode = new ReportParameter("ExchangeOfficeName", reportParameters.ExchangeOfficeName.ToString());
-                    reportParameter.Add(parameter_ExchangeOfficeCode);
-                    parameter_Date = new ReportParameter("Date", reportParameters.Date.ToString());
-                    reportParameter.Add(parameter_Date);
+                    reportParameter.Add(new ReportParameter("ExchangeOfficeCode", reportParameters.ExchangeOfficeCode.ToString()));
+                    reportParameter.Add(new ReportParameter("ExchangeOfficeName", reportParameters.ExchangeOfficeName.ToString()));
+                    reportParameter.Add(new ReportParameter("Date", reportParameters.Date.ToString()));
                     break;
                 case ReportType.ExchangeOfficeClient_ExchangeOfficeProvisionReport:
-                    ReportParameter parameter_ExchangeOfficeCode1 = new ReportParameter("ExchangeOfficeCode", reportParameters.ExchangeOfficeCode.ToString());
-                    reportParameter.Add(parameter_ExchangeOfficeCode1);
-                    parameter_ExchangeOfficeCode1 = new ReportParameter("ExchangeOfficeName", reportParameters.ExchangeOfficeName.ToString());
-                    reportParameter.Add(parameter_ExchangeOfficeCode1);
-                    ReportParameter parameter_Date1 = new ReportParameter("Date", reportParameters.Date.ToString());
-                    reportParameter.Add(parameter_Date1);
+                    reportParameter.Add(new ReportParameter("ExchangeOfficeCode", reportParameters.ExchangeOfficeCode.ToString()));
+                    reportParameter.Add(new ReportParameter("ExchangeOfficeName", reportParameters.ExchangeOfficeName.ToString()));
+                    reportParameter.Add(new ReportParameter("Date", reportParameters.Date.ToString()));
                     break;
                 case ReportType.ExchangeOfficeClient_CashDeskStateReport:
-                    ReportParameter parameter_ExchangeOfficeCode2 = new ReportParameter("ExchangeOfficeCode", reportParameters.ExchangeOfficeCode.ToString());
-                    reportParameter.Add(parameter_ExchangeOfficeCode2);
-                    parameter_ExchangeOfficeCode2 = new ReportParameter("ExchangeOfficeName", reportParameters.ExchangeOfficeName.ToString());
-                    reportParameter.Add(parameter_ExchangeOfficeCode2);
+                    reportParameter.Add(new ReportParameter("ExchangeOfficeCode", reportParameters.ExchangeOfficeCode.ToString()));
+                    reportParameter.Add(new ReportParameter("ExchangeOfficeName", reportParameters.ExchangeOfficeName.ToString()));
                     // Only the cash desk state report also sends the state type ID, matching the
                     // extra argument its data query takes below.
-                    parameter_ExchangeOfficeCode2 = new ReportParameter("ExchangeOfficeEmployeeCode", reportParameters.ExchangeOfficeEmployeeCode.ToString());
-                    reportParameter.Add(parameter_ExchangeOfficeCode2);
-                    parameter_ExchangeOfficeCode2 = new ReportParameter("ExchangeOfficeEmployeeName", reportParameters.ExchangeOfficeEmployeeName.ToString());
-                    reportParameter.Add(parameter_ExchangeOfficeCode2);
-                    parameter_ExchangeOfficeCode2 = new ReportParameter("Date", reportParameters.Date.ToString());
-                    reportParameter.Add(parameter_ExchangeOfficeCode2);
-                    parameter_ExchangeOfficeCode2 = new ReportParameter("ExchangeOfficeCashDeskStateTypeID", reportParameters.ExchangeOfficeCashDeskStateTypeID.ToString());
-                    reportParameter.Add(parameter_ExchangeOfficeCode2);
+                    reportParameter.Add(new ReportParameter("ExchangeOfficeEmployeeCode", reportParameters.ExchangeOfficeEmployeeCode.ToString()));
+                    reportParameter.Add(new ReportParameter("ExchangeOfficeEmployeeName", reportParameters.ExchangeOfficeEmployeeName.ToString()));
+                    reportParameter.Add(new ReportParameter("Date", reportParameters.Date.ToString()));
+                    reportParameter.Add(new ReportParameter("ExchangeOfficeCashDeskStateTypeID", reportParameters.ExchangeOfficeCashDeskStateTypeID.ToString()));
                     break;
                 case ReportType.ExchangeOfficeClient_BlagajnickiDnevnikDinariReport1:
-                    ReportParameter parameter_ExchangeOfficeCode3 = new ReportParameter("ExchangeOfficeCode", reportParameters.ExchangeOfficeCode.ToString());
-                    reportParameter.Add(parameter_ExchangeOfficeCode3);
-                    parameter_ExchangeOfficeCode3 = new ReportParameter("ExchangeOfficeName", reportParameters.ExchangeOfficeName.ToString());
-                    reportParameter.Add(parameter_ExchangeOfficeCode3);
-                    parameter_ExchangeOfficeCode3 = new ReportParameter("ExchangeOfficeEmployeeCode", reportParameters.ExchangeOfficeEmployeeCode.ToString());
-                    reportParameter.Add(parameter_ExchangeOfficeCode3);
-                    parameter_ExchangeOfficeCode3 = new ReportParameter("ExchangeOfficeEmployeeName", reportParameters.ExchangeOfficeEmployeeName.ToString());
-                    reportParameter.Add(parameter_ExchangeOfficeCode3);
-                    parameter_ExchangeOfficeCode3 = new ReportParameter("Date", reportParameters.Date.ToString());
-                    reportParameter.Add(parameter_ExchangeOfficeCode3);
+                    reportParameter.Add(new ReportParameter("ExchangeOfficeCode", reportParameters.ExchangeOfficeCode.ToString()));
+                    reportParameter.Add(new ReportParameter("ExchangeOfficeName", reportParameters.ExchangeOfficeName.ToString()));
+                    reportParameter.Add(new ReportParameter("ExchangeOfficeEmployeeCode", reportParameters.ExchangeOfficeEmployeeCode.ToString()));
+                    reportParameter.Add(new ReportParameter("ExchangeOfficeEmployeeName", reportParameters.ExchangeOfficeEmployeeName.ToString()));
+                    reportParameter.Add(new ReportParameter("Date", reportParameters.Date.ToString()));
                     break;
                 case ReportType.ExchangeOfficeClient_BlagajnickiDnevnikDinariReport2:
-                    ReportParameter parameter_ExchangeOfficeCode4 = new ReportParameter("ExchangeOfficeCode", reportParameters.ExchangeOfficeCode.ToString());
-                    reportParameter.Add(parameter_ExchangeOfficeCode4);
-                    parameter_ExchangeOfficeCode4 = new ReportParameter("ExchangeOfficeName", reportParameters.ExchangeOfficeName.ToString());
-                    reportParameter.Add(parameter_ExchangeOfficeCode4);
-                    parameter_ExchangeOfficeCode4 = new ReportParameter("ExchangeOfficeEmployeeCode", reportParameters.ExchangeOfficeEmployeeCode.ToString());
-                    reportParameter.Add(parameter_ExchangeOfficeCode4);
-                    parameter_ExchangeOfficeCode4 = new ReportParameter("ExchangeOfficeEmployeeName", reportParameters.ExchangeOfficeEmployeeName.ToString());
-                    reportParameter.Add(parameter_ExchangeOfficeCode4);
-                    parameter_ExchangeOfficeCode4 = new ReportParameter("Date", reportParameters.Date.ToString());
-                    reportParameter.Add(parameter_ExchangeOfficeCode4);
+                    reportParameter.Add(new ReportParameter("ExchangeOfficeCode", reportParameters.ExchangeOfficeCode.ToString()));
+                    reportParameter.Add(new ReportParameter("ExchangeOfficeName", reportParameters.ExchangeOfficeName.ToString()));
+                    reportParameter.Add(new ReportParameter("ExchangeOfficeEmployeeCode", reportParameters.ExchangeOfficeEmployeeCode.ToString()));
+                    reportParameter.Add(new ReportParameter("ExchangeOfficeEmployeeName", reportParameters.ExchangeOfficeEmployeeName.ToString()));
+                    reportParameter.Add(new ReportParameter("Date", reportParameters.Date.ToString()));
                     break;
                 case ReportType.ExchangeOfficeClient_KnjigovodstveniIzvestajReport:
-                    ReportParameter parameter_ExchangeOfficeCode5 = new ReportParameter("ExchangeOfficeCode", reportParameters.ExchangeOfficeCode.ToString());
-                    reportParameter.Add(parameter_ExchangeOfficeCode5);
-                    parameter_ExchangeOfficeCode5 = new ReportParameter("ExchangeOfficeName", reportParameters.ExchangeOfficeName.ToString());
-                    reportParameter.Add(parameter_ExchangeOfficeCode5);
-                    parameter_ExchangeOfficeCode5 = new ReportParameter("ExchangeOfficeEmployeeCode", reportParameters.ExchangeOfficeEmployeeCode.ToString());
-                    reportParameter.Add(parameter_ExchangeOfficeCode5);
-                    parameter_ExchangeOfficeCode5 = new ReportParameter("ExchangeOfficeEmployeeName", reportParameters.ExchangeOfficeEmployeeName.ToString());
-                    reportParameter.Add(parameter_ExchangeOfficeCode5);
-                    parameter_ExchangeOfficeCode5 = new ReportParameter("Date", reportParameters.Date.ToString());
-                    reportParameter.Add(parameter_ExchangeOfficeCode5);
+                    reportParameter.Add(new ReportParameter("ExchangeOfficeCode", reportParameters.ExchangeOfficeCode.ToString()));
+                    reportParameter.Add(new ReportParameter("ExchangeOfficeName", reportParameters.ExchangeOfficeName.ToString()));
+                    reportParameter.Add(new ReportParameter("ExchangeOfficeEmployeeCode", reportParameters.ExchangeOfficeEmployeeCode.ToString()));
+                    reportParameter.Add(new ReportParameter("ExchangeOfficeEmployeeName", reportParameters.ExchangeOfficeEmployeeName.ToString()));
+                    reportParameter.Add(new ReportParameter("Date", reportParameters.Date.ToString()));
                     break;
                 case ReportType.ExchangeOfficeClient_KnjigovodstveniIzvestajInterniReport:
-                    ReportParameter parameter_ExchangeOfficeCode6 = new ReportParameter("ExchangeOfficeCode", reportParameters.ExchangeOfficeCode.ToString());
-                    reportParameter.Add(parameter_ExchangeOfficeCode6);
-                    parameter_ExchangeOfficeCode6 = new ReportParameter("ExchangeOfficeName", reportParameters.ExchangeOfficeName.ToString());
-                    reportParameter.Add(parameter_ExchangeOfficeCode6);
-                    parameter_ExchangeOfficeCode6 = new ReportParameter("ExchangeOfficeEmployeeCode", reportParameters.ExchangeOfficeEmployeeCode.ToString());
-                    reportParameter.Add(parameter_ExchangeOfficeCode6);
-                    parameter_ExchangeOfficeCode6 = new ReportParameter("ExchangeOfficeEmployeeName", reportParameters.ExchangeOfficeEmployeeName.ToString());
-                    reportParameter.Add(parameter_ExchangeOfficeCode6);
-                    parameter_ExchangeOfficeCode6 = new ReportParameter("Date", reportParameters.Date.ToString());
-                    reportParameter.Add(parameter_ExchangeOfficeCode6);
+                    reportParameter.Add(new ReportParameter("ExchangeOfficeCode", reportParameters.ExchangeOfficeCode.ToString()));
+                    reportParameter.Add(new ReportParameter("ExchangeOfficeName", reportParameters.ExchangeOfficeName.ToString()));
+                    reportParameter.Add(new ReportParameter("ExchangeOfficeEmployeeCode", reportParameters.ExchangeOfficeEmployeeCode.ToString()));
+                    reportParameter.Add(new ReportParameter("ExchangeOfficeEmployeeName", reportParameters.ExchangeOfficeEmployeeName.ToString()));
+                    reportParameter.Add(new ReportParameter("Date", reportParameters.Date.ToString()));
                     break;
                 case ReportType.ExchangeOfficeClient_MinMaxDinariReport:
-                    ReportParameter parameter_ExchangeOfficeCode7 = new ReportParameter("ExchangeOfficeCode", reportParameters.ExchangeOfficeCode.ToString());
-                    reportParameter.Add(parameter_ExchangeOfficeCode7);
-                    parameter_ExchangeOfficeCode7 = new ReportParameter("ExchangeOfficeName", reportParameters.ExchangeOfficeName.ToString());
-                    reportParameter.Add(parameter_ExchangeOfficeCode7);
-                    parameter_ExchangeOfficeCode7 = new ReportParameter("Date", reportParameters.Date.ToString());
-                    reportParameter.Add(parameter_ExchangeOfficeCode7);
+                    reportParameter.Add(new ReportParameter("ExchangeOfficeCode", reportParameters.ExchangeOfficeCode.ToString()));
+                    reportParameter.Add(new ReportParameter("ExchangeOfficeName", reportParameters.ExchangeOfficeName.ToString()));
+                    reportParameter.Add(new ReportParameter("Date", reportParameters.Date.ToString()));
                     break;
                 case ReportType.ExchangeOfficeClient_PregledProdajaBanciPoObaveziReport:
-                    ReportParameter parameter_ExchangeOfficeCode8 = new ReportParameter("ExchangeOfficeCode", reportParameters.ExchangeOfficeCode.ToString());
-                    reportParameter.Add(parameter_ExchangeOfficeCode8);
-                    parameter_ExchangeOfficeCode8 = new ReportParameter("ExchangeOfficeName", reportParameters.ExchangeOfficeName.ToString());
-                    reportParameter.Add(parameter_ExchangeOfficeCode8);
+                    reportParameter.Add(new ReportParameter("ExchangeOfficeCode", reportParameters.ExchangeOfficeCode.ToString()));
+                    reportParameter.Add(new ReportParameter("ExchangeOfficeName", reportParameters.ExchangeOfficeName.ToString()));
                     // Period reports send StartDate and EndDate under the names DateFrom and
                     // DateTo; the RDLC parameter names, not the property names, must be kept.
-                    parameter_ExchangeOfficeCode8 = new ReportParameter("DateFrom", reportParameters.StartDate.ToString());
-                    reportParameter.Add(parameter_ExchangeOfficeCode8);
-                    parameter_ExchangeOfficeCode8 = new ReportParameter("DateTo", reportParameters.EndDate.ToString());
-                    reportParameter.Add(parameter_ExchangeOfficeCode8);
+                    reportParameter.Add(new ReportParameter("DateFrom", reportParameters.StartDate.ToString()));
+                    reportParameter.Add(new ReportParameter("DateTo", reportParameters.EndDate.ToString()));
                     break;
                 case ReportType.ExchangeOfficeClient_PregledProdajaBanciProcenatReport:
-                    ReportParameter parameter_ExchangeOfficeCode9 = new ReportParameter("ExchangeOfficeCode", reportParameters.ExchangeOfficeCode.ToString());
-                    reportParameter.Add(parameter_ExchangeOfficeCode9);
-                    parameter_ExchangeOfficeCode9 = new ReportParameter("ExchangeOfficeName", reportParameters.ExchangeOfficeName.ToString());
-                    reportParameter.Add(parameter_ExchangeOfficeCode9);
-                    parameter_ExchangeOfficeCode9 = new ReportParameter("DateFrom", reportParameters.StartDate.ToString());
-                    reportParameter.Add(parameter_ExchangeOfficeCode9);
-                    parameter_ExchangeOfficeCode9 = new ReportParameter("DateTo", reportParameters.EndDate.ToString());
-                    reportParameter.Add(parameter_ExchangeOfficeCode9);
+                    reportParameter.Add(new ReportParameter("ExchangeOfficeCode", reportParameters.ExchangeOfficeCode.ToString()));
+                    reportParameter.Add(new ReportParameter("ExchangeOfficeName", reportParameters.ExchangeOfficeName.ToString()));
+                    reportParameter.Add(new ReportParameter("DateFrom", reportParameters.StartDate.ToString()));
+                    reportParameter.Add(new ReportParameter("DateTo", reportParameters.EndDate.ToString()));
                     // Only the percentage overview sends the market code and name, matching the
                     // extra filter its data query takes.
-                    parameter_ExchangeOfficeCode9 = new ReportParameter("LegalEntityExchangeMarketCode", reportParameters.LegalEntityExchangeMarketCode.ToString());
-                    reportParameter.Add(parameter_ExchangeOfficeCode9);
-                    parameter_ExchangeOfficeCode9 = new ReportParameter("LegalEntityExchangeMarketName", reportParameters.LegalEntityExchangeMarketName.ToString());
-                    reportParameter.Add(parameter_ExchangeOfficeCode9);
+                    reportParameter.Add(new ReportParameter("LegalEntityExchangeMarketCode", reportParameters.LegalEntityExchangeMarketCode.ToString()));
+                    reportParameter.Add(new ReportParameter("LegalEntityExchangeMarketName", reportParameters.LegalEntityExchangeMarketName.ToString()));
                     break;
                 case ReportType.ExchangeOfficeClient_ZbirniDnevnikBlagajneReport1:
-                    ReportParameter parameter_ExchangeOfficeCode10 = new ReportParameter("ExchangeOfficeCode", reportParameters.ExchangeOfficeCode.ToString());
-                    reportParameter.Add(parameter_ExchangeOfficeCode10);
-                    parameter_ExchangeOfficeCode10 = new ReportParameter("ExchangeOfficeName", reportParameters.ExchangeOfficeName.ToString());
-                    reportParameter.Add(parameter_ExchangeOfficeCode10);
-                    parameter_ExchangeOfficeCode10 = new ReportParameter("ExchangeOfficeEmployeeCode", reportParameters.ExchangeOfficeEmployeeCode.ToString());
-                    reportParameter.Add(parameter_ExchangeOfficeCode10);
-                    parameter_ExchangeOfficeCode10 = new ReportParameter("ExchangeOfficeEmployeeName", reportParameters.ExchangeOfficeEmployeeName.ToString());
-                    reportParameter.Add(parameter_ExchangeOfficeCode10);
-                    parameter_ExchangeOfficeCode10 = new ReportParameter("Date", reportParameters.Date.ToString());
-                    reportParameter.Add(parameter_ExchangeOfficeCode10);
+                    reportParameter.Add(new ReportParameter("ExchangeOfficeCode", reportParameters.ExchangeOfficeCode.ToString()));
+                    reportParameter.Add(new ReportParameter("ExchangeOfficeName", reportParameters.ExchangeOfficeName.ToString()));
+                    reportParameter.Add(new ReportParameter("ExchangeOfficeEmployeeCode", reportParameters.ExchangeOfficeEmployeeCode.ToString()));
+                    reportParameter.Add(new ReportParameter("ExchangeOfficeEmployeeName", reportParameters.ExchangeOfficeEmployeeName.ToString()));
+                    reportParameter.Add(new ReportParameter("Date", reportParameters.Date.ToString()));
                     break;
                 case ReportType.ExchangeOfficeClient_ZbirniDnevnikBlagajneReport2:
-                    ReportParameter parameter_ExchangeOfficeCode11 = new ReportParameter("ExchangeOfficeCode", reportParameters.ExchangeOfficeCode.ToString());
-                    reportParameter.Add(parameter_ExchangeOfficeCode11);
-                    parameter_ExchangeOfficeCode11 = new ReportParameter("ExchangeOfficeName", reportParameters.ExchangeOfficeName.ToString());
-                    reportParameter.Add(parameter_ExchangeOfficeCode11);
-                    parameter_ExchangeOfficeCode11 = new ReportParameter("ExchangeOfficeEmployeeCode", reportParameters.ExchangeOfficeEmployeeCode.ToString());
-                    reportParameter.Add(parameter_ExchangeOfficeCode11);
-                    parameter_ExchangeOfficeCode11 = new ReportParameter("ExchangeOfficeEmployeeName", reportParameters.ExchangeOfficeEmployeeName.ToString());
-                    reportParameter.Add(parameter_ExchangeOfficeCode11);
-                    parameter_ExchangeOfficeCode11 = new ReportParameter("Date", reportParameters.Date.ToString());
-                    reportParameter.Add(parameter_ExchangeOfficeCode11);
+                    reportParameter.Add(new ReportParameter("ExchangeOfficeCode", reportParameters.ExchangeOfficeCode.ToString()));
+                    reportParameter.Add(new ReportParameter("ExchangeOfficeName", reportParameters.ExchangeOfficeName.ToString()));
+                    reportParameter.Add(new ReportParameter("ExchangeOfficeEmployeeCode", reportParameters.ExchangeOfficeEmployeeCode.ToString()));
+                    reportParameter.Add(new ReportParameter("ExchangeOfficeEmployeeName", reportParameters.ExchangeOfficeEmployeeName.ToString()));
+                    reportParameter.Add(new ReportParameter("Date", reportParameters.Date.ToString()));
                     break;
                 case ReportType.ExchangeOfficeClient_ZbirniDnevnikBlagajneVanOpticajneOsteceneReport:
-                    ReportParameter parameter_ExchangeOfficeCode12 = new ReportParameter("ExchangeOfficeCode", reportParameters.ExchangeOfficeCode.ToString());
-                    reportParameter.Add(parameter_ExchangeOfficeCode12);
-                    parameter_ExchangeOfficeCode12 = new ReportParameter("ExchangeOfficeName", reportParameters.ExchangeOfficeName.ToString());
-                    reportParameter.Add(parameter_ExchangeOfficeCode12);
-                    parameter_ExchangeOfficeCode12 = new ReportParameter("ExchangeOfficeEmployeeCode", reportParameters.ExchangeOfficeEmployeeCode.ToString());
-                    reportParameter.Add(parameter_ExchangeOfficeCode12);
-                    parameter_ExchangeOfficeCode12 = new ReportParameter("ExchangeOfficeEmployeeName", reportParameters.ExchangeOfficeEmployeeName.ToString());
-                    reportParameter.Add(parameter_ExchangeOfficeCode12);
-                    parameter_ExchangeOfficeCode12 = new ReportParameter("Date", reportParameters.Date.ToString());
-                    reportParameter.Add(parameter_ExchangeOfficeCode12);
+                    reportParameter.Add(new ReportParameter("ExchangeOfficeCode", reportParameters.ExchangeOfficeCode.ToString()));
+                    reportParameter.Add(new ReportParameter("ExchangeOfficeName", reportParameters.ExchangeOfficeName.ToString()));
+                    reportParameter.Add(new ReportParameter("ExchangeOfficeEmployeeCode", reportParameters.ExchangeOfficeEmployeeCode.ToString()));
+                    reportParameter.Add(new ReportParameter("ExchangeOfficeEmployeeName", reportParameters.ExchangeOfficeEmployeeName.ToString()));
+                    reportParameter.Add(new ReportParameter("Date", reportParameters.Date.ToString()));
                     break;
                 case ReportType.ExchangeOfficeClient_DnevnikTransakcijaReport:
-                    ReportParameter parameter_ExchangeOfficeCode13 = new ReportParameter("ExchangeOfficeCode", reportParameters.ExchangeOfficeCode.ToString());
-                    reportParameter.Add(parameter_ExchangeOfficeCode13);
-                    parameter_ExchangeOfficeCode13 = new ReportParameter("ExchangeOfficeName", reportParameters.ExchangeOfficeName.ToString());
-                    reportParameter.Add(parameter_ExchangeOfficeCode13);
-                    parameter_ExchangeOfficeCode13 = new ReportParameter("ExchangeOfficeEmployeeCode", reportParameters.ExchangeOfficeEmployeeCode.ToString());
-                    reportParameter.Add(parameter_ExchangeOfficeCode13);
-                    parameter_ExchangeOfficeCode13 = new ReportParameter("ExchangeOfficeEmployeeName", reportParameters.ExchangeOfficeEmployeeName.ToString());
-                    reportParameter.Add(parameter_ExchangeOfficeCode13);
-                    parameter_ExchangeOfficeCode13 = new ReportParameter("Date", reportParameters.Date.ToString());
-                    reportParameter.Add(parameter_ExchangeOfficeCode13);
+                    reportParameter.Add(new ReportParameter("ExchangeOfficeCode", reportParameters.ExchangeOfficeCode.ToString()));
+                    reportParameter.Add(new ReportParameter("ExchangeOfficeName", reportParameters.ExchangeOfficeName.ToString()));
+                    reportParameter.Add(new ReportParameter("ExchangeOfficeEmployeeCode", reportParameters.ExchangeOfficeEmployeeCode.ToString()));
+                    reportParameter.Add(new ReportParameter("ExchangeOfficeEmployeeName", reportParameters.ExchangeOfficeEmployeeName.ToString()));
+                    reportParameter.Add(new ReportParameter("Date", reportParameters.Date.ToString()));
                     break;
                 // Unknown types return the empty list.
                 default:
